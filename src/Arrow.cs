@@ -99,7 +99,7 @@ public class Arrow : MonoBehaviour
     void hitTarget()
     {
         playHitEffect();
-        AudioPlayer.current.playSound("HitEnemy", gain:0.3f);
+        AudioPlayer.current.playSound("HitEnemy", volumnScale:0.3f);
         if (target != null)
         {
             Enemy e = target.GetComponentInParent<Enemy>();

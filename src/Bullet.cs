@@ -132,7 +132,7 @@ public class Bullet : MonoBehaviour
 
         if(CommonUI.isObjectInView(gameObject))
         {
-            AudioPlayer.current.playSound("Explode", gain: 0.3f);
+            AudioPlayer.current.playSound("Explode", volumnScale: 0.3f);
         }
     }
 
@@ -140,7 +140,7 @@ public class Bullet : MonoBehaviour
     {
         if (CommonUI.isObjectInView(gameObject))
         {
-            AudioPlayer.current.playSound("HitPlayer", gain: 0.3f);
+            AudioPlayer.current.playSound("HitPlayer", volumnScale: 0.3f);
         }
     }
 }

@@ -10,7 +10,10 @@ public class HttpResp {
 }
 
 public class HttpController: MonoBehaviour
-{	
+{
+	// The game server's host; a start program may point it elsewhere (such as 127.0.0.1).
+	public static string host = "http://gameserver.example";
+	
 	public static HttpController current;
 
 	/*
@@ -44,7 +47,7 @@ public class HttpController: MonoBehaviour
 			break;
 		}
 
-		string absoulteUrl = string.Format("{0}:{1}/{2}", "http://gameserver.example", port, subUrl);
+		string absoulteUrl = string.Format("{0}:{1}/{2}", host, port, subUrl);
 		Debug.Log(absoulteUrl);
 
 		return absoulteUrl;

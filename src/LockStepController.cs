@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Timers;
 using System.Diagnostics;
+using Debug = UnityEngine.Debug;
 
 public class LockStepController : MonoBehaviour
 {
@@ -140,7 +141,7 @@ public class LockStepController : MonoBehaviour
         OSD osd = OSD.showHintOsd(Localization.Get("ui_error_gameDisconnected"));
         osd.btn1Block = () => {
             Destroy(osd.gameObject);
-            SocketManager.sharedManager().roomChannel.disconnectFromServer();
+            SocketManager.sharedManager().roomChannel.disconnectFromServer(null);
             Director.current.replaceScene("MenuScene");
         };
     }
@@ -229,7 +230,7 @@ public class LockStepController : MonoBehaviour
 		}
 		turn.combineMoveCmds();
 		turn.combineFaceCmds();
-		SocketManager.sharedManager().sendLockStepTurn(MainSceneController.current.roomId, turn);
+		SocketManager.sharedManager().sendLockStepTurn(MainSceneController.current.roomId, turn, null, null);
 		if(pingWatchBeginTurn == 0)
 		{
 			pingWatchBeginTurn = sendTurnIdx;

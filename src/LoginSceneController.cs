@@ -110,7 +110,7 @@ public class LoginSceneController : MonoBehaviour
             loginPw = md5Pw;
             loginAccountId = resp.accountId;
             onLoginSuccess(false);
-        });
+        }, null);
     }
     #endregion
 
@@ -140,7 +140,7 @@ public class LoginSceneController : MonoBehaviour
             loginPw = md5Pw;
             loginAccountId = resp.accountId;
             onLoginSuccess(false);
-        });
+        }, null);
     }
     #endregion
 
@@ -193,7 +193,7 @@ public class LoginSceneController : MonoBehaviour
             {
                 StartCoroutine(onSelectServerSuccessTask());
             }
-        });
+        }, null);
     }
     #endregion
 

@@ -28,7 +28,7 @@ public class MainSceneFader : SceneFader
 		
 		//stageName
 		var stageName = "N/A";
-		var stageId = (kStageId)UserData.current.stageInUse;
+		var stageId = (kStageId)Director.current.mainSceneConfig.stageId;
 		// Guide and coin stages take their names from localization keys; every other stage id is
 		// looked up by name in the stage table.
 		switch(stageId)
@@ -40,7 +40,7 @@ public class MainSceneFader : SceneFader
 			stageName = Localization.Get("ui_goldStage");
 			break;
 		default:
-			stageName = CSVManager<StageManager>.sharedManager().getName(UserData.current.stageInUse);
+			stageName = CSVManager<StageManager>.sharedManager().getName(Director.current.mainSceneConfig.stageId);
 			break;
 		}
 		stageNameLabel.text = stageName;

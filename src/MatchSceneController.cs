@@ -25,7 +25,7 @@ public class MatchSceneController : MonoBehaviour
 		}
 		else
 		{
-			SocketManager.sharedManager().startMatch(null, null);
+			SocketManager.sharedManager().startMatch(kBattleType.ranking, null, null);
 		}
 	}
 	
@@ -45,7 +45,7 @@ public class MatchSceneController : MonoBehaviour
 	private void didPressCancelBtn (GameObject btn)
 	{		
 		SocketManager.sharedManager().cancelMatch
-		(
+		(kBattleType.ranking,
 			(successInfo)=>{
 				
 				// The scene is popped only when cancellation succeeds; on failure the match screen
@@ -66,7 +66,7 @@ public class MatchSceneController : MonoBehaviour
 		
 		int roomId = noti.userInfo.intForKey("roomId", 0);
 		string url = noti.userInfo.strForKey("url", string.Empty);
-		int port = noti.userInfo.intForKey("port", 0);
+		int port = noti.userInfo.intForKey("tcpPort", 0);
 		Debug.Log(url + ":" + port);
 		
 		StartCoroutine(connectServer(roomId, url, port));
@@ -89,7 +89,7 @@ public class MatchSceneController : MonoBehaviour
 		cfg.roomId = roomId;
 		
 		// Every entry through matchmaking, online or single, plays stage 11001.
-		UserData.current.stageInUse = 11001; //online stage id
+		cfg.stageId = 11001; //online stage id
 		Director.current.replaceScene("MainScene");
 	}
 	

@@ -47,7 +47,7 @@ public class RankSceneController : MonoBehaviour
 				
 		// Reads the avatar from the menu scene, so the menu controller must still exist underneath
 		// this one.
-		myAvatarSp.spriteName = MenuSceneController.current.avatarSp.spriteName;
+		myAvatarSp.spriteName = AvatarNode.current.myItem.avatarSp.spriteName;
 		myNameLabel.text = UserData.current.nickname;
 		myRankLabel.text = UserData.current.rank.ToString();
 	}

@@ -37,7 +37,7 @@ public class RenamePanel : MonoBehaviour {
 			UserData.current.nickname = nickname;
 			Destroy (this.gameObject);
 			SettingSceneController.current.nameLabel.text = UserData.current.nickname;
-		});
+		}, null);
 	}
 
 	void didPressCancel (GameObject btn) {

@@ -163,7 +163,7 @@ public class RuneSceneStoragePanel : MonoBehaviour {
 			ctrl.equippingPanel.listDirty = true;
 			upgradeConfirm.node.SetActive (false);
 			MoneyNode.refresh ();
-		});
+		}, null);
 	}
 
 	void didPressDecomposeBtn (GameObject btn) {
@@ -189,7 +189,7 @@ public class RuneSceneStoragePanel : MonoBehaviour {
 			ctrl.equippingPanel.listDirty = true;
 			decomposeConfirm.node.SetActive (false);
 			MoneyNode.refresh ();
-		});
+		}, null);
 	}
 
 

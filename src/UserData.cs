@@ -24,6 +24,7 @@ public class UserData : MonoBehaviour {
 	public int rank;
 	public int avatarInUse;
 	public int skinInUse;
+	public bool singleMode;
 	public List<SkinInfo> skinList;
 	public TeamInfo team = new TeamInfo();
 	public List<PropInfo> runeList;
@@ -103,7 +104,7 @@ public class UserData : MonoBehaviour {
 		}
 
 		// The notification is posted even if no field changed.
-		NotificationCenter.DefaultCenter ().postNotification ("didChangeMyInfo");
+		NotificationCenter.DefaultCenter ().postNotification ("didChangeMyInfo", null);
 	}
 
 	public bool hasEnoughMoney(kMoneyType moneyType, int price){

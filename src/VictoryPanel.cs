@@ -33,13 +33,13 @@ public class VictoryPanel : MonoBehaviour
 		var killCnt = Character.current.killCnt;
 		var heavyCnt = Character.current.getHeavy();
 		
-		timeLabel.changeTimeMinSec(0, time);
-		killLabel.changeNumber(0, killCnt);
-		heavyLabel.changeNumber(0, heavyCnt);
+		timeLabel.changeTimeMinSec(0, time, 1);
+		killLabel.changeNumber(0, killCnt, 1);
+		heavyLabel.changeNumber(0, heavyCnt, 1);
 		
 		// The stage sprite name is the stage id as a decimal string, so the atlas needs one sprite
 		// per stage id.
-		stageSp.spriteName	= UserData.current.stageInUse.ToString();
+		stageSp.spriteName	= Director.current.mainSceneConfig.stageId.ToString();
 		
 		AudioPlayer.current.stopMusic();
 		AudioPlayer.current.playSound("Victory", 0.3f);

@@ -28,7 +28,7 @@ public class WeaponItem : PropItem {
         base.refresh();
 
         // Melee weapons carry no count, so the label is hidden for them.
-        if (CSVManager<WeaponManager>.sharedManager().getWeaponType(propInfo.propId) == kWeaponType.melee)
+        if (CSVManager<WeaponManager>.sharedManager().getWeaponType(propInfo.propId) == (int)kWeaponType.melee)
             cntLabel.enabled = false;
         else
             cntLabel.enabled = true;

@@ -4,11 +4,11 @@ using ProtoBuf;
 namespace LanreLix
 {
     /// <summary>
-    /// Wraps one lockstep command as opaque bytes. Their layout is defined by whatever encodes and
-    /// decodes the turn, not here.
+    /// Wraps one lockstep command as opaque bytes, with the user who gave it. The layout of the
+    /// bytes is defined by whatever encodes and decodes the turn, not here.
     /// </summary>
-    [Serializable, ProtoContract(Name = @"MyLockstepCommandProto")]
-    public class MyLockstepCommandProto : IExtensible
+    [Serializable, ProtoContract(Name = @"GeneralLockstepCommandProto")]
+    public class GeneralLockstepCommandProto : IExtensible
     {
         private byte[] _data;
         /// <summary>
@@ -20,6 +20,13 @@ namespace LanreLix
         {
             get { return _data; }
             set { _data = value; }
+        }
+        private int _userId;
+        [ProtoMember(2, IsRequired = true, Name = @"userId", DataFormat = DataFormat.TwosComplement)]
+        public int userId
+        {
+            get { return _userId; }
+            set { _userId = value; }
         }
         private IExtension extensionObject;
         IExtension IExtensible.GetExtensionObject(bool createIfMissing)

@@ -3,28 +3,8 @@ using ProtoBuf;
 
 namespace LanreLix
 {
-	/// <summary>
-	/// Wire contract for the match request: userId is field 1, required, encoded as a plain varint
-	/// (TwosComplement, not zigzag).
-	/// </summary>
-	[Serializable, ProtoContract(Name="StartMatchProtoRequest")]
-	public class StartMatchProtoRequest : IExtensible
-	{
-		private int _userId;
-		[ProtoMember(1, IsRequired=true, Name="userId", DataFormat=DataFormat.TwosComplement)]
-		public int userId
-		{
-			get { return _userId;}
-			set { _userId = value; }
-		}
-		
-		IExtension extensionObject;
-		IExtension IExtensible.GetExtensionObject(bool createIfMissing)
-		{ return Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
-	}
-	
-	[Serializable, ProtoContract(Name="StartMatchProtoResponse")]
-	public class StartMatchProtoResponse : IExtensible
+	[Serializable, ProtoContract(Name="StartMatchV2ProtoResponse")]
+	public class StartMatchV2ProtoResponse : IExtensible
 	{		
 		/// <summary>
 		/// Enum values start at 1 and are written to the wire as-is, so renumbering breaks
@@ -38,7 +18,9 @@ namespace LanreLix
 			[ProtoEnum(Name="SUCCESS", Value=2)] 
 			SUCCESS = 2,
 			[ProtoEnum(Name="ALREADY_IN_MATCH_QUEUE", Value=3)] 
-			ALREADY_IN_MATCH_QUEUE = 3
+			ALREADY_IN_MATCH_QUEUE = 3,
+			[ProtoEnum(Name="NOT_TEAM_LEADER", Value=4)] 
+			NOT_TEAM_LEADER = 4
 		}
 		
 		private ResponseCode _code;
@@ -52,5 +34,5 @@ namespace LanreLix
 		IExtension extensionObject;
 		IExtension IExtensible.GetExtensionObject(bool createIfMissing)
 		{ return Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
-	}	
+	}
 }

@@ -1,0 +1,23 @@
+using System;
+using ProtoBuf;
+
+namespace LanreLix
+{
+    /// <summary>
+    /// Keeps the game channel alive. No reply is expected.
+    /// </summary>
+    [Serializable, ProtoContract(Name = @"HeartbeatProtoRequest")]
+    public class HeartbeatProtoRequest : IExtensible
+    {
+        private int _userId;
+        [ProtoMember(1, IsRequired = true, Name = @"userId", DataFormat = DataFormat.TwosComplement)]
+        public int userId
+        {
+            get { return _userId; }
+            set { _userId = value; }
+        }
+        private IExtension extensionObject;
+        IExtension IExtensible.GetExtensionObject(bool createIfMissing)
+        { return Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+    }
+}

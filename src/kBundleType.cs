@@ -1,0 +1,7 @@
+/// <summary>
+/// Asset bundles kept by BundleLoader.
+/// </summary>
+public enum kBundleType
+{
+    commonData = 0
+}

@@ -1,0 +1,122 @@
+// The start program: stands in for the Unity player. It builds the launch scene (the persistent App
+// object and LaunchSceneController), runs the frame loop, and plays the user from typed commands.
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+static class Program
+{
+	const float FrameTime = 1f / 30f;
+	static readonly BlockingCollection<string> commands = new BlockingCollection<string>();
+
+	static int Main(string[] args)
+	{
+		string exeDir = AppDomain.CurrentDomain.BaseDirectory;
+		string resources = Path.Combine(exeDir, "Resources");
+		string data = Path.Combine(exeDir, "PlayerData");
+		for (int i = 0; i + 1 < args.Length; i += 2) {
+			switch (args[i]) {
+			case "--host": HttpController.host = args[i + 1]; break;
+			case "--data": data = args[i + 1]; break;
+			case "--resources": resources = args[i + 1]; break;
+			case "--version": EngineHost.AppVersion = args[i + 1]; break;
+			default: Console.Error.WriteLine("unknown option " + args[i]); return 2;
+			}
+		}
+		EngineHost.Init(resources, Path.GetFullPath(data));
+		Launch();
+
+		var reader = new Thread(() => {
+			string line;
+			while ((line = Console.ReadLine()) != null) commands.Add(line);
+			commands.CompleteAdding();
+		}) { IsBackground = true };
+		reader.Start();
+
+		float waitLeft = 0;
+		while (!EngineHost.QuitRequested) {
+			var started = DateTime.UtcNow;
+			EngineHost.Frame(FrameTime);
+			if (waitLeft > 0) waitLeft -= FrameTime;
+			else if (commands.TryTake(out string cmd)) waitLeft = Run(cmd);
+			else if (commands.IsCompleted) break;
+			var left = TimeSpan.FromSeconds(FrameTime) - (DateTime.UtcNow - started);
+			if (left > TimeSpan.Zero) Thread.Sleep(left);
+		}
+		EngineHost.Quit();
+		EngineHost.Frame(FrameTime);
+		Console.WriteLine("player quit");
+		return 0;
+	}
+
+	/// <summary>The launch scene: the App object with the app-wide components, then the launch controller.</summary>
+	static void Launch()
+	{
+		SceneManager.LoadScene("LaunchScene");
+		var app = new GameObject("App");
+		foreach (var type in new[] {
+			typeof(NotDestroy), typeof(AppDelegate), typeof(Director), typeof(HttpController), typeof(UserData),
+			typeof(PlayerCache), typeof(AudioPlayer), typeof(LangController), typeof(Guider), typeof(AdsController),
+			typeof(IapController), typeof(ShareController), typeof(GVoiceController), typeof(TextureLoader),
+			typeof(CoroutineHelper), typeof(BundleLoader), typeof(ImageLoader) })
+			app.AddComponent(type);
+	}
+
+	/// <summary>Runs one typed command; answers how many seconds to wait before the next.</summary>
+	static float Run(string line)
+	{
+		var parts = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+		if (parts.Length == 0 || parts[0].StartsWith("#")) return 0;
+		Console.WriteLine("> " + line.Trim());
+		try {
+			switch (parts[0]) {
+			case "click": UICamera.SimulateClick(Find(parts[1])); return 0;
+			case "type": Find(parts[1]).GetComponent<UIInput>().value = parts.Length > 2 ? parts[2] : ""; return 0;
+			case "key": Input.SimulateKeyDown((KeyCode)Enum.Parse(typeof(KeyCode), parts[1])); return 0;
+			case "wait": return float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
+			case "pause": EngineHost.Pause(true); return 0;
+			case "resume": EngineHost.Pause(false); return 0;
+			case "screen": Console.Write(Screen()); return 0;
+			case "quit": Application.Quit(); return 0;
+			default: Console.WriteLine("unknown command: " + parts[0]); return 0;
+			}
+		} catch (Exception e) {
+			Console.WriteLine("command failed: " + e.Message);
+			return 0;
+		}
+	}
+
+	static GameObject Find(string path)
+	{
+		var go = EngineHost.FindByPath(path);
+		if (go == null) throw new ArgumentException("no object at " + path);
+		return go;
+	}
+
+	/// <summary>What the screen shows: the active objects, indented, with their label texts.</summary>
+	static string Screen()
+	{
+		var sb = new StringBuilder("--- screen ---\n");
+		foreach (var root in EngineHost.RootObjects().Where(r => r.activeSelf && r.name != "App"))
+			Print(root.transform, 0, sb);
+		sb.Append("--------------\n");
+		return sb.ToString();
+	}
+
+	static void Print(Transform t, int depth, StringBuilder sb)
+	{
+		sb.Append(' ', depth * 2).Append(t.name);
+		var label = t.GetComponent<UILabel>();
+		if (label != null && label.enabled) sb.Append(": \"").Append(label.text).Append('"');
+		var input = t.GetComponent<UIInput>();
+		if (input != null) sb.Append(" [input \"").Append(input.value).Append("\"]");
+		sb.Append('\n');
+		foreach (Transform child in t)
+			if (child.gameObject.activeSelf) Print(child, depth + 1, sb);
+	}
+}
