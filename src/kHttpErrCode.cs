@@ -6,9 +6,7 @@ public enum kHttpErrCode
 {
     networkError = -99,
     success = 0,
-    badRequest = 1,
     accountTaken = 1001,
     accountNotFound = 1002,
-    wrongPassword = 1003,
-    serverNotFound = 2001
+    wrongPassword = 1003
 }

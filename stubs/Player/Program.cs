@@ -70,7 +70,8 @@ static class Program
 	/// <summary>Runs one typed command; answers how many seconds to wait before the next.</summary>
 	static float Run(string line)
 	{
-		var parts = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+		// A path is the rest of the line, except for type, whose text follows the path after a space.
+		var parts = line.Trim().Split(new[] { ' ' }, line.Trim().StartsWith("type ") ? 3 : 2, StringSplitOptions.RemoveEmptyEntries);
 		if (parts.Length == 0 || parts[0].StartsWith("#")) return 0;
 		Console.WriteLine("> " + line.Trim());
 		try {

@@ -139,8 +139,8 @@ public class UIRoot : MonoBehaviour
 
 	static bool mMaking;
 
-	// Makes "UI Root" (UIRoot) with a child "Camera" (Camera + UICamera) when no root or UI camera
-	// is enabled, as each real scene holds one.
+	// Makes "UI Root" (UIRoot) with a child "Camera" (an orthographic Camera + UICamera) in the
+	// active scene when no root or UI camera is enabled, as each real scene holds one.
 	internal static void EnsureStandIn()
 	{
 		if (mMaking) return;
@@ -163,7 +163,9 @@ public class UIRoot : MonoBehaviour
 				GameObject camGo = new GameObject("Camera");
 				camGo.layer = 5;
 				camGo.transform.parent = root.transform;
-				camGo.AddComponent<Camera>();
+				Camera c = camGo.AddComponent<Camera>();
+				c.orthographic = true;                      // one world unit = one UI pixel
+				c.orthographicSize = root.activeHeight * 0.5f;
 				UICamera cam = camGo.AddComponent<UICamera>();
 				if (cam.isActiveAndEnabled && !UICamera.RawList.Contains(cam)) UICamera.RawList.Add(cam);
 			}

@@ -16,7 +16,6 @@ namespace UnityEngine
         public static string version { get { return EngineHost.AppVersion; } }
         public static RuntimePlatform platform { get { return EngineHost.Platform; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static bool isPlaying { get { return true; } }
 
         public static SystemLanguage systemLanguage
         {

@@ -26,17 +26,11 @@ namespace UnityEngine
             get { return go.tag; }
             set { go.tag = value; }
         }
-        public bool CompareTag(string t) { return go.CompareTag(t); }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-        public T[] GetComponentsInParent<T>() { return go.GetComponentsInParent<T>(); }
 
         public void SendMessage(string methodName) { go.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
@@ -81,11 +75,6 @@ namespace UnityEngine
         {
             if (routine != null && routine.owner == this) routine.Stop();
         }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in coroutines.ToArray())
-                if (c.root == routine) c.Stop();
-        }
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in coroutines.ToArray()) c.Stop();
@@ -101,10 +90,6 @@ namespace UnityEngine
         }
         public void CancelInvoke() { invokes.Clear(); }
         public void CancelInvoke(string methodName) { invokes.RemoveAll(t => t.method == methodName); }
-        public bool IsInvoking(string methodName) { return invokes.Exists(t => t.method == methodName); }
-        public bool IsInvoking() { return invokes.Count > 0; }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     internal sealed class InvokeTimer

@@ -47,7 +47,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator root;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool finished, stopped;
         object waitingFor;
@@ -57,7 +56,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            root = routine;
             stack.Push(routine);
         }
 
@@ -86,7 +84,7 @@ namespace UnityEngine
             if (owner.destroyed || !owner.go.IsLive) { Stop(); return; }
             bool ready;
             try { ready = Ready(); }
-            catch (Exception e) { Debug.LogException(e); Finish(); return; }
+            catch (Exception e) { Debug.LogException(e, "a coroutine of " + owner.GetType().Name); Finish(); return; }
             if (ready) Run();
         }
 
@@ -101,7 +99,7 @@ namespace UnityEngine
                 try { more = top.MoveNext(); }
                 catch (Exception e)
                 {
-                    Debug.LogException(e);
+                    Debug.LogException(e, "coroutine " + top.GetType().Name + " of " + owner.GetType().Name);
                     Finish();
                     return;
                 }

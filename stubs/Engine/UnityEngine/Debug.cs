@@ -14,17 +14,18 @@ namespace UnityEngine
         }
 
         public static void Log(object message) { Write("", message); }
-        public static void Log(object message, Object context) { Write("", message); }
         public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
         public static void LogWarning(object message) { Write("Warning: ", message); }
-        public static void LogWarningFormat(string format, params object[] args) { Write("Warning: ", string.Format(format, args)); }
         public static void LogError(object message) { Write("Error: ", message); }
-        public static void LogError(object message, Object context) { Write("Error: ", message); }
         public static void LogErrorFormat(string format, params object[] args) { Write("Error: ", string.Format(format, args)); }
         // One line on standard output, the stack trace on standard error.
-        public static void LogException(Exception exception)
+        public static void LogException(Exception exception) { LogException(exception, null); }
+
+        // where: the message or coroutine that threw, e.g. "LoginSceneController.Start".
+        internal static void LogException(Exception exception, string where)
         {
-            Write("Error: ", exception == null ? "Null" : exception.GetType().Name + ": " + exception.Message);
+            string what = exception == null ? "Null" : exception.GetType().Name + ": " + exception.Message;
+            Write("Error: ", where != null ? what + " (in " + where + ")" : what);
             if (exception != null) lock (gate) { Console.Error.WriteLine(exception); Console.Error.Flush(); }
         }
     }

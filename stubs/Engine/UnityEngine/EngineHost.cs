@@ -90,10 +90,12 @@ namespace UnityEngine
             if (paused) PlayerPrefs.SaveIfLoaded();
         }
 
-        // OnApplicationQuit to every component, then prefs are written.
+        // OnApplicationQuit to every component, then, as the player shuts down, every object is destroyed
+        // (OnDisable/OnDestroy) and the prefs are written.
         public static void Quit()
         {
             Lifecycle.Broadcast("OnApplicationQuit", null);
+            foreach (GameObject root in SceneData.AllRoots()) Guard(() => Lifecycle.DestroyNow(root));
             PlayerPrefs.SaveIfLoaded();
         }
 
@@ -121,8 +123,5 @@ namespace UnityEngine
             }
             return null;
         }
-
-        // The name of the active scene and of every loaded one, for the host's screen print.
-        public static string ActiveSceneName { get { return SceneData.Active != null ? SceneData.Active.name : null; } }
     }
 }

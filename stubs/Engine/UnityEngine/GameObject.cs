@@ -92,32 +92,18 @@ namespace UnityEngine
                 if (!c.destroyed && type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public Component GetComponent(string typeName)
-        {
-            foreach (Component c in components)
-                if (!c.destroyed && c.GetType().Name == typeName) return c;
-            return null;
-        }
-        public T[] GetComponents<T>()
-        {
-            List<T> list = new List<T>();
-            foreach (Component c in components)
-                if (!c.destroyed && c is T) list.Add((T)(object)c);
-            return list.ToArray();
-        }
 
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive)
+        // active objects only, as Unity's default
+        public T GetComponentInChildren<T>()
         {
             List<T> list = new List<T>();
-            Collect(this, list, includeInactive, true);
+            Collect(this, list, false, true);
             return list.Count > 0 ? list[0] : default(T);
         }
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        public T[] GetComponentsInChildren<T>()
         {
             List<T> list = new List<T>();
-            Collect(this, list, includeInactive, false);
+            Collect(this, list, false, false);
             return list.ToArray();
         }
         static bool Collect<T>(GameObject go, List<T> list, bool includeInactive, bool firstOnly)
@@ -143,13 +129,6 @@ namespace UnityEngine
                 if (c != null && !(c is Object && !IsAlive((Object)(object)c))) return c;
             }
             return default(T);
-        }
-        public T[] GetComponentsInParent<T>()
-        {
-            List<T> list = new List<T>();
-            for (Transform t = tr; t != null; t = t.parentTr)
-                if (t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.GetComponents<T>());
-            return list.ToArray();
         }
 
         // ---- messages ----

@@ -17,7 +17,7 @@ namespace UnityEngine
         // ---- components ----
         internal static Component AddComponent(GameObject go, Type type, Action<Component> beforeAwake)
         {
-            if (go.destroyed) throw new MissingReferenceException("The object of type 'GameObject' has been destroyed");
+            if (go.destroyed) throw new InvalidOperationException("The object of type 'GameObject' has been destroyed");
             if (type == null || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type == typeof(Transform))
             {
                 Debug.LogError("AddComponent: can not add a component of type " + type);
@@ -141,7 +141,7 @@ namespace UnityEngine
                     Forget(mb);
                 }
                 c.destroyed = true;
-                c.go.components.Remove(c);
+                RemoveRef(c.go.components, c);
                 return;
             }
             obj.destroyed = true;
@@ -169,9 +169,16 @@ namespace UnityEngine
                 g.destroyed = true;
             }
             Transform t = go.tr;
-            if (t.parentTr != null) t.parentTr.children.Remove(t);
-            else if (go.sceneData != null) go.sceneData.roots.Remove(go);
+            if (t.parentTr != null) RemoveRef(t.parentTr.children, t);
+            else if (go.sceneData != null) RemoveRef(go.sceneData.roots, go);
             t.parentTr = null;
+        }
+
+        // List.Remove compares with Equals, and destroyed objects all equal null (as in Unity): remove by reference.
+        internal static void RemoveRef<T>(List<T> list, T item) where T : class
+        {
+            int i = list.FindIndex(x => ReferenceEquals(x, item));
+            if (i >= 0) list.RemoveAt(i);
         }
 
         static void Collect(GameObject go, List<GameObject> list)
@@ -243,11 +250,6 @@ namespace UnityEngine
         }
     }
 
-    public class MissingReferenceException : Exception
-    {
-        public MissingReferenceException(string message) : base(message) { }
-    }
-
     // Finds and calls messages by name: instance methods of any access, declared on the component's class or a base
     // class below MonoBehaviour (a virtual override is called through virtual dispatch).
     internal static class Messages
@@ -308,11 +310,11 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                Debug.LogException(e.InnerException ?? e);
+                Debug.LogException(e.InnerException ?? e, mb.GetType().Name + "." + m.Name);
             }
             catch (Exception e)
             {
-                Debug.LogException(e);
+                Debug.LogException(e, mb.GetType().Name + "." + m.Name);
             }
             return null;
         }

@@ -1,11 +1,9 @@
-// Stand-in for UnityEngine's Random: a seeded generator (seed settable) giving floats, ranges and points in a circle.
+// Stand-in for UnityEngine's Random: a generator giving floats, ranges and points in a circle.
 namespace UnityEngine
 {
     public static class Random
     {
         static System.Random rng = new System.Random();
-
-        public static void InitState(int seed) { rng = new System.Random(seed); }
 
         public static float value { get { return (float)rng.NextDouble(); } }
         // float range: both ends included, as Unity's

@@ -12,9 +12,6 @@ namespace UnityEngine
     {
         readonly byte[] data;
         internal TextAsset(string name, byte[] data) { this.name = name; this.data = data; }
-        public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
-
-        public byte[] bytes { get { return data; } }
         public string text
         {
             get
@@ -23,7 +20,6 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(data, skip, data.Length - skip);
             }
         }
-        public override string ToString() { return text; }
 
         // A file under folder named path (without extension), any extension; the usual text ones first.
         internal static string FindFile(string folder, string path)

@@ -66,7 +66,6 @@ namespace UnityEngine
             get { return allow; }
             set { allow = value; }
         }
-        public int priority { get; set; }
     }
 
     // Pending scene loads/unloads, worked through by EngineHost.Frame before Start/Update.
@@ -162,20 +161,12 @@ namespace UnityEngine.SceneManagement
         internal Scene(SceneData data) { this.data = data; }
 
         public string name { get { return data != null ? data.name : null; } }
-        public bool isLoaded { get { return data != null && data.isLoaded; } }
-        public bool IsValid() { return data != null; }
-
-        public static bool operator ==(Scene a, Scene b) { return ReferenceEquals(a.data, b.data); }
-        public static bool operator !=(Scene a, Scene b) { return !(a == b); }
-        public override bool Equals(object o) { return o is Scene && (Scene)o == this; }
-        public override int GetHashCode() { return data != null ? data.GetHashCode() : 0; }
     }
 
     public static class SceneManager
     {
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { SceneOps.QueueLoad(sceneName, mode, true); }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return SceneOps.QueueLoad(sceneName, mode, false); }
 
         public static AsyncOperation UnloadSceneAsync(string sceneName)
@@ -190,7 +181,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public static Scene GetSceneByName(string name) { return new Scene(SceneData.Find(name)); }
-        public static Scene GetActiveScene() { return new Scene(SceneData.Active); }
 
         public static bool SetActiveScene(Scene scene)
         {
@@ -198,7 +188,5 @@ namespace UnityEngine.SceneManagement
             SceneData.Active = scene.data;
             return true;
         }
-
-        public static int sceneCount { get { return SceneData.Loaded.Count; } }
     }
 }

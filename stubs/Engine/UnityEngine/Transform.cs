@@ -42,7 +42,7 @@ namespace UnityEngine
             get { return rotation.eulerAngles; }
             set { rotation = Quaternion.Euler(value); }
         }
-        public Vector3 lossyScale
+        internal Vector3 lossyScale
         {
             get { return parentTr != null ? Vector3.Scale(parentTr.lossyScale, localScl) : localScl; }
         }
@@ -87,35 +87,24 @@ namespace UnityEngine
         }
         static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
         // ---- movement ----
-        public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
         public void Translate(Vector3 translation, Space relativeTo)
         {
             if (relativeTo == Space.World) position += translation;
             else position += TransformDirection(translation);
         }
         public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-        public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
 
-        public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            Quaternion q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self) localRotation = localRot * q;
-            else rotation = q * rotation;
-        }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-        public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z), relativeTo); }
+        // rotates about the object's own axes
+        public void Rotate(Vector3 eulers) { localRotation = localRot * Quaternion.Euler(eulers); }
+        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 
-        public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+        public void LookAt(Vector3 worldPosition)
         {
             Vector3 d = worldPosition - position;
-            if (d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d, worldUp);
+            if (d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d, Vector3.up);
         }
-        public void LookAt(Transform target) { if (target != null) LookAt(target.position, Vector3.up); }
 
         // ---- hierarchy ----
         public Transform parent
@@ -173,7 +162,7 @@ namespace UnityEngine
 
         public Transform GetChild(int index)
         {
-            if (index < 0 || index >= children.Count) throw new UnityException("Transform child out of bounds");
+            if (index < 0 || index >= children.Count) throw new ArgumentOutOfRangeException("index", "Transform child out of bounds");
             return children[index];
         }
 
@@ -194,7 +183,6 @@ namespace UnityEngine
             }
         }
         public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
         public bool IsChildOf(Transform p)
         {
@@ -229,15 +217,5 @@ namespace UnityEngine
         }
 
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
-
-        public void DetachChildren()
-        {
-            foreach (Transform c in children.ToArray()) c.SetParent(null, true);
-        }
-    }
-
-    public class UnityException : Exception
-    {
-        public UnityException(string message) : base(message) { }
     }
 }

@@ -9,7 +9,7 @@ using System.Threading;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         readonly string address;
         volatile bool done;
@@ -19,7 +19,6 @@ namespace UnityEngine
         Texture2D tex;
 
         public WWW(string url) : this(url, null, null) { }
-        public WWW(string url, byte[] postData) : this(url, postData, new Dictionary<string, string>()) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             address = url;
@@ -99,9 +98,7 @@ namespace UnityEngine
         public override bool keepWaiting { get { return !done; } }
         public bool isDone { get { return done; } }
         public float progress { get { return progressValue; } }
-        public string url { get { return address; } }
         public string error { get { return done ? errorText : null; } }
-        public byte[] bytes { get { return done ? data : new byte[0]; } }
         public string text
         {
             get
@@ -136,8 +133,6 @@ namespace UnityEngine
                 return Directory.Exists(path) || File.Exists(path) ? AssetBundle.FromLocation(path) : null;
             }
         }
-
-        public void Dispose() { }
 
         static bool ImageSize(byte[] d, out int w, out int h)
         {

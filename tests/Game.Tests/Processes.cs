@@ -1,0 +1,75 @@
+// Test helpers that run the programs as a user does: the server stand-in and Players, as Mono processes.
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using System.Threading;
+
+sealed class ServerProcess : IDisposable
+{
+	readonly Process process;
+	readonly StringBuilder output = new StringBuilder();
+
+	public ServerProcess(string args = "")
+	{
+		process = Programs.Start("Server.exe", args, output);
+		var end = DateTime.UtcNow.AddSeconds(20);
+		while (!Output.Contains("server ready")) {
+			if (DateTime.UtcNow > end || process.HasExited) throw new Exception("server did not start:\n" + Output);
+			Thread.Sleep(50);
+		}
+	}
+
+	public string Output { get { lock (output) return output.ToString(); } }
+
+	public void Dispose()
+	{
+		if (!process.HasExited) process.Kill();
+		process.WaitForExit();
+	}
+}
+
+static class Programs
+{
+	public static string Bin = AppDomain.CurrentDomain.BaseDirectory;
+
+	public static Process Start(string exe, string args, StringBuilder output)
+	{
+		var info = new ProcessStartInfo("mono", "\"" + Path.Combine(Bin, exe) + "\" " + args) {
+			UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
+			WorkingDirectory = Bin,
+		};
+		var process = new Process { StartInfo = info };
+		DataReceivedEventHandler add = (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
+		process.OutputDataReceived += add;
+		process.ErrorDataReceived += add;
+		process.Start();
+		process.BeginOutputReadLine();
+		process.BeginErrorReadLine();
+		return process;
+	}
+
+	/// <summary>A fresh data folder for a Player (its PlayerPrefs and saved files).</summary>
+	public static string NewData()
+	{
+		var dir = Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		return dir;
+	}
+
+	/// <summary>Runs a Player with the typed commands until it quits; answers all it printed.</summary>
+	public static string Player(string data, params string[] commands) { return Player(data, null, commands); }
+
+	/// <summary>The same, running the given action once the Player has started.</summary>
+	public static string Player(string data, Action meanwhile, params string[] commands)
+	{
+		var output = new StringBuilder();
+		var process = Start("Player.exe", "--host http://127.0.0.1 --data \"" + data + "\"", output);
+		foreach (var command in commands) process.StandardInput.WriteLine(command);
+		if (meanwhile != null) meanwhile();
+		process.StandardInput.WriteLine("quit");
+		if (!process.WaitForExit(120000)) { process.Kill(); throw new TimeoutException("player did not quit:\n" + output); }
+		process.WaitForExit();
+		lock (output) return output.ToString();
+	}
+}
