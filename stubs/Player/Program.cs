@@ -64,7 +64,7 @@ static class Program
 			typeof(PlayerCache), typeof(AudioPlayer), typeof(LangController), typeof(Guider), typeof(AdsController),
 			typeof(IapController), typeof(ShareController), typeof(GVoiceController), typeof(TextureLoader),
 			typeof(CoroutineHelper), typeof(BundleLoader), typeof(ImageLoader) })
-			app.AddComponent(type);
+			EngineHost.AddComponentWired(app, type);
 	}
 
 	/// <summary>Runs one typed command; answers how many seconds to wait before the next.</summary>
@@ -112,9 +112,9 @@ static class Program
 	static void Print(Transform t, int depth, StringBuilder sb)
 	{
 		sb.Append(' ', depth * 2).Append(t.name);
-		var label = t.GetComponent<UILabel>();
+		var label = EngineHost.ComponentOf<UILabel>(t.gameObject);
 		if (label != null && label.enabled) sb.Append(": \"").Append(label.text).Append('"');
-		var input = t.GetComponent<UIInput>();
+		var input = EngineHost.ComponentOf<UIInput>(t.gameObject);
 		if (input != null) sb.Append(" [input \"").Append(input.value).Append("\"]");
 		sb.Append('\n');
 		foreach (Transform child in t)

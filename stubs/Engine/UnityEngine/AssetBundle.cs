@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's AssetBundle: a bundle is a folder (or a single file) on disk; LoadAsset reads a file
-// from it as a TextAsset, by name without extension.
+// from it as a TextAsset, by name without extension. A missing bundle loads blank.
 using System.Collections.Generic;
 using System.IO;
 
@@ -12,9 +12,9 @@ namespace UnityEngine
 
         public static AssetBundle LoadFromFile(string path)
         {
-            if (Directory.Exists(path) || File.Exists(path)) return new AssetBundle(path);
-            Debug.LogError("Unable to open archive file: " + path);
-            return null;
+            // a bundle the project does not hold is missing art: a blank one, holding nothing
+            if (!Directory.Exists(path) && !File.Exists(path)) Debug.Log("[Engine] blank asset bundle for " + path);
+            return new AssetBundle(path);
         }
 
         internal static AssetBundle FromLocation(string path) { return new AssetBundle(path); }

@@ -104,6 +104,9 @@ namespace UnityEngine
         // before Awake runs, as a placeholder scene's are.
         public static Component AddComponentWired(GameObject go, Type type) { return Placeholders.AddWired(go, type); }
 
+        // The component of that type the object has, or null; unlike GetComponent it never adds a blank one.
+        public static T ComponentOf<T>(GameObject go) where T : Component { return (T)go.Lookup(typeof(T)); }
+
         // The root objects of every loaded scene, then those kept by DontDestroyOnLoad.
         public static IEnumerable<GameObject> RootObjects() { return SceneData.AllRoots(); }
 

@@ -88,6 +88,16 @@ namespace UnityEngine
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(Type type)
         {
+            Component found = Lookup(type);
+            // blank-placeholder rule: an engine or plug-in component that the editor would have put on a blank
+            // object is given blank when the code asks for it
+            if (found == null && placeholder && !type.IsAbstract && type != typeof(Transform)
+                && type.Assembly == typeof(Object).Assembly && typeof(Component).IsAssignableFrom(type))
+                found = AddComponent(type);
+            return found;
+        }
+        internal Component Lookup(Type type)
+        {
             foreach (Component c in components)
                 if (!c.destroyed && type.IsInstanceOfType(c)) return c;
             return null;
@@ -125,7 +135,7 @@ namespace UnityEngine
             for (Transform t = tr; t != null; t = t.parentTr)
             {
                 if (!t.gameObject.activeInHierarchy) continue;
-                T c = t.gameObject.GetComponent<T>();
+                T c = (T)(object)t.gameObject.Lookup(typeof(T));
                 if (c != null && !(c is Object && !IsAlive((Object)(object)c))) return c;
             }
             return default(T);
