@@ -25,6 +25,7 @@ public class MenuSceneController : MonoBehaviour
     public GameObject runeBtn;
     public MoneyNode moneyNode;
     public PlayerModel characterModel;
+    public AvatarNode avatarNode;    // the menu's avatar and team node, reached through AvatarNode.current
     private string loadedStageName;
 
     protected void Awake()

@@ -29,6 +29,9 @@ static class Program
 			}
 		}
 		EngineHost.Init(resources, Path.GetFullPath(data));
+		// A battle's players and its gas come from Prefab/Player and Prefab/PoisonGas at run time; nothing wires one.
+		EngineHost.SpawnedTypes.Add(typeof(Player));
+		EngineHost.SpawnedTypes.Add(typeof(PoisonGas));
 		Launch();
 
 		var reader = new Thread(() => {
@@ -92,11 +95,21 @@ static class Program
 		}
 	}
 
+	/// <summary>The object at a path of names; where siblings share a name, the last active one (the topmost).</summary>
 	static GameObject Find(string path)
 	{
-		var go = EngineHost.FindByPath(path);
-		if (go == null) throw new ArgumentException("no object at " + path);
-		return go;
+		var names = path.Trim('/').Split('/');
+		Transform found = null;
+		foreach (var root in EngineHost.RootObjects())
+			if (root.name == names[0] && root.activeSelf) found = root.transform;
+		for (int i = 1; i < names.Length && found != null; i++) {
+			Transform next = null;
+			foreach (Transform child in found)
+				if (child.name == names[i] && child.gameObject.activeSelf) next = child;
+			found = next;
+		}
+		if (found == null) throw new ArgumentException("no object at " + path);
+		return found.gameObject;
 	}
 
 	/// <summary>What the screen shows: the active objects, indented, with their label texts.</summary>

@@ -104,6 +104,15 @@ namespace UnityEngine
         // before Awake runs, as a placeholder scene's are.
         public static Component AddComponentWired(GameObject go, Type type) { return Placeholders.AddWired(go, type); }
 
+        // Component types the game itself spawns at run time (a battle's player, say): the blank-placeholder rule never
+        // fills a wired field of such a type, as the editor never wired one.
+        public static readonly HashSet<Type> SpawnedTypes = new HashSet<Type>();
+        internal static bool IsSpawned(Type t)
+        {
+            foreach (Type s in SpawnedTypes) if (s.IsAssignableFrom(t)) return true;
+            return false;
+        }
+
         // The component of that type the object has, or null; unlike GetComponent it never adds a blank one.
         public static T ComponentOf<T>(GameObject go) where T : Component { return (T)go.Lookup(typeof(T)); }
 

@@ -88,7 +88,13 @@ namespace UnityEngine
             if (ft == typeof(Transform)) return Child(parent, fieldName);
             if (typeof(Component).IsAssignableFrom(ft))
             {
-                if (ft.IsAbstract || chain.Contains(ft) || chain.Count >= MaxDepth) return null;
+                if (ft.IsAbstract) return null;
+                // a project component higher up (a panel's controller): the editor wires that one
+                if (ft.Assembly != typeof(Object).Assembly)
+                    for (Transform t = parent; t != null; t = t.parentTr)
+                        if (t.go.Lookup(ft) != null) return t.go.Lookup(ft);
+                // the types the host names are made by the game at run time, never wired
+                if (chain.Contains(ft) || chain.Count >= MaxDepth || EngineHost.IsSpawned(ft)) return null;
                 Transform child = Child(parent, fieldName);
                 List<Type> deeper = new List<Type>(chain) { ft };
                 return Lifecycle.AddComponent(child.gameObject, ft, comp => Fill(comp, deeper));
