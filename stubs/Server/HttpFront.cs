@@ -16,7 +16,7 @@ public class HttpFront
 	{
 		this.settings = settings;
 		this.store = store;
-		listener.Prefixes.Add(string.Format("http://127.0.0.1:{0}/", settings.httpPort));
+		listener.Prefixes.Add(string.Format("http://{0}:{1}/", settings.ip, settings.httpPort));
 	}
 
 	public void Start()
@@ -69,7 +69,7 @@ public class HttpFront
 			return new LoginSceneController.LoginResp { accountId = account.accountId };
 		}
 		case "game/v1/server":
-			return new LoginSceneController.SelectServerResp { url = "127.0.0.1", port = settings.gamePort, notice = settings.notice };
+			return new LoginSceneController.SelectServerResp { url = settings.ip, port = settings.gamePort, notice = settings.notice };
 		}
 		return null;
 	}

@@ -40,6 +40,14 @@ static class Harness
 		foreach (var dir in Directory.GetDirectories(from)) Copy(dir, Path.Combine(to, Path.GetFileName(dir)));
 	}
 
+	/// <summary>The English text of a key, as the Player shows it.</summary>
+	public static string Text(string key)
+	{
+		Init();
+		Localization.language = "English";
+		return Localization.Get(key);
+	}
+
 	/// <summary>Runs frames until the condition holds; fails after the given seconds of real time.</summary>
 	public static void Pump(Func<bool> until, double seconds = 10)
 	{

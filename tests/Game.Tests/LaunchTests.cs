@@ -17,7 +17,7 @@ public class LaunchTests
 	{
 		using (new ServerProcess("--version 9.0.0")) {
 			var output = Programs.Player(Programs.NewData(), "wait 4", "screen");
-			Assert.Contains("ui_versionUpdate", output);
+			Assert.Contains(Harness.Text("ui_versionUpdate"), output);
 			Assert.DoesNotContain("scene loaded: LoginScene", output);
 		}
 	}
@@ -33,7 +33,7 @@ public class LaunchRetryTests
 			var output = Programs.Player(Programs.NewData(),
 				() => { System.Threading.Thread.Sleep(3000); server = new ServerProcess(); },
 				"wait 2", "screen", "wait 3", "click UI Root/Camera/OSD(Clone)/btn1", "wait 4", "screen");
-			Assert.Contains("ui_httpErrorMessage_networkError", output);
+			Assert.Contains(Harness.Text("ui_httpErrorMessage_networkError"), output);
 			Assert.Contains("scene loaded: LoginScene", output);
 		} finally {
 			if (server != null) server.Dispose();

@@ -3,26 +3,18 @@ using Xunit;
 
 public class LoginTests
 {
-	/// <summary>The English text of a key, as the Player shows it.</summary>
-	static string Text(string key)
-	{
-		Harness.Init();
-		Localization.language = "English";
-		return Localization.Get(key);
-	}
-
 	static int Count(string output, string what) { return Regex.Matches(output, Regex.Escape(what)).Count; }
 
 	static string[] Register(string account, string pw, string confirm)
 	{
-		return new[] { "wait 3",
+		return new[] { "wait 4",
 			"type LoginScene/regPanel/accountInput " + account, "type LoginScene/regPanel/pwInput " + pw,
 			"type LoginScene/regPanel/pwConfirmInput " + confirm, "click LoginScene/regPanel/okBtn", "wait 2", "screen" };
 	}
 
 	static string[] Login(string account, string pw)
 	{
-		return new[] { "wait 3",
+		return new[] { "wait 4",
 			"type LoginScene/loginPanel/accountInput " + account, "type LoginScene/loginPanel/pwInput " + pw,
 			"click LoginScene/loginPanel/loginBtn", "wait 2", "screen" };
 	}
@@ -31,13 +23,13 @@ public class LoginTests
 	public void RegisterChecksItsInputsThenStoresTheAccountOnce()
 	{
 		using (var server = new ServerProcess()) {
-			var output = Programs.Player(Programs.NewData(), "wait 3", "click LoginScene/regPanel/okBtn", "screen",
+			var output = Programs.Player(Programs.NewData(), "wait 4", "click LoginScene/regPanel/okBtn", "screen",
 				"type LoginScene/regPanel/accountInput ann", "click LoginScene/regPanel/okBtn", "screen",
 				"type LoginScene/regPanel/pwInput secret", "type LoginScene/regPanel/pwConfirmInput other",
 				"click LoginScene/regPanel/okBtn", "screen");
-			Assert.Contains("hintLabel: \"" + Text("ui_error_accountEmpty") + "\"", output);
-			Assert.Contains("hintLabel: \"" + Text("ui_error_passwordEmpty") + "\"", output);
-			Assert.Contains("hintLabel: \"" + Text("ui_error_passwordNotMatch") + "\"", output);
+			Assert.Contains("hintLabel: \"" + Harness.Text("ui_error_accountEmpty") + "\"", output);
+			Assert.Contains("hintLabel: \"" + Harness.Text("ui_error_passwordEmpty") + "\"", output);
+			Assert.Contains("hintLabel: \"" + Harness.Text("ui_error_passwordNotMatch") + "\"", output);
 			Assert.DoesNotContain("account/v1/register", server.Output);
 
 			output = Programs.Player(Programs.NewData(), Register("ann", "secret", "secret"));
@@ -45,7 +37,7 @@ public class LoginTests
 			Assert.Contains("POST game/v1/server", server.Output);
 
 			output = Programs.Player(Programs.NewData(), Register("ann", "other", "other"));
-			Assert.Contains(Text("ui_httpErrorMessage_accountTaken"), output);
+			Assert.Contains(Harness.Text("ui_httpErrorMessage_accountTaken"), output);
 			Assert.Equal(1, Count(server.Output, "POST game/v1/server"));
 		}
 	}
@@ -57,7 +49,7 @@ public class LoginTests
 			Programs.Player(Programs.NewData(), Register("bea", "pw", "pw"));
 			var data = Programs.NewData();
 			var output = Programs.Player(data, Login("bea", "wrong"));
-			Assert.Contains(Text("ui_httpErrorMessage_wrongPassword"), output);
+			Assert.Contains(Harness.Text("ui_httpErrorMessage_wrongPassword"), output);
 			Assert.Equal(1, Count(server.Output, "POST game/v1/server"));
 
 			Programs.Player(data, Login("bea", "pw"));

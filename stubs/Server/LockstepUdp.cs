@@ -1,0 +1,246 @@
+// Stand-in for the game's lock-step server: the UDP front (one datagram = one CyveraSocketMessage; the hello is
+// acked to its source) and the turn loop, which every Settings.turnMs emits the next turn of each started room with
+// every player's commands for it, in the order they came, to all players of the room (over UDP, or over the room
+// TCP for a player that switched), and keeps the turns so lost ones can be fetched again.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using LanreLix;
+using ProtoBuf;
+using MessageType = LanreLix.CyveraSocketMessage.MessageType;
+
+public class LockstepUdp
+{
+	const int MaxDatagram = 1024;                 // the client's receive buffer (UdpChannel)
+	static readonly TimeSpan LeaveAfter = TimeSpan.FromSeconds(15);     // a room connection closed this long: the player has left
+	static readonly TimeSpan JoinWithin = TimeSpan.FromSeconds(60);     // a room channel never bound this long after the match: gone
+
+	readonly Settings settings;
+	readonly Store store;
+	readonly Matcher matcher;
+	readonly Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+	int lastRequestId;
+
+	public LockstepUdp(Settings settings, Store store, Matcher matcher)
+	{
+		this.settings = settings;
+		this.store = store;
+		this.matcher = matcher;
+	}
+
+	public void Start()
+	{
+		socket.Bind(new IPEndPoint(IPAddress.Parse(settings.ip), settings.udpPort));
+		new Thread(ReceiveLoop) { IsBackground = true }.Start();
+		new Thread(TurnLoop) { IsBackground = true }.Start();
+	}
+
+	void ReceiveLoop()
+	{
+		var buffer = new byte[65536];
+		while (true) {
+			EndPoint from = new IPEndPoint(IPAddress.Any, 0);
+			int len;
+			try {
+				len = socket.ReceiveFrom(buffer, ref from);
+			} catch (SocketException) {
+				continue;                          // e.g. an ICMP "port unreachable" from a client that has gone
+			}
+			CyveraSocketMessage msg;
+			try {
+				using (var ms = new MemoryStream(buffer, 0, len)) msg = Serializer.Deserialize<CyveraSocketMessage>(ms);
+			} catch (Exception e) {
+				Console.WriteLine("udp: bad datagram from {0}: {1}", from, e.Message);
+				continue;
+			}
+			lock (store) {
+				try {
+					Handle((IPEndPoint)from, msg);
+				} catch (Exception e) {
+					Console.WriteLine("udp {0}: error: {1}", msg.messageType, e);
+				}
+			}
+		}
+	}
+
+	static T Read<T>(CyveraSocketMessage msg)
+	{
+		using (var ms = new MemoryStream(msg.nestedProtoMsg ?? new byte[0])) return Serializer.Deserialize<T>(ms);
+	}
+
+	RoomPlayer Player(int roomId, int userId, out Room room)
+	{
+		matcher.rooms.TryGetValue(roomId, out room);
+		return room == null ? null : room.Find(userId);
+	}
+
+	void Handle(IPEndPoint from, CyveraSocketMessage msg)
+	{
+		Room room;
+		switch (msg.messageType) {
+		case MessageType.SendHelloFC: {
+			var hello = Read<HelloInfoProto>(msg);
+			var p = Player(hello.roomId, hello.userId, out room);
+			if (p == null) {
+				Console.WriteLine("udp SendHelloFC user {0}: room {1} not found, no ack", hello.userId, hello.roomId);
+				return;
+			}
+			p.udp = from;
+			Console.WriteLine("udp SendHelloFC user {0}: room {1}, from {2}, ack {3}", hello.userId, hello.roomId, from, msg.requestId);
+			Send(from, MessageType.UdpAck, new UdpAckProto { userId = hello.userId, requestId = msg.requestId });
+			break;
+		}
+		case MessageType.SendLockstepTurnRequest: {
+			var req = Read<SendLockstepTurnProtoRequest>(msg);
+			var p = Player(req.roomId, req.userId, out room);
+			if (p == null) return;
+			if (!p.useTcp) p.udp = from;
+			Receive(room, p, req);
+			break;
+		}
+		case MessageType.UdpAck:
+		case MessageType.PingServerQueryResponse:
+			break;                                 // the client acks every datagram it gets; nothing to do
+		default:
+			Console.WriteLine("udp {0} from {1}: not a lock-step message", msg.messageType, from);
+			break;
+		}
+	}
+
+	byte[] Datagram(MessageType type, object nested)
+	{
+		var msg = new CyveraSocketMessage {
+			requestId = Interlocked.Increment(ref lastRequestId), messageType = type,
+			code = CyveraSocketMessage.CodeType.Success, nestedProtoMsg = Conn.Encode(nested)
+		};
+		using (var ms = new MemoryStream()) {
+			Serializer.Serialize(ms, msg);
+			return ms.ToArray();
+		}
+	}
+
+	void Send(IPEndPoint to, MessageType type, object nested)
+	{
+		var data = Datagram(type, nested);
+		try { socket.SendTo(data, to); } catch (SocketException e) { Console.WriteLine("udp send to {0} failed: {1}", to, e.Message); }
+	}
+
+	/// <summary>A player's turn (over UDP or the room TCP): its commands go into the turn it names, or into the next
+	/// turn to emit when that one has gone; a player far off the server's turn is told to align (NotifySendDelay).</summary>
+	public void Receive(Room room, RoomPlayer p, SendLockstepTurnProtoRequest req)
+	{
+		if (!room.started || room.over || p.done) return;
+		if (req.turnIdx == p.lastTurnIdx) return;          // the second copy of a UDP datagram
+		p.lastTurnIdx = req.turnIdx;
+		int idx = Math.Max(req.turnIdx, room.serverTurn);
+		if (req.command.Count > 0) {
+			List<GeneralLockstepCommandProto> bucket;
+			if (!room.buckets.TryGetValue(idx, out bucket)) room.buckets[idx] = bucket = new List<GeneralLockstepCommandProto>();
+			foreach (var data in req.command) bucket.Add(new GeneralLockstepCommandProto { userId = p.user.userId, data = data });
+		}
+		if ((req.turnIdx < room.serverTurn - 3 || req.turnIdx > room.serverTurn + 5) && DateTime.Now >= p.nextAlign && p.conn != null) {
+			p.nextAlign = DateTime.Now.AddSeconds(1);
+			TcpFront.Push(p.conn, MessageType.NotifySendDelayServerPush, new NotifySendDelayProtoServerPush { currentServerTurnIdx = room.serverTurn },
+				string.Format("sent turn {0}, server turn {1}", req.turnIdx, room.serverTurn));
+		}
+	}
+
+	void TurnLoop()
+	{
+		while (true) {
+			Thread.Sleep(5);
+			lock (store) {
+				foreach (var room in matcher.rooms.Values.ToList()) {
+					if (room.over) {
+						if (DateTime.Now - room.overAt > TimeSpan.FromSeconds(30)) {
+							matcher.rooms.Remove(room.id);
+							Console.WriteLine("room {0} closed", room.id);
+						}
+						continue;
+					}
+					if (!room.started) {
+						// Players who went away before the start do not hold the others back.
+						if (room.players.Any(p => p.ready) && room.players.All(p => p.ready || Gone(room, p))) Begin(room);
+						else if (room.players.All(p => Gone(room, p))) {
+							foreach (var p in room.players) { p.done = true; p.user.room = null; }
+							CheckOver(room);
+						}
+						continue;
+					}
+					// Turn n goes out one turn after the clients send it, so their commands for it have arrived.
+					while (!room.over && room.clock.ElapsedMilliseconds >= (long)(room.serverTurn + 2) * settings.turnMs) Emit(room);
+				}
+			}
+		}
+	}
+
+	void Emit(Room room)
+	{
+		var turn = new LockstepTurnProto { turnIdx = room.serverTurn };
+		List<GeneralLockstepCommandProto> bucket;
+		if (room.buckets.TryGetValue(room.serverTurn, out bucket)) {
+			turn.lockstepCommands.AddRange(bucket);
+			room.buckets.Remove(room.serverTurn);
+		}
+		// A player who left the room channel and did not come back leaves the game.
+		foreach (var p in room.players) {
+			if (p.done || !Gone(room, p)) continue;
+			turn.lockstepCommands.Add(new GeneralLockstepCommandProto { userId = p.user.userId, data = new[] { (byte)kLockStepAction.exitGame } });
+			p.rank = room.NextLoserRank;
+			p.done = true;
+			p.user.room = null;
+			Console.WriteLine("room {0} turn {1}: user {2} left, exitGame sent (rank {3})", room.id, turn.turnIdx, p.user.userId, p.rank);
+		}
+		room.turns.Add(turn);
+		room.serverTurn++;
+
+		var push = new LockstepTurnProtoServerPush { lockstepTurn = turn };
+		byte[] datagram = Datagram(MessageType.LockstepTurnServerPush, push);
+		foreach (var p in room.players) {
+			if (!p.useTcp && p.udp != null && datagram.Length <= MaxDatagram) {
+				try { socket.SendTo(datagram, p.udp); } catch (SocketException) { }
+			} else if (p.conn != null && !p.conn.closed) {
+				p.conn.Send(MessageType.LockstepTurnServerPush, 0, push);
+			}
+		}
+		if (turn.turnIdx % 200 == 0 || turn.lockstepCommands.Count > 0 && settings.logCommands)
+			Console.WriteLine("room {0} turn {1} relayed: {2} commands to [{3}]", room.id, turn.turnIdx, turn.lockstepCommands.Count,
+				string.Join(",", room.players.Select(p => p.user.userId + (p.useTcp ? "/tcp" : p.udp != null ? "/udp" : "/-"))));
+		if (room.serverTurn >= settings.maxTurns) {
+			Console.WriteLine("room {0}: {1} turns, the game is over", room.id, room.serverTurn);
+			foreach (var p in room.players) if (!p.done) { p.done = true; p.user.room = null; }
+		}
+		CheckOver(room);
+	}
+
+	/// <summary>Every player is told the game starts (StartGame); the turns begin.</summary>
+	public void Begin(Room room)
+	{
+		room.started = true;
+		room.clock.Start();
+		foreach (var p in room.players)
+			TcpFront.Push(p.conn, MessageType.StartGameServerPush, new StartGameProtoServerPush { roomId = room.id }, "room " + room.id);
+	}
+
+	/// <summary>A player without a room connection for a while: closed and not bound again, or never bound.</summary>
+	static bool Gone(Room room, RoomPlayer p)
+	{
+		if (p.conn != null) return false;
+		if (p.leftAt != DateTime.MinValue) return DateTime.Now - p.leftAt > LeaveAfter;
+		return DateTime.Now - room.madeAt > JoinWithin;
+	}
+
+	/// <summary>A room whose players have all finished stops its turns (and is closed a little later).</summary>
+	public void CheckOver(Room room)
+	{
+		if (room.over || room.players.Any(p => !p.done)) return;
+		room.over = true;
+		room.overAt = DateTime.Now;
+		Console.WriteLine("room {0} over after {1} turns: {2}", room.id, room.serverTurn,
+			string.Join(", ", room.players.OrderBy(p => p.rank).Select(p => "user " + p.user.userId + " rank " + p.rank)));
+	}
+}
