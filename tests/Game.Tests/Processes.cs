@@ -12,7 +12,7 @@ sealed class ServerProcess : IDisposable
 
 	public ServerProcess(string args = "")
 	{
-		process = Programs.Start("Server.exe", args, output);
+		process = Programs.Start("Server.exe", "--ip " + Programs.Ip + " " + args, output);
 		var end = DateTime.UtcNow.AddSeconds(20);
 		while (!Output.Contains("server ready")) {
 			if (DateTime.UtcNow > end || process.HasExited) throw new Exception("server did not start:\n" + Output);
@@ -32,6 +32,8 @@ sealed class ServerProcess : IDisposable
 static class Programs
 {
 	public static string Bin = AppDomain.CurrentDomain.BaseDirectory;
+	// The loopback address of the test servers; GAME_TEST_IP gives another, so two test runs can share a machine.
+	public static string Ip = Environment.GetEnvironmentVariable("GAME_TEST_IP") ?? "127.0.0.1";
 
 	public static Process Start(string exe, string args, StringBuilder output)
 	{
@@ -64,7 +66,7 @@ static class Programs
 	public static string Player(string data, Action meanwhile, params string[] commands)
 	{
 		var output = new StringBuilder();
-		var process = Start("Player.exe", "--host http://127.0.0.1 --data \"" + data + "\"", output);
+		var process = Start("Player.exe", "--host http://" + Ip + " --data \"" + data + "\"", output);
 		foreach (var command in commands) process.StandardInput.WriteLine(command);
 		if (meanwhile != null) meanwhile();
 		process.StandardInput.WriteLine("quit");
