@@ -28,6 +28,7 @@ static class Program
 			default: Console.Error.WriteLine("unknown option " + args[i]); return 2;
 			}
 		}
+		AppDomain.CurrentDomain.UnhandledException += (s, e) => Console.WriteLine("Error: " + e.ExceptionObject);
 		EngineHost.Init(resources, Path.GetFullPath(data));
 		// A battle's players and its gas come from Prefab/Player and Prefab/PoisonGas at run time; nothing wires one.
 		EngineHost.SpawnedTypes.Add(typeof(Player));
