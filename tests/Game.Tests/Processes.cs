@@ -51,6 +51,21 @@ static class Programs
 		return process;
 	}
 
+	/// <summary>The typed steps that register a new account and wait for the menu.</summary>
+	public static string[] ToMenu(string account)
+	{
+		return new[] { "wait 4", "type LoginScene/regPanel/accountInput " + account, "type LoginScene/regPanel/pwInput pw",
+			"type LoginScene/regPanel/pwConfirmInput pw", "click LoginScene/regPanel/okBtn", "wait 8" };
+	}
+
+	public static string[] Then(this string[] steps, params string[] more)
+	{
+		var all = new string[steps.Length + more.Length];
+		steps.CopyTo(all, 0);
+		more.CopyTo(all, steps.Length);
+		return all;
+	}
+
 	/// <summary>A fresh data folder for a Player (its PlayerPrefs and saved files).</summary>
 	public static string NewData()
 	{
