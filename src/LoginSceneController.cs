@@ -239,10 +239,7 @@ public class LoginSceneController : MonoBehaviour
         SocketManager.sharedManager().bindUser_gameChannel(delegate (Hashtable successInfo)
         {
             done = true;
-        }, delegate (Hashtable failureInfo)
-        {
-
-        });
+        }, null);
         yield return new WaitUntil(() => done);
     }
 
