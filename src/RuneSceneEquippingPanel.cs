@@ -448,7 +448,9 @@ public class RuneSceneEquippingPanel : MonoBehaviour {
 		}
         PropInfo info = new PropInfo(runeId, 1);
         UserData.current.runeStorage.Add(info);
+        changeItemPrefab.SetActive(true);
         createChangeListItem(info);
+        changeItemPrefab.SetActive(false);
 		changeScrollView.reposition ();
 	}
 

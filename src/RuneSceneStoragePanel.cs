@@ -213,7 +213,9 @@ public class RuneSceneStoragePanel : MonoBehaviour {
 		}
         PropInfo info = new PropInfo(runeId, 1);
         UserData.current.runeStorage.Add(info);
+        itemPrefab.SetActive(true);
         createStorageItem(info);
+        itemPrefab.SetActive(false);
 		scrollview.reposition ();
 	}
 

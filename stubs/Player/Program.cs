@@ -32,6 +32,7 @@ static class Program
 		// A battle's players and its gas come from Prefab/Player and Prefab/PoisonGas at run time; nothing wires one.
 		EngineHost.SpawnedTypes.Add(typeof(Player));
 		EngineHost.SpawnedTypes.Add(typeof(PoisonGas));
+		EditorBuilt();
 		Launch();
 
 		var reader = new Thread(() => {
@@ -70,6 +71,33 @@ static class Program
 			EngineHost.AddComponentWired(app, type);
 	}
 
+	/// <summary>What the editor built into the scenes beyond blank objects: the item templates (hidden) with their item
+	/// component, the rune slots, the skin carousel's camera.</summary>
+	static void EditorBuilt()
+	{
+		Template("ShopSceneTreasurePanel.itemPrefab", typeof(ShopSceneTreasureItem));
+		Template("TreasureSceneController.itemPrefab", typeof(RuneItem_TreasureReward));
+		Template("RuneSceneEquippingPanel.equipItemPrefab", typeof(RuneItem_Equipping));
+		Template("RuneSceneEquippingPanel.changeItemPrefab", typeof(RuneItem_Change));
+		Template("RuneSceneStoragePanel.itemPrefab", typeof(RuneItem_Storage));
+		Template("SkinSceneController.itemPrefab", typeof(SkinItem));
+		EngineHost.Built["RuneSceneEquippingPanel.selectedItem"] = UnityEngine.Object.DestroyImmediate;    // run-time state, empty in the editor
+		EngineHost.Built["RuneSceneStoragePanel.selectedItem"] = UnityEngine.Object.DestroyImmediate;
+		EngineHost.Built["RuneSceneEquippingPanel.slotNode"] = node => {
+			for (int i = 1; i <= 6; i++) new GameObject("slot" + i).transform.SetParent(node.transform, false);
+		};
+		EngineHost.Built["SkinEnvironment"] = env => {
+			var camera = new GameObject("Main Camera") { tag = "MainCamera" };
+			camera.AddComponent<Camera>();
+			camera.transform.SetParent(env.transform, false);
+		};
+	}
+
+	static void Template(string field, Type item)
+	{
+		EngineHost.Built[field] = go => { go.SetActive(false); EngineHost.AddComponentWired(go, item); };
+	}
+
 	/// <summary>Runs one typed command; answers how many seconds to wait before the next.</summary>
 	static float Run(string line)
 	{
@@ -80,6 +108,12 @@ static class Program
 		try {
 			switch (parts[0]) {
 			case "click": UICamera.SimulateClick(Find(parts[1])); return 0;
+			case "drag": {    // the path, then the distance
+				int cut = parts[1].LastIndexOf(' ');
+				float dx = float.Parse(parts[1].Substring(cut + 1), System.Globalization.CultureInfo.InvariantCulture);
+				UICamera.SimulateDrag(Find(parts[1].Substring(0, cut)), new Vector2(dx, 0));
+				return 0;
+			}
 			case "type": Find(parts[1]).GetComponent<UIInput>().value = parts.Length > 2 ? parts[2] : ""; return 0;
 			case "key": Input.SimulateKeyDown((KeyCode)Enum.Parse(typeof(KeyCode), parts[1])); return 0;
 			case "wait": return float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);

@@ -118,8 +118,8 @@ public class UIRoot : MonoBehaviour
 {
 	static readonly List<UIRoot> mList = new List<UIRoot>();
 
-	// The enabled roots. Every real scene has a UI Root; the blank scenes here have none, so the
-	// first use makes one in the active scene (see EnsureStandIn).
+	// The enabled roots. Every real scene has a UI Root with its camera; a blank scene's root is a
+	// root without one, so the first use makes "UI Root" in the active scene (see EnsureStandIn).
 	public static List<UIRoot> list
 	{
 		get
@@ -140,7 +140,7 @@ public class UIRoot : MonoBehaviour
 	static bool mMaking;
 
 	// Makes "UI Root" (UIRoot) with a child "Camera" (an orthographic Camera + UICamera) in the
-	// active scene when no root or UI camera is enabled, as each real scene holds one.
+	// active scene when no UI camera is enabled, as each real scene holds one.
 	internal static void EnsureStandIn()
 	{
 		if (mMaking) return;
@@ -150,7 +150,8 @@ public class UIRoot : MonoBehaviour
 		mMaking = true;
 		try
 		{
-			UIRoot root = mList.Count > 0 ? mList[0] : null;
+			// a blank scene's root is a UI root too (see Placeholders); the camera goes under the stand-in's own
+			UIRoot root = mList.Find(r => r.name == "UI Root");
 			if (root == null)
 			{
 				GameObject go = new GameObject("UI Root");

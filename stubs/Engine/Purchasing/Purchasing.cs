@@ -4,10 +4,11 @@
 // OnPurchaseFailed(product, PaymentDeclined) - never ProcessPurchase - unless a test has set the
 // stand-in-only switch UnityPurchasing.TestPaysNextPurchase, which makes the next purchase alone
 // be paid (ProcessPurchase with a made-up receipt). Nothing outside tests sets it.
-// ProductCatalog.LoadDefaultCatalog gives the editor-made catalog, which does not exist here, so
-// it is empty.
+// ProductCatalog.LoadDefaultCatalog reads the editor-made catalog, Resources/IAPProductCatalog
+// (JSON), for its products' ids and types; without it the catalog is empty.
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 
 namespace UnityEngine.Purchasing
 {
@@ -267,7 +268,15 @@ namespace UnityEngine.Purchasing
 
 		public ICollection<ProductCatalogItem> allProducts { get { return items; } }
 
-		// The catalog is an editor-made asset that the project does not hold: no items.
-		public static ProductCatalog LoadDefaultCatalog() { return new ProductCatalog(); }
+		// Each product of the catalog asset, an object that starts {"id": "...", "type": N (a ProductType).
+		public static ProductCatalog LoadDefaultCatalog()
+		{
+			ProductCatalog catalog = new ProductCatalog();
+			TextAsset asset = Resources.Load("IAPProductCatalog") as TextAsset;
+			if (asset == null) return catalog;
+			foreach (Match m in Regex.Matches(asset.text, "\\{\\s*\"id\"\\s*:\\s*\"([^\"]*)\"\\s*,\\s*\"type\"\\s*:\\s*(\\d+)"))
+				catalog.items.Add(new ProductCatalogItem { id = m.Groups[1].Value, type = (ProductType)int.Parse(m.Groups[2].Value) });
+			return catalog;
+		}
 	}
 }

@@ -113,6 +113,11 @@ namespace UnityEngine
             return false;
         }
 
+        // What the editor built beyond blank objects, by "Class.field" or scene name: the host's action shapes the
+        // field's new blank object (an item template's item component, a node's slots) before the owner's Awake, or
+        // the scene's root object (a camera in it) before the scene's Awake.
+        public static readonly Dictionary<string, Action<GameObject>> Built = new Dictionary<string, Action<GameObject>>();
+
         // The component of that type the object has, or null; unlike GetComponent it never adds a blank one.
         public static T ComponentOf<T>(GameObject go) where T : Component { return (T)go.Lookup(typeof(T)); }
 

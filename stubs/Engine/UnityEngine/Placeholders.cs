@@ -1,7 +1,9 @@
 // Part of the UnityEngine stand-in (no Unity counterpart): the blank-placeholder rule. Scenes and prefabs are not
 // written, so a scene or prefab is made as a GameObject named after it carrying the project's component of that name
 // (scene "XScene" -> XSceneController), whose editor-wired fields (public or [SerializeField], of GameObject or
-// Component types, on the project's own classes) are filled with blank children named after the field, before Awake.
+// Component types, on the project's own classes) are filled with blank children named after the field, before Awake;
+// a [Serializable] group of such fields gets a child named after it. A scene with a controller is a UI scene and also
+// carries NGUI's UIRoot. What the editor built beyond that, the host adds through EngineHost.Built.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -36,6 +38,10 @@ namespace UnityEngine
             scene.placeholder = true;
             Type t = FindProjectComponent(scene.name + "Controller") ?? FindProjectComponent(scene.name);
             GameObject root = Build(scene.name, t);
+            // a scene with a controller is a UI scene: its objects sit under NGUI's UI root, as the editor lays them out
+            if (t != null) Lifecycle.AddComponent(root, typeof(UIRoot), null);
+            Action<GameObject> shape;
+            if (EngineHost.Built.TryGetValue(scene.name, out shape)) shape(root);
             root.MoveToScene(scene);
             if (root.IsLive) Lifecycle.LiveChanged(root, true);
         }
@@ -64,18 +70,24 @@ namespace UnityEngine
             return c;
         }
 
-        static void Fill(Component c, List<Type> chain)
+        static void Fill(Component c, List<Type> chain) { Fill(c, c.transform, chain); }
+
+        // The owner's wired fields, filled with blank children of at.
+        static void Fill(object owner, Transform at, List<Type> chain)
         {
             List<Type> types = new List<Type>();
-            for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType) types.Insert(0, t);
+            for (Type t = owner.GetType(); t != typeof(object) && t.Assembly != typeof(Object).Assembly; t = t.BaseType) types.Insert(0, t);
             foreach (Type t in types)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (!Fields.IsSerialized(f)) continue;
-                    object current = f.GetValue(c);
+                    object current = f.GetValue(owner);
                     if (current != null && !(current is Object && !Object.IsAlive((Object)current))) continue;
-                    object value = Make(c.transform, f.Name, f.FieldType, chain);
-                    if (value != null) f.SetValue(c, value);
+                    object value = Make(at, f.Name, f.FieldType, chain);
+                    if (value != null) f.SetValue(owner, value);
+                    Action<GameObject> shape;
+                    if (value is Object && EngineHost.Built.TryGetValue(t.Name + "." + f.Name, out shape))
+                        shape(value is GameObject ? (GameObject)value : ((Component)value).gameObject);
                 }
         }
 
@@ -108,7 +120,13 @@ namespace UnityEngine
                 return asset;
             }
             if (!ft.IsValueType && !ft.IsAbstract && ft.IsDefined(typeof(SerializableAttribute), false) && ft.GetConstructor(Type.EmptyTypes) != null)
-                return Activator.CreateInstance(ft);
+            {
+                // a group of wired fields (a panel's confirm dialog, say) gets a child named after it holding them
+                object group = Activator.CreateInstance(ft);
+                foreach (FieldInfo f in ft.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (typeof(Object).IsAssignableFrom(f.FieldType) && Fields.IsSerialized(f)) { Fill(group, Child(parent, fieldName), chain); break; }
+                return group;
+            }
             return null;
         }
 
