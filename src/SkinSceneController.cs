@@ -49,10 +49,6 @@ public class SkinSceneController : MonoBehaviour
 		refreshSkinDetail (spinPanel.selectedSkin);
 	}
 
-	// Update is called once per frame
-	void Update () {
-	}
-
 	/// <summary>
 	/// Fills the detail labels from the skin table. The price is shown only while the skin is
 	/// locked.

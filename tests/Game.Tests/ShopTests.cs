@@ -109,6 +109,7 @@ public class ShopTests
 			Assert.Contains("NotEnoughMoney(Clone)", screens[2]);
 			Assert.Equal("", Root(screens[2], "SkinScene"));
 			Assert.Contains("400002Color1@Prefab(Clone)", Root(screens[2], "MenuEnvironment"));
+			Assert.DoesNotContain("400001Color1@Prefab(Clone)", Root(screens[2], "MenuEnvironment"));
 			Assert.Contains("coinLabel: \"200\"", Root(screens[2], "MenuScene"));
 		}
 	}
