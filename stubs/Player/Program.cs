@@ -32,6 +32,14 @@ static class Program
 		// A battle's players and its gas come from Prefab/Player and Prefab/PoisonGas at run time; nothing wires one.
 		EngineHost.SpawnedTypes.Add(typeof(Player));
 		EngineHost.SpawnedTypes.Add(typeof(PoisonGas));
+		// The settings scene's toggles call the controller's handlers from their onChange lists, set in the editor.
+		EngineHost.EditorWiring[typeof(SettingSceneController)] = c => {
+			var s = (SettingSceneController)c;
+			EventDelegate.Add(s.soundToggle.onChange, s.onSoundToggleChange);
+			EventDelegate.Add(s.musicToggle.onChange, s.onMusicToggleChange);
+			EventDelegate.Add(s.joyStickToggle.onChange, s.onJoyStickToggleChange);
+			EventDelegate.Add(s.voiceToggle.onChange, s.onVoiceToggleChange);
+		};
 		Launch();
 
 		var reader = new Thread(() => {
@@ -74,13 +82,13 @@ static class Program
 	static float Run(string line)
 	{
 		// A path is the rest of the line, except for type, whose text follows the path after a space.
-		var parts = line.Trim().Split(new[] { ' ' }, line.Trim().StartsWith("type ") ? 3 : 2, StringSplitOptions.RemoveEmptyEntries);
+		var parts = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
 		if (parts.Length == 0 || parts[0].StartsWith("#")) return 0;
 		Console.WriteLine("> " + line.Trim());
 		try {
 			switch (parts[0]) {
 			case "click": UICamera.SimulateClick(Find(parts[1])); return 0;
-			case "type": Find(parts[1]).GetComponent<UIInput>().value = parts.Length > 2 ? parts[2] : ""; return 0;
+			case "type": TypeInto(line.Trim().Substring(5)); return 0;
 			case "key": Input.SimulateKeyDown((KeyCode)Enum.Parse(typeof(KeyCode), parts[1])); return 0;
 			case "wait": return float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
 			case "pause": EngineHost.Pause(true); return 0;
@@ -95,7 +103,23 @@ static class Program
 		}
 	}
 
-	/// <summary>The object at a path of names; where siblings share a name, the last active one (the topmost).</summary>
+	/// <summary>Types into the input at the path; the text follows it after a space (a path may hold spaces: `UI Root/…`).</summary>
+	static void TypeInto(string pathAndText)
+	{
+		for (int i = pathAndText.IndexOf(' '); ; i = pathAndText.IndexOf(' ', i + 1)) {
+			string path = i < 0 ? pathAndText : pathAndText.Substring(0, i);
+			if (i >= 0 && TryFind(path) == null) continue;
+			Find(path).GetComponent<UIInput>().value = i < 0 ? "" : pathAndText.Substring(i + 1);
+			return;
+		}
+	}
+
+	static GameObject TryFind(string path)
+	{
+		try { return Find(path); } catch (ArgumentException) { return null; }
+	}
+
+	/// <summary>The object at a path of names; where siblings share a name, the last active one (the topmost), or the N-th.</summary>
 	static GameObject Find(string path)
 	{
 		var names = path.Trim('/').Split('/');
@@ -103,10 +127,16 @@ static class Program
 		foreach (var root in EngineHost.RootObjects())
 			if (root.name == names[0] && root.activeSelf) found = root.transform;
 		for (int i = 1; i < names.Length && found != null; i++) {
+			// `name#N`: the N-th active sibling of that name (rows of a list), counted from 1
+			int hash = names[i].LastIndexOf('#'), nth = 0;
+			string name = hash > 0 && int.TryParse(names[i].Substring(hash + 1), out nth) ? names[i].Substring(0, hash) : names[i];
 			Transform next = null;
 			foreach (Transform child in found)
-				if (child.name == names[i] && child.gameObject.activeSelf) next = child;
-			found = next;
+				if (child.name == name && child.gameObject.activeSelf) {
+					next = child;
+					if (--nth == 0) break;
+				}
+			found = nth > 0 ? null : next;
 		}
 		if (found == null) throw new ArgumentException("no object at " + path);
 		return found.gameObject;
@@ -129,6 +159,10 @@ static class Program
 		if (label != null && label.enabled) sb.Append(": \"").Append(label.text).Append('"');
 		var input = EngineHost.ComponentOf<UIInput>(t.gameObject);
 		if (input != null) sb.Append(" [input \"").Append(input.value).Append("\"]");
+		var toggle = EngineHost.ComponentOf<UIToggle>(t.gameObject);
+		if (toggle != null) sb.Append(toggle.value ? " [on]" : " [off]");
+		var bar = EngineHost.ComponentOf<UIProgressBar>(t.gameObject);
+		if (bar != null) sb.Append(" [bar ").Append(bar.value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture)).Append(']');
 		sb.Append('\n');
 		foreach (Transform child in t)
 			if (child.gameObject.activeSelf) Print(child, depth + 1, sb);

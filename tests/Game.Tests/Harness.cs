@@ -40,11 +40,11 @@ static class Harness
 		foreach (var dir in Directory.GetDirectories(from)) Copy(dir, Path.Combine(to, Path.GetFileName(dir)));
 	}
 
-	/// <summary>The English text of a key, as the Player shows it.</summary>
-	public static string Text(string key)
+	/// <summary>The text of a key in a language (English by default), as the Player shows it.</summary>
+	public static string Text(string key, string language = "English")
 	{
 		Init();
-		Localization.language = "English";
+		Localization.language = language;
 		return Localization.Get(key);
 	}
 

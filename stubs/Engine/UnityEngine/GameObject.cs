@@ -12,6 +12,7 @@ namespace UnityEngine
         internal bool activeSelfFlag = true;
         internal SceneData sceneData;      // null: an asset (prefab), outside every scene
         internal bool placeholder;         // made by the blank-placeholder rule
+        internal bool blankField;          // a placeholder made for a GameObject field (an item template), or its copy
         string tagName = "Untagged";
 
         public GameObject() : this("New Game Object") { }
@@ -94,6 +95,11 @@ namespace UnityEngine
             if (found == null && placeholder && !type.IsAbstract && type != typeof(Transform)
                 && type.Assembly == typeof(Object).Assembly && typeof(Component).IsAssignableFrom(type))
                 found = AddComponent(type);
+            // and the object the editor wired into a GameObject field (an item template, copied per list row)
+            // carried the project component the code asks it for: given wired, as a placeholder scene's
+            else if (found == null && blankField && !type.IsAbstract && typeof(MonoBehaviour).IsAssignableFrom(type)
+                && !EngineHost.IsSpawned(type))
+                found = Placeholders.AddWired(this, type);
             return found;
         }
         internal Component Lookup(Type type)

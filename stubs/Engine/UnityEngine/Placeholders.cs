@@ -2,6 +2,8 @@
 // written, so a scene or prefab is made as a GameObject named after it carrying the project's component of that name
 // (scene "XScene" -> XSceneController), whose editor-wired fields (public or [SerializeField], of GameObject or
 // Component types, on the project's own classes) are filled with blank children named after the field, before Awake.
+// A blank child made for a GameObject field (an item template) and its copies give a wired project component when the
+// code asks them for one, as the editor's object carried it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -77,6 +79,8 @@ namespace UnityEngine
                     object value = Make(c.transform, f.Name, f.FieldType, chain);
                     if (value != null) f.SetValue(c, value);
                 }
+            Action<Component> wire;
+            if (EngineHost.EditorWiring.TryGetValue(c.GetType(), out wire)) wire(c);
         }
 
         static object Make(Transform parent, string fieldName, Type ft, List<Type> chain)
@@ -84,7 +88,12 @@ namespace UnityEngine
             if (ft == typeof(string)) return "";
             if (ft.IsArray) return Array.CreateInstance(ft.GetElementType(), 0);
             if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(ft);
-            if (ft == typeof(GameObject)) return Child(parent, fieldName).gameObject;
+            if (ft == typeof(GameObject))
+            {
+                GameObject go = Child(parent, fieldName).gameObject;
+                go.blankField = true;
+                return go;
+            }
             if (ft == typeof(Transform)) return Child(parent, fieldName);
             if (typeof(Component).IsAssignableFrom(ft))
             {
