@@ -4,6 +4,8 @@
 // Component types, on the project's own classes) are filled with blank children named after the field, before Awake;
 // a [Serializable] group of such fields gets a child named after it. A scene with a controller is a UI scene and also
 // carries NGUI's UIRoot. What the editor built beyond that, the host adds through EngineHost.Built.
+// A blank child made for a GameObject field (an item template) and its copies give a wired project component when the
+// code asks them for one, as the editor's object carried it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -70,7 +72,12 @@ namespace UnityEngine
             return c;
         }
 
-        static void Fill(Component c, List<Type> chain) { Fill(c, c.transform, chain); }
+        static void Fill(Component c, List<Type> chain)
+        {
+            Fill(c, c.transform, chain);
+            Action<Component> wire;
+            if (EngineHost.EditorWiring.TryGetValue(c.GetType(), out wire)) wire(c);
+        }
 
         // The owner's wired fields, filled with blank children of at.
         static void Fill(object owner, Transform at, List<Type> chain)
@@ -96,7 +103,12 @@ namespace UnityEngine
             if (ft == typeof(string)) return "";
             if (ft.IsArray) return Array.CreateInstance(ft.GetElementType(), 0);
             if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(ft);
-            if (ft == typeof(GameObject)) return Child(parent, fieldName).gameObject;
+            if (ft == typeof(GameObject))
+            {
+                GameObject go = Child(parent, fieldName).gameObject;
+                go.blankField = true;
+                return go;
+            }
             if (ft == typeof(Transform)) return Child(parent, fieldName);
             if (typeof(Component).IsAssignableFrom(ft))
             {
