@@ -396,10 +396,9 @@ public class TcpChannel : SocketChannel
         request.needResend = needResend;
 		request.successAction = success;
 		request.failureAction = failure;
-		// The request is sent and its timer started before it is added to the list.
-		request.send (true);
-
+		// Listed before it is sent, so a reply that comes back at once finds it.
 		requests.Add (request);
+		request.send (true);
 	}
 
 	/// <summary>
@@ -483,9 +482,11 @@ public class TcpChannel : SocketChannel
 						return rq.requestId == requestId;
 					});
 
+					// Unlisted before its callback is queued, so the callback's own requests (added on the
+					// main thread) never race this removal.
 					if (request != null) {
-						request.runSuccessAction (info);
 						requests.Remove (request);
+						request.runSuccessAction (info);
 					}
 				}
 			} 
@@ -541,8 +542,8 @@ public class TcpChannel : SocketChannel
         });
 
         if (request != null) {
-            request.runFailureAction(info);
             requests.Remove(request);
+            request.runFailureAction(info);
         }
     }
 

@@ -82,11 +82,12 @@ public class TcpRequest : SocketRequest
 			// The length prefix written here is the 4-byte big-endian header TcpChannel reads
 			// back.
 			ProtoBuf.Serializer.SerializeWithLengthPrefix<LanreLix.CyveraSocketMessage> (stream, msg, ProtoBuf.PrefixStyle.Fixed32BigEndian);
-			channel.sendTcpData (stream);
-
+			// The timer starts first, so a reply that comes back at once stops it.
 			if (hasResponse) {
 				startTimer ();
 			}
+
+			channel.sendTcpData (stream);
 		}
 
 		if (hangUI) {

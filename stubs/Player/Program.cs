@@ -32,6 +32,8 @@ static class Program
 		// A battle's players and its gas come from Prefab/Player and Prefab/PoisonGas at run time; nothing wires one.
 		EngineHost.SpawnedTypes.Add(typeof(Player));
 		EngineHost.SpawnedTypes.Add(typeof(PoisonGas));
+		// The menu's matching panel and its cancel button are hidden until a match starts, a kick button until refreshed.
+		EngineHost.HiddenAtStart.UnionWith(new[] { "AvatarNode.matchingPanel", "AvatarNode.cancelMatchBtn", "AvatarNodePlayerItem.kickBtn" });
 		Launch();
 
 		var reader = new Thread(() => {
@@ -74,13 +76,13 @@ static class Program
 	static float Run(string line)
 	{
 		// A path is the rest of the line, except for type, whose text follows the path after a space.
-		var parts = line.Trim().Split(new[] { ' ' }, line.Trim().StartsWith("type ") ? 3 : 2, StringSplitOptions.RemoveEmptyEntries);
+		var parts = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
 		if (parts.Length == 0 || parts[0].StartsWith("#")) return 0;
 		Console.WriteLine("> " + line.Trim());
 		try {
 			switch (parts[0]) {
 			case "click": UICamera.SimulateClick(Find(parts[1])); return 0;
-			case "type": Find(parts[1]).GetComponent<UIInput>().value = parts.Length > 2 ? parts[2] : ""; return 0;
+			case "type": TypeInto(parts[1]); return 0;
 			case "key": Input.SimulateKeyDown((KeyCode)Enum.Parse(typeof(KeyCode), parts[1])); return 0;
 			case "wait": return float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
 			case "pause": EngineHost.Pause(true); return 0;
@@ -95,8 +97,17 @@ static class Program
 		}
 	}
 
+	/// <summary>Types into an input; its path may hold spaces (UI Root/...): it is the shortest leading part that names an object.</summary>
+	static void TypeInto(string rest)
+	{
+		for (int i = rest.IndexOf(' '); ; i = rest.IndexOf(' ', i + 1)) {
+			var go = i < 0 ? Find(rest) : Find(rest.Substring(0, i), false);
+			if (go != null) { go.GetComponent<UIInput>().value = i < 0 ? "" : rest.Substring(i + 1); return; }
+		}
+	}
+
 	/// <summary>The object at a path of names; where siblings share a name, the last active one (the topmost).</summary>
-	static GameObject Find(string path)
+	static GameObject Find(string path, bool required = true)
 	{
 		var names = path.Trim('/').Split('/');
 		Transform found = null;
@@ -108,8 +119,8 @@ static class Program
 				if (child.name == names[i] && child.gameObject.activeSelf) next = child;
 			found = next;
 		}
-		if (found == null) throw new ArgumentException("no object at " + path);
-		return found.gameObject;
+		if (found == null && required) throw new ArgumentException("no object at " + path);
+		return found == null ? null : found.gameObject;
 	}
 
 	/// <summary>What the screen shows: the active objects, indented, with their label texts.</summary>

@@ -65,13 +65,62 @@ static class Programs
 	/// <summary>The same, running the given action once the Player has started.</summary>
 	public static string Player(string data, Action meanwhile, params string[] commands)
 	{
-		var output = new StringBuilder();
-		var process = Start("Player.exe", "--host http://" + Ip + " --data \"" + data + "\"", output);
+		using (var player = new PlayerProcess(data, commands)) {
+			if (meanwhile != null) meanwhile();
+			return player.Quit();
+		}
+	}
+}
+
+/// <summary>A Player that stays up while the test types into it (and into another Player).</summary>
+sealed class PlayerProcess : IDisposable
+{
+	readonly Process process;
+	readonly StringBuilder output = new StringBuilder();
+
+	public PlayerProcess(string data, params string[] commands)
+	{
+		process = Programs.Start("Player.exe", "--host http://" + Programs.Ip + " --data \"" + data + "\"", output);
+		Type(commands);
+	}
+
+	public string Output { get { lock (output) return output.ToString(); } }
+
+	public void Type(params string[] commands)
+	{
+		if (process.HasExited) throw new InvalidOperationException("the player has quit:\n" + Output);
 		foreach (var command in commands) process.StandardInput.WriteLine(command);
-		if (meanwhile != null) meanwhile();
-		process.StandardInput.WriteLine("quit");
-		if (!process.WaitForExit(120000)) { process.Kill(); throw new TimeoutException("player did not quit:\n" + output); }
+	}
+
+	/// <summary>Types the commands and a screen; answers that screen once it is printed.</summary>
+	public string Screen(params string[] commands)
+	{
+		int shown = Output.Split(new[] { "--- screen ---" }, StringSplitOptions.None).Length;
+		Type(commands);
+		Type("screen");
+		var end = DateTime.UtcNow.AddSeconds(90);
+		string[] screens;
+		while ((screens = Output.Split(new[] { "--- screen ---" }, StringSplitOptions.None)).Length <= shown
+			|| !screens[shown].Contains("--------------")) {
+			if (DateTime.UtcNow > end || process.HasExited) throw new TimeoutException("no screen:\n" + Output);
+			Thread.Sleep(100);
+		}
+		return screens[shown].Replace("\r", "");
+	}
+
+	/// <summary>Quits the Player; answers all it printed.</summary>
+	public string Quit()
+	{
+		Type("quit");
+		if (!process.WaitForExit(120000)) { process.Kill(); throw new TimeoutException("player did not quit:\n" + Output); }
 		process.WaitForExit();
-		lock (output) return output.ToString();
+		return Output;
+	}
+
+	public void Dispose()
+	{
+		if (process.HasExited) return;
+		try { Type("quit"); } catch (IOException) { }
+		if (!process.WaitForExit(20000)) process.Kill();
 	}
 }

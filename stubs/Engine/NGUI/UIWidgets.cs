@@ -118,8 +118,8 @@ public class UIRoot : MonoBehaviour
 {
 	static readonly List<UIRoot> mList = new List<UIRoot>();
 
-	// The enabled roots. Every real scene has a UI Root; the blank scenes here have none, so the
-	// first use makes one in the active scene (see EnsureStandIn).
+	// The enabled roots. Every real scene has a UI Root; a blank scene's root object carries one
+	// for the scene's UI, and the first use makes a "UI Root" with the UI camera (see EnsureStandIn).
 	public static List<UIRoot> list
 	{
 		get
@@ -150,7 +150,8 @@ public class UIRoot : MonoBehaviour
 		mMaking = true;
 		try
 		{
-			UIRoot root = mList.Count > 0 ? mList[0] : null;
+			// the camera gets a "UI Root" of its own; a placeholder scene's root (a UIRoot too) holds the scene's UI
+			UIRoot root = mList.Find(r => r.name == "UI Root");
 			if (root == null)
 			{
 				GameObject go = new GameObject("UI Root");

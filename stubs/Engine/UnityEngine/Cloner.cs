@@ -62,6 +62,7 @@ namespace UnityEngine
             dst.layer = src.layer;
             dst.tag = src.tag;
             dst.placeholder = src.placeholder;
+            dst.template = src.template;
             map[src] = dst;
             Transform st = src.tr, dt = dst.tr;
             dt.localPosition = st.localPosition;

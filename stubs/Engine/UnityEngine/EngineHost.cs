@@ -113,6 +113,10 @@ namespace UnityEngine
             return false;
         }
 
+        // Wired objects the editor saved inactive, as "Type.field" (AvatarNode.matchingPanel): the blank-placeholder
+        // rule makes them inactive.
+        public static readonly HashSet<string> HiddenAtStart = new HashSet<string>();
+
         // The component of that type the object has, or null; unlike GetComponent it never adds a blank one.
         public static T ComponentOf<T>(GameObject go) where T : Component { return (T)go.Lookup(typeof(T)); }
 

@@ -12,6 +12,7 @@ namespace UnityEngine
         internal bool activeSelfFlag = true;
         internal SceneData sceneData;      // null: an asset (prefab), outside every scene
         internal bool placeholder;         // made by the blank-placeholder rule
+        internal bool template;            // a blank item prefab (a wired field named ...Prefab) and its clones
         string tagName = "Untagged";
 
         public GameObject() : this("New Game Object") { }
@@ -94,6 +95,10 @@ namespace UnityEngine
             if (found == null && placeholder && !type.IsAbstract && type != typeof(Transform)
                 && type.Assembly == typeof(Object).Assembly && typeof(Component).IsAssignableFrom(type))
                 found = AddComponent(type);
+            // an item prefab carries the project component its clones are asked for (the list's item component)
+            else if (found == null && template && !type.IsAbstract && type.Assembly != typeof(Object).Assembly
+                && typeof(Component).IsAssignableFrom(type))
+                found = Placeholders.AddWired(this, type);
             return found;
         }
         internal Component Lookup(Type type)

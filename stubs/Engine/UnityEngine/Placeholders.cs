@@ -2,6 +2,8 @@
 // written, so a scene or prefab is made as a GameObject named after it carrying the project's component of that name
 // (scene "XScene" -> XSceneController), whose editor-wired fields (public or [SerializeField], of GameObject or
 // Component types, on the project's own classes) are filled with blank children named after the field, before Awake.
+// A blank GameObject in a field named ...Prefab is an item prefab: it and its clones carry, wired, the project
+// component the code asks them for (GameObject.GetComponent), as the editor's item prefab would.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -36,6 +38,8 @@ namespace UnityEngine
             scene.placeholder = true;
             Type t = FindProjectComponent(scene.name + "Controller") ?? FindProjectComponent(scene.name);
             GameObject root = Build(scene.name, t);
+            // a scene with a controller has its UI under a UI Root (NGUI's MoneyNode.refresh walks the roots' children)
+            if (t != null) Lifecycle.AddComponent(root, typeof(UIRoot), null);
             root.MoveToScene(scene);
             if (root.IsLive) Lifecycle.LiveChanged(root, true);
         }
@@ -68,15 +72,20 @@ namespace UnityEngine
         {
             List<Type> types = new List<Type>();
             for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType) types.Insert(0, t);
-            foreach (Type t in types)
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (!Fields.IsSerialized(f)) continue;
-                    object current = f.GetValue(c);
-                    if (current != null && !(current is Object && !Object.IsAlive((Object)current))) continue;
-                    object value = Make(c.transform, f.Name, f.FieldType, chain);
-                    if (value != null) f.SetValue(c, value);
-                }
+            foreach (Type t in types) FillFields(c, t, c.transform, chain);
+        }
+
+        static void FillFields(object obj, Type t, Transform parent, List<Type> chain)
+        {
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (!Fields.IsSerialized(f)) continue;
+                object current = f.GetValue(obj);
+                if (current != null && !(current is Object && !Object.IsAlive((Object)current))) continue;
+                object value = Make(parent, f.Name, f.FieldType, chain);
+                if (value != null) f.SetValue(obj, value);
+                if (value is GameObject && EngineHost.HiddenAtStart.Contains(t.Name + "." + f.Name)) ((GameObject)value).activeSelfFlag = false;
+            }
         }
 
         static object Make(Transform parent, string fieldName, Type ft, List<Type> chain)
@@ -84,7 +93,12 @@ namespace UnityEngine
             if (ft == typeof(string)) return "";
             if (ft.IsArray) return Array.CreateInstance(ft.GetElementType(), 0);
             if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(ft);
-            if (ft == typeof(GameObject)) return Child(parent, fieldName).gameObject;
+            if (ft == typeof(GameObject))
+            {
+                GameObject go = Child(parent, fieldName).gameObject;
+                go.template = fieldName.EndsWith("Prefab");
+                return go;
+            }
             if (ft == typeof(Transform)) return Child(parent, fieldName);
             if (typeof(Component).IsAssignableFrom(ft))
             {
@@ -108,7 +122,16 @@ namespace UnityEngine
                 return asset;
             }
             if (!ft.IsValueType && !ft.IsAbstract && ft.IsDefined(typeof(SerializableAttribute), false) && ft.GetConstructor(Type.EmptyTypes) != null)
-                return Activator.CreateInstance(ft);
+            {
+                // a nested group of wired fields (FriendPanel.SearchPanel): its objects are children of a child named after it
+                object group = Activator.CreateInstance(ft);
+                if (chain.Contains(ft) || chain.Count >= MaxDepth) return group;
+                bool wired = false;
+                foreach (FieldInfo f in ft.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                    wired |= Fields.IsSerialized(f) && typeof(Object).IsAssignableFrom(f.FieldType);
+                FillFields(group, ft, wired ? Child(parent, fieldName) : parent, new List<Type>(chain) { ft });
+                return group;
+            }
             return null;
         }
 
