@@ -95,6 +95,9 @@ static class Program
 		EngineHost.Built["RuneSceneEquippingPanel.slotNode"] = node => {
 			for (int i = 1; i <= 6; i++) new GameObject("slot" + i).transform.SetParent(node.transform, false);
 		};
+		// The menu's matching panel and its cancel button are hidden until a match starts, a kick button until refreshed.
+		foreach (var hidden in new[] { "AvatarNode.matchingPanel", "AvatarNode.cancelMatchBtn", "AvatarNodePlayerItem.kickBtn" })
+			EngineHost.Built[hidden] = go => go.SetActive(false);
 		EngineHost.Built["SkinEnvironment"] = env => {
 			var camera = new GameObject("Main Camera") { tag = "MainCamera" };
 			camera.AddComponent<Camera>();
@@ -155,7 +158,7 @@ static class Program
 	}
 
 	/// <summary>The object at a path of names; where siblings share a name, the last active one (the topmost), or the N-th.</summary>
-	static GameObject Find(string path)
+	static GameObject Find(string path, bool required = true)
 	{
 		var names = path.Trim('/').Split('/');
 		Transform found = null;
@@ -173,8 +176,8 @@ static class Program
 				}
 			found = nth > 0 ? null : next;
 		}
-		if (found == null) throw new ArgumentException("no object at " + path);
-		return found.gameObject;
+		if (found == null && required) throw new ArgumentException("no object at " + path);
+		return found == null ? null : found.gameObject;
 	}
 
 	/// <summary>What the screen shows: the active objects, indented, with their label texts.</summary>
