@@ -45,6 +45,9 @@ public class MainSceneController : MonoBehaviour
     public PoisonGas poisonGas;
     public UnityEngine.CharacterController moveHelper;
     public UISprite pingIcon;
+    public LockStepController lockStepController;    // the battle's lock-step, minimap and banner, reached through .current
+    public MiniMap miniMap;
+    public ScreenHud screenHud;
 
     public int roomId;
     public int stageId;

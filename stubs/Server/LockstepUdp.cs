@@ -16,7 +16,6 @@ using MessageType = LanreLix.CyveraSocketMessage.MessageType;
 public class LockstepUdp
 {
 	const int MaxDatagram = 1024;                 // the client's receive buffer (UdpChannel)
-	static readonly TimeSpan LeaveAfter = TimeSpan.FromSeconds(15);     // a room connection closed this long: the player has left
 	static readonly TimeSpan JoinWithin = TimeSpan.FromSeconds(60);     // a room channel never bound this long after the match: gone
 
 	readonly Settings settings;
@@ -24,6 +23,7 @@ public class LockstepUdp
 	readonly Matcher matcher;
 	readonly Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
 	int lastRequestId;
+	int sentCount;                                // datagrams sent, for Settings.udpLoss
 
 	public LockstepUdp(Settings settings, Store store, Matcher matcher)
 	{
@@ -90,8 +90,8 @@ public class LockstepUdp
 				return;
 			}
 			p.udp = from;
-			Console.WriteLine("udp SendHelloFC user {0}: room {1}, from {2}, ack {3}", hello.userId, hello.roomId, from, msg.requestId);
-			Send(from, MessageType.UdpAck, new UdpAckProto { userId = hello.userId, requestId = msg.requestId });
+			bool sent = Send(from, Datagram(MessageType.UdpAck, new UdpAckProto { userId = hello.userId, requestId = msg.requestId }));
+			Console.WriteLine("udp SendHelloFC user {0}: room {1}, from {2}, ack {3}{4}", hello.userId, hello.roomId, from, msg.requestId, sent ? "" : " lost");
 			break;
 		}
 		case MessageType.SendLockstepTurnRequest: {
@@ -123,10 +123,12 @@ public class LockstepUdp
 		}
 	}
 
-	void Send(IPEndPoint to, MessageType type, object nested)
+	/// <summary>Sends a datagram; false when it is lost on the way (every Settings.udpLoss-th one).</summary>
+	bool Send(IPEndPoint to, byte[] data)
 	{
-		var data = Datagram(type, nested);
+		if (settings.udpLoss > 0 && ++sentCount % settings.udpLoss == 0) return false;
 		try { socket.SendTo(data, to); } catch (SocketException e) { Console.WriteLine("udp send to {0} failed: {1}", to, e.Message); }
+		return true;
 	}
 
 	/// <summary>A player's turn (over UDP or the room TCP): its commands go into the turn it names, or into the next
@@ -154,12 +156,13 @@ public class LockstepUdp
 		while (true) {
 			Thread.Sleep(5);
 			lock (store) {
+				matcher.ExpireWaiting();
 				foreach (var room in matcher.rooms.Values.ToList()) {
-					if (room.over) {
-						if (DateTime.Now - room.overAt > TimeSpan.FromSeconds(30)) {
-							matcher.rooms.Remove(room.id);
-							Console.WriteLine("room {0} closed", room.id);
-						}
+					// A room that is over keeps its turns going (the clients play on behind their game-over panels and
+					// the fallen watch) until every player has left the room channel, then closes.
+					if (room.over && room.players.All(p => p.conn == null || p.conn.closed)) {
+						matcher.rooms.Remove(room.id);
+						Console.WriteLine("room {0} closed", room.id);
 						continue;
 					}
 					if (!room.started) {
@@ -171,8 +174,12 @@ public class LockstepUdp
 						}
 						continue;
 					}
+					if (room.serverTurn == settings.stallTurn && settings.stallTurn > 0 && room.stallMs == 0) {
+						room.stallMs = settings.stallSeconds * 1000;
+						Console.WriteLine("room {0}: turns stall at turn {1} for {2} s", room.id, room.serverTurn, settings.stallSeconds);
+					}
 					// Turn n goes out one turn after the clients send it, so their commands for it have arrived.
-					while (!room.over && room.clock.ElapsedMilliseconds >= (long)(room.serverTurn + 2) * settings.turnMs) Emit(room);
+					while (room.serverTurn < settings.maxTurns && room.clock.ElapsedMilliseconds >= (long)(room.serverTurn + 2) * settings.turnMs + room.stallMs) Emit(room);
 				}
 			}
 		}
@@ -202,7 +209,7 @@ public class LockstepUdp
 		byte[] datagram = Datagram(MessageType.LockstepTurnServerPush, push);
 		foreach (var p in room.players) {
 			if (!p.useTcp && p.udp != null && datagram.Length <= MaxDatagram) {
-				try { socket.SendTo(datagram, p.udp); } catch (SocketException) { }
+				if (!Send(p.udp, datagram)) Console.WriteLine("room {0} turn {1}: the datagram to user {2} is lost", room.id, turn.turnIdx, p.user.userId);
 			} else if (p.conn != null && !p.conn.closed) {
 				p.conn.Send(MessageType.LockstepTurnServerPush, 0, push);
 			}
@@ -227,10 +234,10 @@ public class LockstepUdp
 	}
 
 	/// <summary>A player without a room connection for a while: closed and not bound again, or never bound.</summary>
-	static bool Gone(Room room, RoomPlayer p)
+	bool Gone(Room room, RoomPlayer p)
 	{
 		if (p.conn != null) return false;
-		if (p.leftAt != DateTime.MinValue) return DateTime.Now - p.leftAt > LeaveAfter;
+		if (p.leftAt != DateTime.MinValue) return DateTime.Now - p.leftAt > TimeSpan.FromSeconds(settings.leaveAfter);
 		return DateTime.Now - room.madeAt > JoinWithin;
 	}
 
@@ -239,7 +246,6 @@ public class LockstepUdp
 	{
 		if (room.over || room.players.Any(p => !p.done)) return;
 		room.over = true;
-		room.overAt = DateTime.Now;
 		Console.WriteLine("room {0} over after {1} turns: {2}", room.id, room.serverTurn,
 			string.Join(", ", room.players.OrderBy(p => p.rank).Select(p => "user " + p.user.userId + " rank " + p.rank)));
 	}

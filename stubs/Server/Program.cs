@@ -6,8 +6,9 @@ using System.Threading;
 
 static class Program
 {
-	const string Usage = "options: --ip 127.0.0.N --http-port N --game-port N --room-port N --udp-port N --match-size N --team-size N "
+	const string Usage = "options: --ip 127.0.0.N --http-port N --game-port N --room-port N --udp-port N --match-size N --match-wait S --team-size N "
 		+ "--stage ID --spawn-points N --supply-boxes N --gas-range N --rune-slots N --turn-ms N --max-turns N "
+		+ "--start-level N --start-coin N --leave-after S --udp-loss N --stall-turn N --stall-seconds S "
 		+ "--resources DIR --seed N --log-commands --version V --notice TEXT";
 
 	static int Main(string[] args)
@@ -26,6 +27,13 @@ static class Program
 			case "--room-port": settings.roomPort = int.Parse(v); break;
 			case "--udp-port": settings.udpPort = int.Parse(v); break;
 			case "--match-size": settings.matchSize = Math.Max(1, int.Parse(v)); break;
+			case "--match-wait": settings.matchWait = int.Parse(v); break;
+			case "--start-level": settings.startLevel = Math.Max(1, int.Parse(v)); break;
+			case "--start-coin": settings.startCoin = int.Parse(v); break;
+			case "--leave-after": settings.leaveAfter = int.Parse(v); break;
+			case "--udp-loss": settings.udpLoss = int.Parse(v); break;
+			case "--stall-turn": settings.stallTurn = int.Parse(v); break;
+			case "--stall-seconds": settings.stallSeconds = int.Parse(v); break;
 			case "--team-size": settings.teamSize = Math.Max(2, int.Parse(v)); break;
 			case "--stage": settings.stageId = int.Parse(v); break;
 			case "--spawn-points": settings.spawnPoints = int.Parse(v); break;
@@ -73,6 +81,11 @@ public class Settings
 	public int roomPort = 29200;
 	public int udpPort = 29300;
 	public int matchSize = 2;            // players in a room
+	public int matchWait;                // seconds a group may wait in the queue before MatchFailure; 0 = no limit
+	public int startLevel = 1, startCoin = 1000;   // the profile of a new user
+	public int leaveAfter = 15;          // seconds a player may be off the room channel before leaving the game
+	public int udpLoss;                  // every Nth datagram the server sends is lost (1 = UDP is blocked); 0 = none
+	public int stallTurn, stallSeconds;  // the turn loop of every room stops this long at that turn; 0 = never
 	public int teamSize = 4;             // most members of a team
 	public int stageId = 11001;          // the stage (scene Stage_<id>) of every room
 	public int spawnPoints = 10;         // SpawnPoint_1..N of a stage

@@ -15,6 +15,7 @@ public class MatchGroup
 	public User leader;
 	public List<User> users = new List<User>();
 	public BattleTypeProto type;
+	public DateTime queuedAt = DateTime.Now;
 }
 
 public class RoomPlayer
@@ -39,9 +40,10 @@ public class Room
 	public bool started, over;
 	public Stopwatch clock = new Stopwatch();
 	public int serverTurn;                                            // the next turn to emit
+	public long stallMs;                                              // how long the turns stalled (Settings.stallTurn)
 	public List<LockstepTurnProto> turns = new List<LockstepTurnProto>();  // every emitted turn, by index
 	public Dictionary<int, List<GeneralLockstepCommandProto>> buckets = new Dictionary<int, List<GeneralLockstepCommandProto>>();
-	public DateTime madeAt = DateTime.Now, overAt;
+	public DateTime madeAt = DateTime.Now;
 
 	public RoomPlayer Find(int userId) { return players.FirstOrDefault(p => p.user.userId == userId); }
 	/// <summary>The rank of the next player to lose: one more than the players who have not lost yet.</summary>
@@ -102,6 +104,14 @@ public class Matcher
 			if (why != null) TcpFront.Push(u.game, MessageType.MatchFailureServerPush, new MatchFailureProtoServerPush { code = MatchFailureProtoServerPush.ResponseCode.NONE }, why);
 			else if (u != group.leader) TcpFront.Push(u.game, MessageType.TeamCancelMatchServerPush, new TeamCancelMatchProtoServerPush { battleType = group.type }, "");
 		}
+	}
+
+	/// <summary>Groups that waited longer than Settings.matchWait leave the queue with MatchFailure.</summary>
+	public void ExpireWaiting()
+	{
+		if (settings.matchWait <= 0) return;
+		foreach (var g in queue.Where(g => DateTime.Now - g.queuedAt > TimeSpan.FromSeconds(settings.matchWait)).ToList())
+			Cancel(g, "no match in " + settings.matchWait + " s");
 	}
 
 	void TryMatch(BattleTypeProto type)

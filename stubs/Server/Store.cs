@@ -104,7 +104,8 @@ public class Store
 		if (name.Length == 0) name = "player";
 		if (name.Length > 12) name = name.Substring(0, 12);
 		user.nickname = FindByNickname(name) == null ? name : name + user.userId;
-		user.coin = 1000;
+		user.level = settings.startLevel;
+		user.coin = settings.startCoin;
 		user.crystal = 200;
 		user.diamond = 20;
 		user.skinInUse = DefaultSkin;

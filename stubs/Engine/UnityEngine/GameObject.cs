@@ -108,6 +108,8 @@ namespace UnityEngine
         {
             List<T> list = new List<T>();
             Collect(this, list, false, true);
+            // the blank-placeholder rule, as in GetComponent: a missing engine component is given blank on the object
+            if (list.Count == 0 && placeholder) return GetComponent<T>();
             return list.Count > 0 ? list[0] : default(T);
         }
         public T[] GetComponentsInChildren<T>()

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's Camera: a view from its transform (looking along +z) with a perspective or orthographic
 // projection onto the fixed 1280x720 Screen; converts points between world, viewport and screen space. Camera.main
-// is the first enabled camera tagged "MainCamera" on an active object of a loaded scene. Nothing is drawn.
+// is the first enabled camera tagged "MainCamera" on an active object of a loaded scene; a blank scene has none, so
+// the first use then makes one ("Main Camera", at the origin) as every real scene holds one. Nothing is drawn.
 using System;
 
 namespace UnityEngine
@@ -26,7 +27,10 @@ namespace UnityEngine
             {
                 foreach (Camera c in SceneQuery.Live<Camera>())
                     if (c.enabled && c.gameObject.CompareTag("MainCamera")) return c;
-                return null;
+                if (SceneData.FirstPlaceholderScene() == null) return null;
+                GameObject go = new GameObject("Main Camera");
+                go.tag = "MainCamera";
+                return go.AddComponent<Camera>();
             }
         }
 

@@ -1,7 +1,8 @@
 // Part of the UnityEngine stand-in (no Unity counterpart): the blank-placeholder rule. Scenes and prefabs are not
 // written, so a scene or prefab is made as a GameObject named after it carrying the project's component of that name
 // (scene "XScene" -> XSceneController), whose editor-wired fields (public or [SerializeField], of GameObject or
-// Component types, on the project's own classes) are filled with blank children named after the field, before Awake.
+// Component types, on the project's own classes and the serializable classes they hold) are filled with blank
+// children named after the field, before Awake.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -28,6 +29,18 @@ namespace UnityEngine
             }
             typeCache[name] = found;
             return found;
+        }
+
+        // The component a blank prefab carries: the project's one of its name, unless it is a type the game spawns
+        // (EngineHost.SpawnedTypes) and derives others from: the game then adds the kind it wants itself, as
+        // Prefab/Player gets Character or OtherPlayer.
+        internal static Type PrefabComponent(string name)
+        {
+            Type t = FindProjectComponent(name);
+            if (t == null || !EngineHost.IsSpawned(t)) return t;
+            foreach (Type other in t.Assembly.GetTypes())
+                if (other.BaseType == t) return null;
+            return t;
         }
 
         // Loads a placeholder scene: its root object, carrying <name>Controller (or <name>) when the project has it.
@@ -64,18 +77,22 @@ namespace UnityEngine
             return c;
         }
 
-        static void Fill(Component c, List<Type> chain)
+        static void Fill(Component c, List<Type> chain) { Fill(c, c.transform, chain); }
+
+        // The wired fields of a component, or of a serializable plain object it holds (whose children sit under
+        // a child named after its field).
+        static void Fill(object o, Transform parent, List<Type> chain)
         {
             List<Type> types = new List<Type>();
-            for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType) types.Insert(0, t);
+            for (Type t = o.GetType(); t != null && t != typeof(object) && t.Assembly != typeof(Object).Assembly; t = t.BaseType) types.Insert(0, t);
             foreach (Type t in types)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (!Fields.IsSerialized(f)) continue;
-                    object current = f.GetValue(c);
+                    object current = f.GetValue(o);
                     if (current != null && !(current is Object && !Object.IsAlive((Object)current))) continue;
-                    object value = Make(c.transform, f.Name, f.FieldType, chain);
-                    if (value != null) f.SetValue(c, value);
+                    object value = Make(parent, f.Name, f.FieldType, chain);
+                    if (value != null) f.SetValue(o, value);
                 }
         }
 
@@ -93,8 +110,9 @@ namespace UnityEngine
                 if (ft.Assembly != typeof(Object).Assembly)
                     for (Transform t = parent; t != null; t = t.parentTr)
                         if (t.go.Lookup(ft) != null) return t.go.Lookup(ft);
-                // the types the host names are made by the game at run time, never wired
-                if (chain.Contains(ft) || chain.Count >= MaxDepth || EngineHost.IsSpawned(ft)) return null;
+                // the types the host names are made by the game at run time, never wired; a scene's controller comes
+                // only with its scene (a prefab cannot hold a reference into a scene)
+                if (chain.Contains(ft) || chain.Count >= MaxDepth || EngineHost.IsSpawned(ft) || ft.Name.EndsWith("SceneController")) return null;
                 Transform child = Child(parent, fieldName);
                 List<Type> deeper = new List<Type>(chain) { ft };
                 return Lifecycle.AddComponent(child.gameObject, ft, comp => Fill(comp, deeper));
@@ -108,7 +126,14 @@ namespace UnityEngine
                 return asset;
             }
             if (!ft.IsValueType && !ft.IsAbstract && ft.IsDefined(typeof(SerializableAttribute), false) && ft.GetConstructor(Type.EmptyTypes) != null)
-                return Activator.CreateInstance(ft);
+            {
+                object o = Activator.CreateInstance(ft);
+                bool wired = false;
+                foreach (FieldInfo f in ft.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                    wired |= Fields.IsSerialized(f) && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType));
+                if (wired && !chain.Contains(ft) && chain.Count < MaxDepth) Fill(o, Child(parent, fieldName), new List<Type>(chain) { ft });
+                return o;
+            }
             return null;
         }
 
@@ -130,7 +155,7 @@ namespace UnityEngine
         }
 
         // A blank child: outside scenes while its parent is (an asset being built), else in the parent's scene.
-        static Transform Child(Transform parent, string name)
+        internal static Transform Child(Transform parent, string name)
         {
             GameObject go = new GameObject(name, null);
             go.placeholder = true;

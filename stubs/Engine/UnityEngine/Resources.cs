@@ -62,7 +62,7 @@ namespace UnityEngine
             if (first == "BehaviorTree") return Blank("BehaviorDesigner.Runtime.ExternalBehaviorTree", last);
 
             // a prefab
-            GameObject prefab = Placeholders.Build(last, Placeholders.FindProjectComponent(last));
+            GameObject prefab = Placeholders.Build(last, Placeholders.PrefabComponent(last));
             Debug.Log("[Engine] blank prefab for Resources/" + path);
             return prefab;
         }

@@ -162,6 +162,8 @@ namespace UnityEngine
 
         public Transform GetChild(int index)
         {
+            // a placeholder has the children the code counts on: asking past the last makes blank ones
+            while (go.placeholder && index >= children.Count) Placeholders.Child(this, "child" + children.Count);
             if (index < 0 || index >= children.Count) throw new ArgumentOutOfRangeException("index", "Transform child out of bounds");
             return children[index];
         }
