@@ -1,7 +1,8 @@
 // Stand-in for the game's lock-step server: the UDP front (one datagram = one CyveraSocketMessage; the hello is
 // acked to its source) and the turn loop, which every Settings.turnMs emits the next turn of each started room with
 // every player's commands for it, in the order they came, to all players of the room (over UDP, or over the room
-// TCP for a player that switched), and keeps the turns so lost ones can be fetched again.
+// TCP for a player that switched), and keeps the turns so lost ones can be fetched again. The loop also ends waits in
+// the match queue that ran too long; Settings.udpLoss and stallTurn play a lossy network and a stalled room.
 using System;
 using System.Collections.Generic;
 using System.IO;
