@@ -34,6 +34,18 @@ namespace UnityEngine
             return found;
         }
 
+        // The component a blank prefab carries: the project's one of its name, unless it is a type the game spawns
+        // (EngineHost.SpawnedTypes) and derives others from: the game then adds the kind it wants itself, as
+        // Prefab/Player gets Character or OtherPlayer.
+        internal static Type PrefabComponent(string name)
+        {
+            Type t = FindProjectComponent(name);
+            if (t == null || !EngineHost.IsSpawned(t)) return t;
+            foreach (Type other in t.Assembly.GetTypes())
+                if (other.BaseType == t) return null;
+            return t;
+        }
+
         // Loads a placeholder scene: its root object, carrying <name>Controller (or <name>) when the project has it.
         internal static void BuildScene(SceneData scene)
         {
@@ -83,7 +95,7 @@ namespace UnityEngine
         static void Fill(object owner, Transform at, List<Type> chain)
         {
             List<Type> types = new List<Type>();
-            for (Type t = owner.GetType(); t != typeof(object) && t.Assembly != typeof(Object).Assembly; t = t.BaseType) types.Insert(0, t);
+            for (Type t = owner.GetType(); t != null && t != typeof(object) && t.Assembly != typeof(Object).Assembly; t = t.BaseType) types.Insert(0, t);
             foreach (Type t in types)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
@@ -117,8 +129,9 @@ namespace UnityEngine
                 if (ft.Assembly != typeof(Object).Assembly)
                     for (Transform t = parent; t != null; t = t.parentTr)
                         if (t.go.Lookup(ft) != null) return t.go.Lookup(ft);
-                // the types the host names are made by the game at run time, never wired
-                if (chain.Contains(ft) || chain.Count >= MaxDepth || EngineHost.IsSpawned(ft)) return null;
+                // the types the host names are made by the game at run time, never wired; a scene's controller comes
+                // only with its scene (a prefab cannot hold a reference into a scene)
+                if (chain.Contains(ft) || chain.Count >= MaxDepth || EngineHost.IsSpawned(ft) || ft.Name.EndsWith("SceneController")) return null;
                 Transform child = Child(parent, fieldName);
                 List<Type> deeper = new List<Type>(chain) { ft };
                 return Lifecycle.AddComponent(child.gameObject, ft, comp => Fill(comp, deeper));
@@ -133,11 +146,12 @@ namespace UnityEngine
             }
             if (!ft.IsValueType && !ft.IsAbstract && ft.IsDefined(typeof(SerializableAttribute), false) && ft.GetConstructor(Type.EmptyTypes) != null)
             {
-                // a group of wired fields (a panel's confirm dialog, say) gets a child named after it holding them
-                object group = Activator.CreateInstance(ft);
+                object o = Activator.CreateInstance(ft);
+                bool wired = false;
                 foreach (FieldInfo f in ft.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                    if (typeof(Object).IsAssignableFrom(f.FieldType) && Fields.IsSerialized(f)) { Fill(group, Child(parent, fieldName), chain); break; }
-                return group;
+                    wired |= Fields.IsSerialized(f) && (f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType));
+                if (wired && !chain.Contains(ft) && chain.Count < MaxDepth) Fill(o, Child(parent, fieldName), new List<Type>(chain) { ft });
+                return o;
             }
             return null;
         }
@@ -160,7 +174,7 @@ namespace UnityEngine
         }
 
         // A blank child: outside scenes while its parent is (an asset being built), else in the parent's scene.
-        static Transform Child(Transform parent, string name)
+        internal static Transform Child(Transform parent, string name)
         {
             GameObject go = new GameObject(name, null);
             go.placeholder = true;
