@@ -55,7 +55,10 @@ static class Program
 		while (!EngineHost.QuitRequested) {
 			var started = DateTime.UtcNow;
 			EngineHost.Frame(FrameTime);
-			if (waitLeft > 0) waitLeft -= FrameTime;
+			if (waitFor != null) {
+				if (TryFind(waitFor) != null || (waitLeft -= FrameTime) <= 0) { waitFor = null; waitLeft = 0; }
+			}
+			else if (waitLeft > 0) waitLeft -= FrameTime;
 			else if (commands.TryTake(out string cmd)) waitLeft = Run(cmd);
 			else if (commands.IsCompleted) break;
 			var left = TimeSpan.FromSeconds(FrameTime) - (DateTime.UtcNow - started);
@@ -111,6 +114,8 @@ static class Program
 	}
 
 	/// <summary>Runs one typed command; answers how many seconds to wait before the next.</summary>
+	static string waitFor;
+
 	static float Run(string line)
 	{
 		// A path is the rest of the line, except for type, whose text follows the path after a space.
@@ -129,6 +134,7 @@ static class Program
 			case "type": TypeInto(line.Trim().Substring(5)); return 0;
 			case "key": Input.SimulateKeyDown((KeyCode)Enum.Parse(typeof(KeyCode), parts[1])); return 0;
 			case "wait": return float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
+			case "waitfor": waitFor = parts[1]; return 30;    // until the object shows, 30 s at most
 			case "pause": EngineHost.Pause(true); return 0;
 			case "resume": EngineHost.Pause(false); return 0;
 			case "screen": Console.Write(Screen()); return 0;

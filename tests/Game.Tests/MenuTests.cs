@@ -1,4 +1,3 @@
-using System.Threading;
 using Xunit;
 
 public class MenuTests
@@ -20,15 +19,17 @@ public class MenuTests
 	{
 		ServerProcess server = new ServerProcess();
 		try {
-			var output = Programs.Player(Programs.NewData(), () => {
-				Thread.Sleep(14000);
+			using (var player = new PlayerProcess(Programs.NewData(), Programs.ToMenu("eve"))) {
+				player.Screen();
 				server.Dispose();
-				Thread.Sleep(10000);
+				// Requests to the gone server fail, so the socket is seen dropped; resuming reconnects, which fails too.
+				var screen = player.Screen("click MenuScene/leaderBorardBtn", "wait 1", "click MenuScene/leaderBorardBtn", "wait 1",
+					"pause", "wait 1", "resume", "waitfor UI Root/Camera/OSD(Clone)/btn1", "wait 1");
+				Assert.Contains("OnApplicationPause=> resetSocket", player.Output);
+				Assert.Contains("contextLabel: \"" + Harness.Text("ui_error_socketConnectFailed") + "\"", screen);
 				server = new ServerProcess();
-			}, Programs.ToMenu("eve").Then("wait 4", "click MenuScene/leaderBorardBtn", "wait 1", "click MenuScene/leaderBorardBtn",
-				"wait 1", "pause", "wait 1", "resume", "wait 2", "screen", "wait 10", "click UI Root/Camera/OSD(Clone)/btn1", "wait 3"));
-			Assert.Contains("OnApplicationPause=> resetSocket", output);
-			Assert.Contains("contextLabel: \"" + Harness.Text("ui_error_socketConnectFailed") + "\"", output);
+				player.Screen("click UI Root/Camera/OSD(Clone)/btn1", "wait 3");
+			}
 			// The new server does not know the user, so the bind that follows the reconnect is refused.
 			Assert.Contains("RegisterUserIdRequest user 1: USER_NOT_FOUND", server.Output);
 		} finally {

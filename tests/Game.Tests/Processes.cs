@@ -54,8 +54,9 @@ static class Programs
 	/// <summary>The typed steps that register a new account and wait for the menu.</summary>
 	public static string[] ToMenu(string account)
 	{
-		return new[] { "wait 4", "type LoginScene/regPanel/accountInput " + account, "type LoginScene/regPanel/pwInput pw",
-			"type LoginScene/regPanel/pwConfirmInput pw", "click LoginScene/regPanel/okBtn", "wait 8" };
+		return new[] { "waitfor LoginScene/regPanel/accountInput", "type LoginScene/regPanel/accountInput " + account,
+			"type LoginScene/regPanel/pwInput pw", "type LoginScene/regPanel/pwConfirmInput pw", "click LoginScene/regPanel/okBtn",
+			"waitfor MenuScene/avatarNode/myItem", "wait 2" };
 	}
 
 	public static string[] Then(this string[] steps, params string[] more)

@@ -10,16 +10,15 @@ public class SettingsTests
 	/// <summary>A new account registered, the menu reached and the settings opened, then the given steps.</summary>
 	static string[] InSettings(string account, params string[] steps)
 	{
-		return new[] { "wait 4",
-			"type LoginScene/regPanel/accountInput " + account, "type LoginScene/regPanel/pwInput pw",
-			"type LoginScene/regPanel/pwConfirmInput pw", "click LoginScene/regPanel/okBtn", "wait 6",
-			"click MenuScene/settingBtn", "wait 2" }.Concat(steps).ToArray();
+		return Programs.ToMenu(account).Concat(new[] { "click MenuScene/settingBtn", "waitfor SettingScene/soundToggle", "wait 1" })
+			.Concat(steps).ToArray();
 	}
 
 	/// <summary>The next start: the saved account logs in by itself; the settings opened, then the given steps.</summary>
 	static string[] NextStartInSettings(params string[] steps)
 	{
-		return new[] { "wait 15", "click MenuScene/settingBtn", "wait 2" }.Concat(steps).ToArray();
+		return new[] { "waitfor MenuScene/avatarNode/myItem", "wait 2", "click MenuScene/settingBtn", "waitfor SettingScene/soundToggle",
+			"wait 1" }.Concat(steps).ToArray();
 	}
 
 	/// <summary>What the last `screen` printed.</summary>
