@@ -6,7 +6,7 @@ public class LaunchTests
 	public void LaunchChecksTheVersionAndFadesIntoTheLoginScene()
 	{
 		using (new ServerProcess()) {
-			var output = Programs.Player(Programs.NewData(), "wait 4", "screen");
+			var output = Programs.Player(Programs.NewData(), "waitfor LoginScene/loginPanel", "screen");
 			Assert.Contains("localVer = 1.0.0, serverVer = 1.0.0", output);
 			Assert.Contains("LoginScene\n  loginPanel", output.Replace("\r", ""));
 		}

@@ -9,9 +9,9 @@ public class MatchTests
 	/// <summary>A new account made through the register panel, then the menu's battle panel and the ranking button.</summary>
 	static string[] RankingMatch(string account, params string[] then)
 	{
-		return new[] { "wait 6",
+		return new[] { "waitfor LoginScene/regPanel/accountInput",
 			"type LoginScene/regPanel/accountInput " + account, "type LoginScene/regPanel/pwInput pw",
-			"type LoginScene/regPanel/pwConfirmInput pw", "click LoginScene/regPanel/okBtn", "wait 5",
+			"type LoginScene/regPanel/pwConfirmInput pw", "click LoginScene/regPanel/okBtn", "waitfor MenuScene/avatarNode/myItem", "wait 2",
 			"click MenuScene/startGameBtn", "wait 1", "click " + Battle + "rankGameBtn" }.Concat(then).ToArray();
 	}
 

@@ -14,8 +14,8 @@ public class MenuSocialTests
 	/// <summary>Registers the account and waits for the menu.</summary>
 	static string[] Menu(string name)
 	{
-		return new[] { "wait 4", "type LoginScene/regPanel/accountInput " + name, "type LoginScene/regPanel/pwInput pw",
-			"type LoginScene/regPanel/pwConfirmInput pw", "click LoginScene/regPanel/okBtn", "wait 6" };
+		return new[] { "waitfor LoginScene/regPanel/accountInput", "type LoginScene/regPanel/accountInput " + name, "type LoginScene/regPanel/pwInput pw",
+			"type LoginScene/regPanel/pwConfirmInput pw", "click LoginScene/regPanel/okBtn", "waitfor MenuScene/avatarNode/myItem", "wait 2" };
 	}
 
 	/// <summary>Searches a nickname in the open friend panel (which adds that player), then closes the notice.</summary>
