@@ -65,6 +65,7 @@ public class PoisonGas : MonoBehaviour
         ScreenHud.show(Localization.Get("ui_toxicStart"));
         MiniMap.current.showPoisonGas();
         StartCoroutine(effectTask());
+        StartCoroutine(damageTask());
         hasBegun = true;
 
         if (!Guider.current.isGuideCompleted(Guider.kGuideId.poisonGas))

@@ -7,6 +7,12 @@ public class VoiceBtn : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
+        if (!Setting.isVoiceEnable())
+            return;
+        if (!GVoiceController.current.isInitialized)
+            GVoiceController.current.init();
+        roomName = MainSceneController.current.roomId.ToString();
+        GVoiceController.current.joinRoom(roomName);
     }
 	
 	// Update is called once per frame

@@ -13,6 +13,7 @@ static class Program
 {
 	const float FrameTime = 1f / 30f;
 	static readonly BlockingCollection<string> commands = new BlockingCollection<string>();
+	static GameObject held;    // the object the finger is pressed on (press ... release)
 
 	static int Main(string[] args)
 	{
@@ -98,6 +99,33 @@ static class Program
 		// The menu's matching panel and its cancel button are hidden until a match starts, a kick button until refreshed.
 		foreach (var hidden in new[] { "AvatarNode.matchingPanel", "AvatarNode.cancelMatchBtn", "AvatarNodePlayerItem.kickBtn" })
 			EngineHost.Built[hidden] = go => go.SetActive(false);
+		// The battle: the guide panels carry GuidePanel with their id; the skill button starts ready (its cooldown mask
+		// empty); the emote panel shows only while pressed, its grid holds the emotes; the scene has the push-to-talk
+		// button; the stage has a hide point around the spawn points.
+		foreach (Guider.kGuideId id in Enum.GetValues(typeof(Guider.kGuideId))) {
+			var guideId = id;
+			string name = id.ToString();
+			EngineHost.Built["GuidePanel_" + char.ToUpper(name[0]) + name.Substring(1)] = go =>
+				((GuidePanel)EngineHost.AddComponentWired(go, typeof(GuidePanel))).guideId = guideId;
+		}
+		EngineHost.Built["SkillBtn.cdMask"] = go => go.GetComponent<UISprite>().fillAmount = 0;
+		EngineHost.Built["EmotionBtn.emotionPanel"] = go => go.SetActive(false);
+		EngineHost.Built["EmotionBtn.container"] = grid => {
+			for (int i = 1; i <= 8; i++) new GameObject("emotion" + i).transform.SetParent(grid.transform, false);
+		};
+		EngineHost.Built["MainScene"] = scene => {
+			var voice = new GameObject("voiceBtn");
+			voice.transform.SetParent(scene.transform, false);
+			EngineHost.AddComponentWired(voice, typeof(VoiceBtn));
+		};
+		EngineHost.Built["Stage_11001"] = stage => {
+			var hide = new GameObject("HidePoint_1");
+			hide.transform.SetParent(new GameObject("HidePoints").transform, false);
+			hide.transform.parent.SetParent(stage.transform, false);
+			var box = hide.AddComponent<BoxCollider>();
+			box.isTrigger = true;
+			box.size = new Vector3(10, 4, 10);
+		};
 		EngineHost.Built["SkinEnvironment"] = env => {
 			var camera = new GameObject("Main Camera") { tag = "MainCamera" };
 			camera.AddComponent<Camera>();
@@ -126,6 +154,9 @@ static class Program
 				UICamera.SimulateDrag(Find(parts[1].Substring(0, cut)), new Vector2(dx, 0));
 				return 0;
 			}
+			case "press": held = Find(parts[1]); UICamera.SimulatePress(held, true); return 0;
+			case "slide": UICamera.SimulateDrag(held, Vector2.zero, Find(parts[1])); return 0;    // the held finger onto PATH
+			case "release": UICamera.SimulatePress(held, false); held = null; return 0;
 			case "type": TypeInto(line.Trim().Substring(5)); return 0;
 			case "key": Input.SimulateKeyDown((KeyCode)Enum.Parse(typeof(KeyCode), parts[1])); return 0;
 			case "wait": return float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
@@ -199,6 +230,8 @@ static class Program
 		if (input != null) sb.Append(" [input \"").Append(input.value).Append("\"]");
 		var toggle = EngineHost.ComponentOf<UIToggle>(t.gameObject);
 		if (toggle != null) sb.Append(toggle.value ? " [on]" : " [off]");
+		var sprite = EngineHost.ComponentOf<UISprite>(t.gameObject);
+		if (sprite != null && sprite.fillAmount < 1) sb.Append(" [fill ").Append(sprite.fillAmount.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture)).Append(']');
 		var bar = EngineHost.ComponentOf<UIProgressBar>(t.gameObject);
 		if (bar != null) sb.Append(" [bar ").Append(bar.value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture)).Append(']');
 		sb.Append('\n');

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's AndroidJavaObject, AndroidJavaClass and AndroidJavaProxy. There is no Java VM on this
 // platform (the Android branches are never reached): objects keep their class name, calls do nothing and return the
-// type's default.
+// type's default (a Java object asked for is a blank one).
 using System;
 
 namespace UnityEngine
@@ -12,10 +12,13 @@ namespace UnityEngine
         public AndroidJavaObject(string className, params object[] args) { this.className = className; }
 
         public void Call(string methodName, params object[] args) { }
-        public T Call<T>(string methodName, params object[] args) { return default(T); }
+        public T Call<T>(string methodName, params object[] args) { return Result<T>(); }
         public void CallStatic(string methodName, params object[] args) { }
-        public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
-        public T GetStatic<T>(string fieldName) { return default(T); }
+        public T CallStatic<T>(string methodName, params object[] args) { return Result<T>(); }
+        public T GetStatic<T>(string fieldName) { return Result<T>(); }
+
+        // A Java object asked for is an object (of no class known here); any other answer is the type's default.
+        static T Result<T>() { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("java.lang.Object") : default(T); }
         public void Dispose() { }
     }
 

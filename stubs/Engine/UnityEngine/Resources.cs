@@ -63,6 +63,8 @@ namespace UnityEngine
 
             // a prefab
             GameObject prefab = Placeholders.Build(last, Placeholders.PrefabComponent(last));
+            Action<GameObject> shape;
+            if (EngineHost.Built.TryGetValue(last, out shape)) shape(prefab);
             Debug.Log("[Engine] blank prefab for Resources/" + path);
             return prefab;
         }
