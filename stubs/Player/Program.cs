@@ -99,7 +99,7 @@ static class Program
 		// The menu's matching panel and its cancel button are hidden until a match starts, a kick button until refreshed.
 		foreach (var hidden in new[] { "AvatarNode.matchingPanel", "AvatarNode.cancelMatchBtn", "AvatarNodePlayerItem.kickBtn" })
 			EngineHost.Built[hidden] = go => go.SetActive(false);
-		// The battle: the guide panels carry GuidePanel with their id; the skill button starts ready (its cooldown mask
+		// The battle: the guide panels carry GuidePanel with their id; the minimap's gas icon starts hidden; the skill button starts ready (its cooldown mask
 		// empty); the emote panel shows only while pressed, its grid holds the emotes; the scene has the push-to-talk
 		// button; the stage has a hide point around the spawn points.
 		foreach (Guider.kGuideId id in Enum.GetValues(typeof(Guider.kGuideId))) {
@@ -108,6 +108,7 @@ static class Program
 			EngineHost.Built["GuidePanel_" + char.ToUpper(name[0]) + name.Substring(1)] = go =>
 				((GuidePanel)EngineHost.AddComponentWired(go, typeof(GuidePanel))).guideId = guideId;
 		}
+		EngineHost.Built["MiniMap.gasSp"] = go => go.GetComponent<UISprite>().enabled = false;    // shown when the gas begins
 		EngineHost.Built["SkillBtn.cdMask"] = go => go.GetComponent<UISprite>().fillAmount = 0;
 		EngineHost.Built["EmotionBtn.emotionPanel"] = go => go.SetActive(false);
 		EngineHost.Built["EmotionBtn.container"] = grid => {
@@ -231,6 +232,7 @@ static class Program
 		var toggle = EngineHost.ComponentOf<UIToggle>(t.gameObject);
 		if (toggle != null) sb.Append(toggle.value ? " [on]" : " [off]");
 		var sprite = EngineHost.ComponentOf<UISprite>(t.gameObject);
+		if (sprite != null && !sprite.enabled) sb.Append(" [hidden]");
 		if (sprite != null && sprite.fillAmount < 1) sb.Append(" [fill ").Append(sprite.fillAmount.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture)).Append(']');
 		var bar = EngineHost.ComponentOf<UIProgressBar>(t.gameObject);
 		if (bar != null) sb.Append(" [bar ").Append(bar.value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture)).Append(']');

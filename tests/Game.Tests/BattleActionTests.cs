@@ -85,14 +85,16 @@ public class BattleActionTests
 	}
 
 	[Fact]
-	public void TheGasStartsAtItsTurnAndHurtsThoseOutsideTillTheyDie()
+	public void TheGasStartsAtItsTurnShowsOnTheMiniMapAndHurtsThoseOutsideTillTheyDie()
 	{
 		// turns every 20 ms: turn 600 comes 12 s after the start; the gas moves far off, so both players are soon outside
 		InBattle("--turn-ms 20 --gas-range 100000 --seed 1", new string[0], (server, ann, bob, landed, data) => {
 			Assert.DoesNotContain("GuidePanel_PoisonGas", landed);
+			Assert.Contains("    gasSp [hidden]\n", landed);
 			var gas = ann.Screen("wait 8");
 			Assert.Contains("contentLabel: \"" + Harness.Text("ui_toxicStart") + "\"", gas);
 			Assert.Contains("GuidePanel_PoisonGas(Clone)", gas);
+			Assert.Contains("    myPin\n    gasSp\n", gas);
 			ann.Screen("wait 20");
 			Assert.Contains("Resources/Prefab/UI/PlayerKilledPanel", ann.Output);
 			Assert.Contains("Resources/Prefab/UI/PlayerKilledPanel", bob.Output);
