@@ -99,9 +99,9 @@ static class Program
 		// The menu's matching panel and its cancel button are hidden until a match starts, a kick button until refreshed.
 		foreach (var hidden in new[] { "AvatarNode.matchingPanel", "AvatarNode.cancelMatchBtn", "AvatarNodePlayerItem.kickBtn" })
 			EngineHost.Built[hidden] = go => go.SetActive(false);
-		// The battle: the guide panels carry GuidePanel with their id; the minimap's gas icon starts hidden; the skill button starts ready (its cooldown mask
-		// empty); the emote panel shows only while pressed, its grid holds the emotes; the scene has the push-to-talk
-		// button; the stage has a hide point around the spawn points.
+		// The battle: the guide panels carry GuidePanel with their id; the minimap's gas icon starts hidden; the skill
+		// button starts ready (its cooldown mask empty); the emote panel shows only while pressed, its grid holds the
+		// emotes; the scene has the push-to-talk button; the stage has a hide point around the spawn points (the origin).
 		foreach (Guider.kGuideId id in Enum.GetValues(typeof(Guider.kGuideId))) {
 			var guideId = id;
 			string name = id.ToString();

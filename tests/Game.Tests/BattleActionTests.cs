@@ -45,6 +45,20 @@ public class BattleActionTests
 	}
 
 	[Fact]
+	public void AnUnlockedSkinBringsItsOwnSkillAndCooldown()
+	{
+		InBattle("", new[] { "click MenuScene/skinBtn", "wait 3", "drag SkinScene/spinPanel -2400", "wait 3", "click SkinScene/unlockBtn",
+			"wait 2", "click SkinScene/selectBtn", "wait 2", "click SkinScene/backBtn", "wait 2" }, (server, ann, bob, landed, data) => {
+			Assert.Contains("nameLabel: \"" + Harness.Text("skill_name_800005") + "\"", landed);
+			var cast = ann.Screen("click " + Main + "skillBtn", "wait 0.5");
+			Assert.Matches("me_ann\n(      .*\n)*      SkillDash\n", cast);
+			// Dash cools down in 45 s (the heal in 60): 7 s on, the mask is down to 0.84 (the heal's would be 0.88)
+			Assert.Matches(@"cdMask \[fill 0\.8[0-6]\d*\]", ann.Screen("wait 6.5"));
+			Assert.Contains("\nPrefab/Skill/Skill_Dash", bob.Output);
+		});
+	}
+
+	[Fact]
 	public void TheEmotePickedUnderTheFingerShowsOverThePlayerOnBothScreens()
 	{
 		InBattle("", new string[0], (server, ann, bob, landed, data) => {
