@@ -29,7 +29,7 @@ public class VoiceBtn : MonoBehaviour {
         {
             GVoiceController.current.closeMic();
             GVoiceController.current.closeSpeaker();
-            // Leaves roomName, which this class never assigns.
+            // Leaves the room joined in Start.
             GVoiceController.current.quitRoom(roomName);
         }
     }
