@@ -120,10 +120,25 @@ static class Program
 		try {
 			switch (parts[0]) {
 			case "click": UICamera.SimulateClick(Find(parts[1])); return 0;
-			case "drag": {    // the path, then the distance
+			case "drag": {    // the path, then the distance sideways and, when given, upwards
+				var inv = System.Globalization.CultureInfo.InvariantCulture;
 				int cut = parts[1].LastIndexOf(' ');
-				float dx = float.Parse(parts[1].Substring(cut + 1), System.Globalization.CultureInfo.InvariantCulture);
-				UICamera.SimulateDrag(Find(parts[1].Substring(0, cut)), new Vector2(dx, 0));
+				float dx = float.Parse(parts[1].Substring(cut + 1), inv), dy = 0;
+				string path = parts[1].Substring(0, cut);
+				if (TryFind(path) == null) {
+					dy = dx;
+					cut = path.LastIndexOf(' ');
+					dx = float.Parse(path.Substring(cut + 1), inv);
+					path = path.Substring(0, cut);
+				}
+				UICamera.SimulateDrag(Find(path), new Vector2(dx, dy));
+				return 0;
+			}
+			case "press": UICamera.SimulatePress(Find(parts[1]), true); return 0;
+			case "release": UICamera.SimulatePress(Find(parts[1]), false); return 0;
+			case "pos": {    // where an object stands in the world
+				var p = Find(parts[1]).transform.position;
+				Console.WriteLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "pos {0}: {1:0.00} {2:0.00} {3:0.00}", parts[1], p.x, p.y, p.z));
 				return 0;
 			}
 			case "type": TypeInto(line.Trim().Substring(5)); return 0;
