@@ -98,6 +98,15 @@ static class Program
 		// The menu's matching panel and its cancel button are hidden until a match starts, a kick button until refreshed.
 		foreach (var hidden in new[] { "AvatarNode.matchingPanel", "AvatarNode.cancelMatchBtn", "AvatarNodePlayerItem.kickBtn" })
 			EngineHost.Built[hidden] = go => go.SetActive(false);
+		// Players and their weapons are on the Player layer, which the move sweeps pass through. A weapon model carries
+		// its trigger, reaching from half a unit to one and a half ahead of the hand: a melee swing hits what it enters.
+		EngineHost.Built["Prefab/Player"] = player => player.layer = LayerMask.NameToLayer("Player");
+		EngineHost.Built["bundles/Weapon/Prefabs/"] = weapon => {
+			weapon.layer = LayerMask.NameToLayer("Player");
+			var trigger = weapon.AddComponent<BoxCollider>();
+			trigger.isTrigger = true;
+			trigger.center = new Vector3(0, 0, 1);
+		};
 		EngineHost.Built["SkinEnvironment"] = env => {
 			var camera = new GameObject("Main Camera") { tag = "MainCamera" };
 			camera.AddComponent<Camera>();
@@ -136,9 +145,11 @@ static class Program
 			}
 			case "press": UICamera.SimulatePress(Find(parts[1]), true); return 0;
 			case "release": UICamera.SimulatePress(Find(parts[1]), false); return 0;
-			case "pos": {    // where an object stands in the world
-				var p = Find(parts[1]).transform.position;
-				Console.WriteLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "pos {0}: {1:0.00} {2:0.00} {3:0.00}", parts[1], p.x, p.y, p.z));
+			case "pos": {    // where an object stands in the world, and where it faces
+				var t = Find(parts[1]).transform;
+				var player = EngineHost.ComponentOf<Player>(t.gameObject);
+				Console.WriteLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "pos {0}: {1:0.00} {2:0.00} {3:0.00} facing {4:0.00} {5:0.00} {6:0.00}{7}",
+					parts[1], t.position.x, t.position.y, t.position.z, t.forward.x, t.forward.y, t.forward.z, player != null ? " hp " + player.hp : ""));
 				return 0;
 			}
 			case "type": TypeInto(line.Trim().Substring(5)); return 0;

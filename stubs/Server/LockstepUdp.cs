@@ -216,13 +216,27 @@ public class LockstepUdp
 			}
 		}
 		if (turn.turnIdx % 200 == 0 || turn.lockstepCommands.Count > 0 && settings.logCommands)
-			Console.WriteLine("room {0} turn {1} relayed: {2} commands to [{3}]", room.id, turn.turnIdx, turn.lockstepCommands.Count,
-				string.Join(",", room.players.Select(p => p.user.userId + (p.useTcp ? "/tcp" : p.udp != null ? "/udp" : "/-"))));
+			Console.WriteLine("room {0} turn {1} relayed: {2} commands{4} to [{3}]", room.id, turn.turnIdx, turn.lockstepCommands.Count,
+				string.Join(",", room.players.Select(p => p.user.userId + (p.useTcp ? "/tcp" : p.udp != null ? "/udp" : "/-"))),
+				settings.logCommands ? " (" + string.Join(", ", turn.lockstepCommands.Select(Describe)) + ")" : "");
 		if (room.serverTurn >= settings.maxTurns) {
 			Console.WriteLine("room {0}: {1} turns, the game is over", room.id, room.serverTurn);
 			foreach (var p in room.players) if (!p.done) { p.done = true; p.user.room = null; }
 		}
 		CheckOver(room);
+	}
+
+	/// <summary>A relayed command as the log shows it: user, action and what it carries (e.g. "2 hitPlayer 1 -100").</summary>
+	static string Describe(GeneralLockstepCommandProto c)
+	{
+		var cmd = new LockStepCmd();
+		cmd.explainBytes(c.data);
+		switch (cmd.action) {
+		case kLockStepAction.move: case kLockStepAction.faceDirection: case kLockStepAction.attack:
+			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1} {2:0.0},{3:0.0},{4:0.0}", c.userId, cmd.action, cmd.offset.x, cmd.offset.y, cmd.offset.z);
+		case kLockStepAction.hitPlayer: return string.Format("{0} hitPlayer {1} -{2}{3}", c.userId, cmd.targetId, cmd.damage, cmd.flag != 0 ? " flag " + cmd.flag : "");
+		default: return string.Format("{0} {1} {2} {3}", c.userId, cmd.action, cmd.targetId, cmd.cnt);
+		}
 	}
 
 	/// <summary>Every player is told the game starts (StartGame); the turns begin.</summary>

@@ -117,7 +117,7 @@ namespace UnityEngine
             return false;
         }
 
-        // What the editor built beyond blank objects, by "Class.field" or scene name: the host's action shapes the
+        // What the editor built beyond blank objects, by "Class.field", scene name or prefab folder ("bundles/Weapon/Prefabs/"): the host's action shapes the
         // field's new blank object (an item template's item component, a node's slots) before the owner's Awake, or
         // the scene's root object (a camera in it) before the scene's Awake.
         public static readonly Dictionary<string, Action<GameObject>> Built = new Dictionary<string, Action<GameObject>>();

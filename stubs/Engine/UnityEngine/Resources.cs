@@ -63,6 +63,10 @@ namespace UnityEngine
 
             // a prefab
             GameObject prefab = Placeholders.Build(last, Placeholders.PrefabComponent(last));
+            // what the editor built into the prefab (by path) or the prefabs of a folder ("bundles/Weapon/Prefabs/"), added by the host
+            Action<GameObject> shape;
+            if (EngineHost.Built.TryGetValue(path, out shape) || EngineHost.Built.TryGetValue(path.Substring(0, path.Length - last.Length), out shape))
+                shape(prefab);
             Debug.Log("[Engine] blank prefab for Resources/" + path);
             return prefab;
         }
