@@ -7,7 +7,7 @@ public class MatchTests
 	const string Battle = "UI Root/Camera/BattlePanel(Clone)/";
 
 	/// <summary>A new account made through the register panel, then the menu's battle panel and the ranking button.</summary>
-	static string[] RankingMatch(string account, params string[] then)
+	internal static string[] RankingMatch(string account, params string[] then)
 	{
 		return new[] { "wait 6",
 			"type LoginScene/regPanel/accountInput " + account, "type LoginScene/regPanel/pwInput pw",

@@ -1,0 +1,60 @@
+using System.Globalization;
+using System.Text.RegularExpressions;
+using Xunit;
+
+/// <summary>Battle actions in a match of two Players: each types the user's touches, both print what they see.</summary>
+public class BattleTests
+{
+	const string Me = "MainScene/playerNode/me_", Other = "MainScene/playerNode/player_";
+
+	static PlayerProcess Landed(string account)
+	{
+		return new PlayerProcess(Programs.NewData(), MatchTests.RankingMatch(account, "wait 10"));
+	}
+
+	/// <summary>The place (x, z) and hp the Player printed last for `pos PATH`, once a screen after it is printed.</summary>
+	static (float x, float z, int hp) Pos(PlayerProcess player, string path)
+	{
+		player.Screen();
+		var all = Regex.Matches(player.Output, "pos " + path + @": (\S+) \S+ (\S+) facing .* hp (\d+)");
+		Assert.True(all.Count > 0, player.Output);
+		var m = all[all.Count - 1];
+		return (float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture), float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture),
+			int.Parse(m.Groups[3].Value));
+	}
+
+	[Fact]
+	public void TheJoystickMovesThePlayerToTheSamePlaceOnBothClients()
+	{
+		using (var server = new ServerProcess("--log-commands"))
+		using (var ann = Landed("ann"))
+		using (var bob = Landed("bob")) {
+			ann.Type("pos " + Me + "ann");
+			var (x0, z0, _) = Pos(ann, Me + "ann");
+			ann.Type("press MainScene/joyStick", "drag MainScene/joyStick 0 40", "wait 0.5", "release MainScene/joyStick", "wait 1", "pos " + Me + "ann");
+			var (x, z, _) = Pos(ann, Me + "ann");
+			bob.Type("wait 1", "pos " + Other + "ann");
+			var (bx, bz, _) = Pos(bob, Other + "ann");
+			Assert.True(System.Math.Abs(x - x0) + System.Math.Abs(z - z0) > 1, ann.Output);
+			Assert.Equal((x, z), (bx, bz));
+			Assert.Matches(@"relayed: 1 commands \(\d move ", server.Output);
+		}
+	}
+
+	[Fact]
+	public void AFistSwungIntoTheOtherPlayerHurtsHimOnBothClients()
+	{
+		using (var server = new ServerProcess("--log-commands"))
+		using (var ann = Landed("ann"))
+		using (var bob = Landed("bob")) {
+			// a step away, then the attack button held and turned back towards bob: the fist enters him while swinging
+			ann.Type("press MainScene/joyStick", "drag MainScene/joyStick 0 40", "wait 0.2", "release MainScene/joyStick",
+				"press MainScene/attackBtn", "wait 0.3", "drag MainScene/attackBtn 0 -80", "wait 0.1", "release MainScene/attackBtn",
+				"wait 1", "pos " + Other + "bob");
+			bob.Type("wait 1", "pos " + Me + "bob");
+			Assert.Equal(1900, Pos(ann, Other + "bob").hp);
+			Assert.Equal(1900, Pos(bob, Me + "bob").hp);
+			Assert.Matches(@"\d attack .*\n(.*\n)*.*\d hitPlayer \d -100\)", server.Output);
+		}
+	}
+}
