@@ -95,6 +95,23 @@ static class Program
 		EngineHost.Built["RuneSceneEquippingPanel.slotNode"] = node => {
 			for (int i = 1; i <= 6; i++) new GameObject("slot" + i).transform.SetParent(node.transform, false);
 		};
+		// The battle's inventory slots, and what the stage holds: its supply boxes (SupplyBox_1..30 in a row eastwards,
+		// three apart, solid) and the trigger a dropped supply is picked up through.
+		Slots("InventoryPanel.consumableNode", 3, typeof(ConsumableItem));
+		Slots("InventoryPanel.armorNode", 4, typeof(ArmorItem));
+		Slots("InventoryPanel.weaponNode", 3, typeof(WeaponItem));
+		EngineHost.Built["Stage_11001"] = stage => {
+			for (int i = 1; i <= 30; i++) {
+				var box = new GameObject("SupplyBox_" + i) { tag = "SupplyBox" };
+				box.AddComponent<BoxCollider>();
+				box.transform.SetParent(stage.transform, false);
+				box.transform.position = new Vector3(3 * i, 0, 0);
+			}
+		};
+		EngineHost.Built["Prefab/Supply"] = supply => {
+			supply.layer = LayerMask.NameToLayer("Ignore Raycast");    // walked into, not around
+			supply.AddComponent<BoxCollider>().isTrigger = true;
+		};
 		// The menu's matching panel and its cancel button are hidden until a match starts, a kick button until refreshed.
 		foreach (var hidden in new[] { "AvatarNode.matchingPanel", "AvatarNode.cancelMatchBtn", "AvatarNodePlayerItem.kickBtn" })
 			EngineHost.Built[hidden] = go => go.SetActive(false);
@@ -111,6 +128,18 @@ static class Program
 			var camera = new GameObject("Main Camera") { tag = "MainCamera" };
 			camera.AddComponent<Camera>();
 			camera.transform.SetParent(env.transform, false);
+		};
+	}
+
+	static void Slots(string field, int count, Type item)
+	{
+		EngineHost.Built[field] = node => {
+			for (int i = 1; i <= count; i++) {
+				var slot = new GameObject("slot" + i);
+				slot.transform.SetParent(node.transform, false);
+				var added = EngineHost.AddComponentWired(slot, item) as ConsumableItem;
+				if (added != null) added.cdMask.fillAmount = 0;    // no cool-down until used
+			}
 		};
 	}
 

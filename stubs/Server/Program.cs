@@ -7,7 +7,7 @@ using System.Threading;
 static class Program
 {
 	const string Usage = "options: --ip 127.0.0.N --http-port N --game-port N --room-port N --udp-port N --match-size N --match-wait S --team-size N "
-		+ "--stage ID --spawn-points N --supply-boxes N --gas-range N --rune-slots N --turn-ms N --max-turns N "
+		+ "--stage ID --spawn-points N --supply-boxes N --box-props ID[xN],.. --gas-range N --rune-slots N --turn-ms N --max-turns N "
 		+ "--start-level N --start-coin N --leave-after S --udp-loss N --stall-turn N --stall-seconds S "
 		+ "--resources DIR --seed N --log-commands --version V --notice TEXT";
 
@@ -38,6 +38,7 @@ static class Program
 			case "--stage": settings.stageId = int.Parse(v); break;
 			case "--spawn-points": settings.spawnPoints = int.Parse(v); break;
 			case "--supply-boxes": settings.supplyBoxes = int.Parse(v); break;
+			case "--box-props": settings.boxProps = v.Split(','); break;
 			case "--gas-range": settings.gasRange = int.Parse(v); break;
 			case "--rune-slots": settings.runeSlots = int.Parse(v); break;
 			case "--turn-ms": settings.turnMs = Math.Max(1, int.Parse(v)); break;
@@ -90,6 +91,7 @@ public class Settings
 	public int stageId = 11001;          // the stage (scene Stage_<id>) of every room
 	public int spawnPoints = 10;         // SpawnPoint_1..N of a stage
 	public int supplyBoxes = 30;         // SupplyBox_1..N of a stage
+	public string[] boxProps = new string[0];   // what boxes 1, 2.. hold ("propId" or "propIdxcount"); the rest are drawn
 	public int gasRange = 50;            // the gas starts at x, z within +-gasRange
 	public int runeSlots = 6;
 	public int turnMs = 50;              // the client's LockStepController.turnInterval

@@ -155,6 +155,11 @@ public class Matcher
 			int prop = props[random.Next(props.Count)];
 			int pile = Tables.Prop.getPileLimit(prop);      // props that stack come several at a time
 			int count = pile > 1 ? random.Next(1, Math.Min(pile, 30) + 1) : 1;
+			if (id <= settings.boxProps.Length) {
+				var given = settings.boxProps[id - 1].Split('x');
+				prop = int.Parse(given[0]);
+				count = given.Length > 1 ? int.Parse(given[1]) : 1;
+			}
 			room.boxes.Add(new FetchGameInfoProtoResponse.SupplyBoxInfoProto { boxId = id, prop = new PropInfoProto { propId = prop, propCount = count } });
 		}
 		room.gas = new Vector3fProto { x = random.Next(-settings.gasRange, settings.gasRange + 1), y = 0, z = random.Next(-settings.gasRange, settings.gasRange + 1) };
