@@ -23,6 +23,31 @@ public class BattleTests
 			int.Parse(m.Groups[3].Value));
 	}
 
+	static string[] Walk(int dx, int dy, double seconds)
+	{
+		return new[] { "press MainScene/joyStick", "drag MainScene/joyStick " + dx + " " + dy,
+			"wait " + seconds.ToString(CultureInfo.InvariantCulture), "release MainScene/joyStick" };
+	}
+
+	/// <summary>The attack button held and turned away and back (to the east), so the weapon enters what is there while swinging.</summary>
+	static readonly string[] Swing = { "press MainScene/attackBtn", "drag MainScene/attackBtn -80 0", "wait 0.3",
+		"drag MainScene/attackBtn 160 0", "wait 0.2", "release MainScene/attackBtn", "wait 0.3" };
+
+	/// <summary>The user walks east to the stage's first supply box, breaks it, walks over its supply, and so on for boxes 2 and 3.</summary>
+	static string[] BreakThreeBoxesAndPickUp()
+	{
+		return Walk(40, 0, 0.35).Then(Swing).Then(Walk(40, 0, 0.3)).Then(Walk(40, 0, 0.2)).Then(Swing).Then(Walk(40, 0, 0.3))
+			.Then(Walk(40, 0, 0.2)).Then(Swing).Then(Walk(40, 0, 0.3)).Then("wait 0.5");
+	}
+
+	/// <summary>What a slot of the inventory shows (its lines), e.g. Slot(screen, "weaponNode", 1).</summary>
+	static string Slot(string screen, string node, int n)
+	{
+		var m = Regex.Match(screen, node + @"\n(?:      slot\d\n(?:        .*\n)*)*?      slot" + n + @"\n((?:        .*\n)*)");
+		Assert.True(m.Success, screen);
+		return m.Groups[1].Value;
+	}
+
 	[Fact]
 	public void TheJoystickMovesThePlayerToTheSamePlaceOnBothClients()
 	{
@@ -55,6 +80,25 @@ public class BattleTests
 			Assert.Equal(1900, Pos(ann, Other + "bob").hp);
 			Assert.Equal(1900, Pos(bob, Me + "bob").hp);
 			Assert.Matches(@"\d attack .*\n(.*\n)*.*\d hitPlayer \d -100\)", server.Output);
+		}
+	}
+
+	[Fact]
+	public void BrokenSupplyBoxesDropArmorWeaponsAndConsumablesIntoTheirSlots()
+	{
+		using (var server = new ServerProcess("--log-commands --box-props 210001,500001,220001x2"))
+		using (var ann = Landed("ann"))
+		using (var bob = Landed("bob")) {
+			var screen = ann.Screen(BreakThreeBoxesAndPickUp().Then("pos " + Me + "ann"));
+			Assert.Contains("nameLabel: \"" + Harness.Text("prop_name_210001") + "\"", Slot(screen, "weaponNode", 1));
+			Assert.Contains("nameLabel: \"" + Harness.Text("prop_name_500001") + "\"", Slot(screen, "armorNode", 1));
+			Assert.Contains("nameLabel: \"" + Harness.Text("prop_name_220001") + "\"", Slot(screen, "consumableNode", 1));
+			Assert.Contains("cntLabel: \"2\"", Slot(screen, "consumableNode", 1));
+			Assert.Contains("heavyLabel: \"9\"", screen);    // 4 + 3 + 2
+			Assert.Equal(2200, Pos(ann, Me + "ann").hp);      // the helmet's hp
+			bob.Type("pos " + Other + "ann");
+			Assert.Equal(2200, Pos(bob, Other + "ann").hp);
+			for (int box = 1; box <= 3; box++) Assert.Matches(@"\d hitBox " + box + @" 0[,)](.*\n)*.*\d pickSupply " + box + " 0", server.Output);
 		}
 	}
 }
