@@ -101,4 +101,42 @@ public class BattleTests
 			for (int box = 1; box <= 3; box++) Assert.Matches(@"\d hitBox " + box + @" 0[,)](.*\n)*.*\d pickSupply " + box + " 0", server.Output);
 		}
 	}
+
+	[Fact]
+	public void TheInventoryHealsEquipsAndThrowsAndItsWeightSlowsThePlayer()
+	{
+		const string Slots = "MainScene/inventoryPanel/";
+		using (var server = new ServerProcess("--log-commands --box-props 210001,500001,220001x2"))
+		using (var ann = Landed("ann"))
+		using (var bob = Landed("bob")) {
+			// bob punches ann (as in the attack test), then ann gathers a blade, a helmet and two heal potions
+			bob.Screen(Walk(0, 40, 0.2).Then("press MainScene/attackBtn", "wait 0.3", "drag MainScene/attackBtn 0 -80", "wait 0.1",
+				"release MainScene/attackBtn", "wait 1"));
+			ann.Type(BreakThreeBoxesAndPickUp().Then("pos " + Me + "ann"));
+			Assert.Equal(2090, Pos(ann, Me + "ann").hp);    // 1900 of 2000, kept in proportion as the helmet raises it to 2200
+			ann.Type("click " + Slots + "consumableNode/slot1", "wait 0.5", "pos " + Me + "ann");
+			Assert.Equal(2200, Pos(ann, Me + "ann").hp);    // +300, up to the most
+			var armed = ann.Screen("click " + Slots + "weaponNode/slot1", "wait 0.5");
+			Assert.Contains("RightWeaponAdjustedPoint\n                  210001(Clone)", armed);
+			// a walk north with the load (weight 9), then the helmet and the blade thrown away (weight 2) and the same walk
+			ann.Type("pos " + Me + "ann");
+			var start = Pos(ann, Me + "ann");
+			ann.Type(Walk(0, 40, 0.5).Then("pos " + Me + "ann"));
+			var loaded = Pos(ann, Me + "ann");
+			ann.Type("drag " + Slots + "armorNode/slot1 200 0", "drag " + Slots + "weaponNode/slot1 200 0", "wait 0.5", "pos " + Me + "ann");
+			var unloaded = Pos(ann, Me + "ann");
+			ann.Type(Walk(0, 40, 0.5).Then("pos " + Me + "ann"));
+			var light = Pos(ann, Me + "ann");
+			Assert.Equal(2000, unloaded.hp);
+			Assert.Equal((100 - 9) / (100 - 2.0), (loaded.z - start.z) / (light.z - unloaded.z), 2);
+			var screen = ann.Screen();
+			Assert.Contains("cntLabel: \"1\"", Slot(screen, "consumableNode", 1));
+			Assert.Contains("nameLabel: \"" + Harness.Text("prop_name_500000") + "\"", Slot(screen, "armorNode", 1));
+			Assert.Contains("heavyLabel: \"2\"", screen);
+			var seen = bob.Screen("pos " + Other + "ann");
+			Assert.Equal(light, Pos(bob, Other + "ann"));
+			Assert.Matches(@"supplyNode\n    Supply\(Clone\)\n      model\n      500001\(Clone\)\n    Supply\(Clone\)\n      model\n      210001\(Clone\)", seen);
+			Assert.Matches(@"\d useInventory 0 0(.*\n)*.*\d equipWeapon 0 0(.*\n)*.*\d throwArmor 0 0, \d throwWeapon 0 0", server.Output);
+		}
+	}
 }
