@@ -108,6 +108,12 @@ static class Program
 				box.transform.position = new Vector3(3 * i, 0, 0);
 			}
 		};
+		// A bullet's trigger is its head, a unit ahead of where it is fired from (clear of the shooter's move helper).
+		EngineHost.Built["bundles/Bullet/Prefabs/"] = bullet => {
+			var head = bullet.AddComponent<BoxCollider>();
+			head.isTrigger = true;
+			head.center = new Vector3(0, 0, 1);
+		};
 		EngineHost.Built["Prefab/Supply"] = supply => {
 			supply.layer = LayerMask.NameToLayer("Ignore Raycast");    // walked into, not around
 			supply.AddComponent<BoxCollider>().isTrigger = true;

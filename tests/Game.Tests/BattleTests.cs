@@ -139,4 +139,30 @@ public class BattleTests
 			Assert.Matches(@"\d useInventory 0 0(.*\n)*.*\d equipWeapon 0 0(.*\n)*.*\d throwArmor 0 0, \d throwWeapon 0 0", server.Output);
 		}
 	}
+
+	[Fact]
+	public void PistolShotsKillTheOtherPlayerTheKillerSearchesHimAndTheLastOneWins()
+	{
+		using (var server = new ServerProcess("--log-commands --box-props 210003x20"))
+		using (var ann = Landed("ann"))
+		using (var bob = Landed("bob")) {
+			// ann breaks the first box, takes its pistol (20 rounds), and holds the attack button aimed back west at bob
+			var killed = ann.Screen(Walk(40, 0, 0.35).Then(Swing).Then(Walk(40, 0, 0.3)).Then("wait 0.5",
+				"click MainScene/inventoryPanel/weaponNode/slot1", "wait 0.3",
+				"press MainScene/attackBtn", "drag MainScene/attackBtn -80 0", "wait 11", "release MainScene/attackBtn"));
+			var seen = bob.Screen();
+			var lost = bob.Screen("wait 2");
+			var won = ann.Screen("wait 2");
+			Assert.True(Regex.Matches(server.Output, @"\d hitPlayer \d -200").Count >= 9, server.Output);    // 200 a shot, of 2000
+			Assert.Matches(@"\d searchEar 220005 1", server.Output);
+			Assert.Matches(@"LoseGameRequest user \d: rank 2, kill 0", server.Output);
+			Assert.Matches(@"WinGameRequest user \d: rank 1, kill 1", server.Output);
+			foreach (var screen in new[] { killed, seen }) {
+				Assert.Contains("PlayerKilledPanel(Clone)\n      killedPlayerLabel: \"bob\"\n      byPlayerLabel: \"ann\"", screen);
+				Assert.Matches(@"    Supply\(Clone\)\n      model\n      220005\(Clone\)", screen);    // the ear, found on the body
+			}
+			Assert.Contains("GameOverPanel(Clone)", lost);
+			Assert.Contains("GameOverPanel(Clone)\n      rankLabel: \"1\"", won);
+		}
+	}
 }
