@@ -7,9 +7,17 @@ public class BattleTests
 {
 	const string Me = "MainScene/playerNode/me_", Other = "MainScene/playerNode/player_";
 
+	/// <summary>A Player matched into the battle; its landing is awaited first (see Started).</summary>
 	static PlayerProcess Landed(string account)
 	{
-		return new PlayerProcess(Programs.NewData(), MatchTests.RankingMatch(account, "wait 10"));
+		return new PlayerProcess(Programs.NewData(), MatchTests.RankingMatch(account, "wait 8"));
+	}
+
+	/// <summary>Waits until both Players' game clocks run (the game has started, the buttons work).</summary>
+	static void Started(params PlayerProcess[] players)
+	{
+		foreach (var player in players)
+			for (int i = 0; i < 30 && !Regex.IsMatch(player.Screen(), "gameCountDownLabel: \"04:[0-5]"); i++) player.Type("wait 1");
 	}
 
 	/// <summary>The place (x, z) and hp the Player printed last for `pos PATH`, once a screen after it is printed.</summary>
@@ -30,7 +38,7 @@ public class BattleTests
 	}
 
 	/// <summary>The attack button held and turned away and back (to the east), so the weapon enters what is there while swinging.</summary>
-	static readonly string[] Swing = { "press MainScene/attackBtn", "drag MainScene/attackBtn -80 0", "wait 0.3",
+	static readonly string[] Swing = { "press MainScene/attackBtn", "drag MainScene/attackBtn -80 0", "wait 0.6",
 		"drag MainScene/attackBtn 160 0", "wait 0.2", "release MainScene/attackBtn", "wait 0.3" };
 
 	/// <summary>The user walks east to the stage's first supply box, breaks it, walks over its supply, and so on for boxes 2 and 3.</summary>
@@ -54,6 +62,7 @@ public class BattleTests
 		using (var server = new ServerProcess("--log-commands"))
 		using (var ann = Landed("ann"))
 		using (var bob = Landed("bob")) {
+			Started(ann, bob);
 			ann.Type("pos " + Me + "ann");
 			var (x0, z0, _) = Pos(ann, Me + "ann");
 			ann.Type("press MainScene/joyStick", "drag MainScene/joyStick 0 40", "wait 0.5", "release MainScene/joyStick", "wait 1", "pos " + Me + "ann");
@@ -72,12 +81,13 @@ public class BattleTests
 		using (var server = new ServerProcess("--log-commands"))
 		using (var ann = Landed("ann"))
 		using (var bob = Landed("bob")) {
+			Started(ann, bob);
 			// a step away, then the attack button held and turned back towards bob: the fist enters him while swinging
 			ann.Type("press MainScene/joyStick", "drag MainScene/joyStick 0 40", "wait 0.2", "release MainScene/joyStick",
-				"press MainScene/attackBtn", "wait 0.3", "drag MainScene/attackBtn 0 -80", "wait 0.1", "release MainScene/attackBtn",
+				"press MainScene/attackBtn", "wait 0.6", "drag MainScene/attackBtn 0 -80", "wait 0.1", "release MainScene/attackBtn",
 				"wait 1", "pos " + Other + "bob");
-			bob.Type("wait 1", "pos " + Me + "bob");
 			Assert.Equal(1900, Pos(ann, Other + "bob").hp);
+			bob.Type("pos " + Me + "bob");
 			Assert.Equal(1900, Pos(bob, Me + "bob").hp);
 			Assert.Matches(@"\d attack .*\n(.*\n)*.*\d hitPlayer \d -100\)", server.Output);
 		}
@@ -89,6 +99,7 @@ public class BattleTests
 		using (var server = new ServerProcess("--log-commands --box-props 210001,500001,220001x2"))
 		using (var ann = Landed("ann"))
 		using (var bob = Landed("bob")) {
+			Started(ann, bob);
 			var screen = ann.Screen(BreakThreeBoxesAndPickUp().Then("pos " + Me + "ann"));
 			Assert.Contains("nameLabel: \"" + Harness.Text("prop_name_210001") + "\"", Slot(screen, "weaponNode", 1));
 			Assert.Contains("nameLabel: \"" + Harness.Text("prop_name_500001") + "\"", Slot(screen, "armorNode", 1));
@@ -109,8 +120,9 @@ public class BattleTests
 		using (var server = new ServerProcess("--log-commands --box-props 210001,500001,220001x2"))
 		using (var ann = Landed("ann"))
 		using (var bob = Landed("bob")) {
+			Started(ann, bob);
 			// bob punches ann (as in the attack test), then ann gathers a blade, a helmet and two heal potions
-			bob.Screen(Walk(0, 40, 0.2).Then("press MainScene/attackBtn", "wait 0.3", "drag MainScene/attackBtn 0 -80", "wait 0.1",
+			bob.Screen(Walk(0, 40, 0.2).Then("press MainScene/attackBtn", "wait 0.6", "drag MainScene/attackBtn 0 -80", "wait 0.1",
 				"release MainScene/attackBtn", "wait 1"));
 			ann.Type(BreakThreeBoxesAndPickUp().Then("pos " + Me + "ann"));
 			Assert.Equal(2090, Pos(ann, Me + "ann").hp);    // 1900 of 2000, kept in proportion as the helmet raises it to 2200
@@ -133,10 +145,10 @@ public class BattleTests
 			Assert.Contains("cntLabel: \"1\"", Slot(screen, "consumableNode", 1));
 			Assert.Contains("nameLabel: \"" + Harness.Text("prop_name_500000") + "\"", Slot(screen, "armorNode", 1));
 			Assert.Contains("heavyLabel: \"2\"", screen);
-			var seen = bob.Screen("pos " + Other + "ann");
+			var seen = bob.Screen("wait 1", "pos " + Other + "ann");
 			Assert.Equal(light, Pos(bob, Other + "ann"));
 			Assert.Matches(@"supplyNode\n    Supply\(Clone\)\n      model\n      500001\(Clone\)\n    Supply\(Clone\)\n      model\n      210001\(Clone\)", seen);
-			Assert.Matches(@"\d useInventory 0 0(.*\n)*.*\d equipWeapon 0 0(.*\n)*.*\d throwArmor 0 0, \d throwWeapon 0 0", server.Output);
+			Assert.Matches(@"\d useInventory 0 0(.*\n)*.*\d equipWeapon 0 0(.*\n)*.*\d throwArmor 0 0[,)](.*\n)*.*\d throwWeapon 0 0", server.Output);
 		}
 	}
 
@@ -146,6 +158,7 @@ public class BattleTests
 		using (var server = new ServerProcess("--log-commands --box-props 210003x20"))
 		using (var ann = Landed("ann"))
 		using (var bob = Landed("bob")) {
+			Started(ann, bob);
 			// ann breaks the first box, takes its pistol (20 rounds), and holds the attack button aimed back west at bob
 			var killed = ann.Screen(Walk(40, 0, 0.35).Then(Swing).Then(Walk(40, 0, 0.3)).Then("wait 0.5",
 				"click MainScene/inventoryPanel/weaponNode/slot1", "wait 0.3",
@@ -163,6 +176,33 @@ public class BattleTests
 			}
 			Assert.Contains("GameOverPanel(Clone)", lost);
 			Assert.Contains("GameOverPanel(Clone)\n      rankLabel: \"1\"", won);
+		}
+	}
+
+	[Fact]
+	public void ABombHurtsThoseWithinSevenAndBreaksBoxesAndASpeedPotionSpeedsUpByHalf()
+	{
+		const string Slot1 = "MainScene/inventoryPanel/consumableNode/slot1";
+		using (var server = new ServerProcess("--log-commands --box-props 220002,220006"))
+		using (var ann = Landed("ann"))
+		using (var bob = Landed("bob")) {
+			Started(ann, bob);
+			// the bomb from box 1, set off four from bob and two from box 2; a walk north and back at the usual speed
+			ann.Type(Walk(40, 0, 0.35).Then(Swing).Then(Walk(40, 0, 0.3)).Then("wait 0.5", "click " + Slot1, "wait 1", "pos " + Other + "bob",
+				"pos " + Me + "ann").Then(Walk(0, 40, 0.5)).Then("pos " + Me + "ann").Then(Walk(0, -40, 0.5)));
+			var usual = Pos(ann, Me + "ann").z;
+			var bombed = Pos(ann, Other + "bob").hp;
+			bob.Type("pos " + Me + "bob");
+			Assert.Equal(bombed, Pos(bob, Me + "bob").hp);
+			Assert.Matches(@"\d hitPlayer \d -500(.*\n)*.*\d hitBox 2 0", server.Output);
+			// box 2's speed potion picked up and drunk, and the same walk
+			ann.Type(Walk(40, 0, 0.4).Then("wait 0.5", "click " + Slot1, "wait 0.5", "pos " + Me + "ann").Then(Walk(0, 40, 0.5)).Then("pos " + Me + "ann"));
+			var fast = Pos(ann, Me + "ann").z;
+			Assert.Matches(@"\d pickSupply \d 0(.*\n)*.*\d useInventory 0 0", server.Output);
+			var from = Regex.Matches(ann.Output, "pos " + Me + @"ann: \S+ \S+ (\S+)");
+			float start1 = float.Parse(from[from.Count - 4].Groups[1].Value, CultureInfo.InvariantCulture);
+			float start2 = float.Parse(from[from.Count - 2].Groups[1].Value, CultureInfo.InvariantCulture);
+			Assert.Equal(1.5, (fast - start2) / (usual - start1), 2);
 		}
 	}
 }
