@@ -99,6 +99,29 @@ static class Program
 		EngineHost.Built["RuneSceneEquippingPanel.slotNode"] = node => {
 			for (int i = 1; i <= 6; i++) new GameObject("slot" + i).transform.SetParent(node.transform, false);
 		};
+		// The battle's inventory slots, and what the stage holds: its supply boxes (SupplyBox_1..30 in a row eastwards,
+		// three apart, solid) and the trigger a dropped supply is picked up through.
+		Slots("InventoryPanel.consumableNode", 3, typeof(ConsumableItem));
+		Slots("InventoryPanel.armorNode", 4, typeof(ArmorItem));
+		Slots("InventoryPanel.weaponNode", 3, typeof(WeaponItem));
+		EngineHost.Built["Stage_11001"] = stage => {
+			for (int i = 1; i <= 30; i++) {
+				var box = new GameObject("SupplyBox_" + i) { tag = "SupplyBox" };
+				box.AddComponent<BoxCollider>();
+				box.transform.SetParent(stage.transform, false);
+				box.transform.position = new Vector3(3 * i, 0, 0);
+			}
+		};
+		// A bullet's trigger is its head, a unit ahead of where it is fired from (clear of the shooter's move helper).
+		EngineHost.Built["bundles/Bullet/Prefabs/"] = bullet => {
+			var head = bullet.AddComponent<BoxCollider>();
+			head.isTrigger = true;
+			head.center = new Vector3(0, 0, 1);
+		};
+		EngineHost.Built["Prefab/Supply"] = supply => {
+			supply.layer = LayerMask.NameToLayer("Ignore Raycast");    // walked into, not around
+			supply.AddComponent<BoxCollider>().isTrigger = true;
+		};
 		// The menu's matching panel and its cancel button are hidden until a match starts, a kick button until refreshed.
 		foreach (var hidden in new[] { "AvatarNode.matchingPanel", "AvatarNode.cancelMatchBtn", "AvatarNodePlayerItem.kickBtn" })
 			EngineHost.Built[hidden] = go => go.SetActive(false);
@@ -122,7 +145,9 @@ static class Program
 			voice.transform.SetParent(scene.transform, false);
 			EngineHost.AddComponentWired(voice, typeof(VoiceBtn));
 		};
+		var supplyBoxes = EngineHost.Built["Stage_11001"];
 		EngineHost.Built["Stage_11001"] = stage => {
+			supplyBoxes(stage);
 			var hide = new GameObject("HidePoint_1");
 			hide.transform.SetParent(new GameObject("HidePoints").transform, false);
 			hide.transform.parent.SetParent(stage.transform, false);
@@ -130,10 +155,31 @@ static class Program
 			box.isTrigger = true;
 			box.size = new Vector3(10, 4, 10);
 		};
+		// Players and their weapons are on the Player layer, which the move sweeps pass through. A weapon model carries
+		// its trigger, reaching from half a unit to one and a half ahead of the hand: a melee swing hits what it enters.
+		EngineHost.Built["Prefab/Player"] = player => player.layer = LayerMask.NameToLayer("Player");
+		EngineHost.Built["bundles/Weapon/Prefabs/"] = weapon => {
+			weapon.layer = LayerMask.NameToLayer("Player");
+			var trigger = weapon.AddComponent<BoxCollider>();
+			trigger.isTrigger = true;
+			trigger.center = new Vector3(0, 0, 1);
+		};
 		EngineHost.Built["SkinEnvironment"] = env => {
 			var camera = new GameObject("Main Camera") { tag = "MainCamera" };
 			camera.AddComponent<Camera>();
 			camera.transform.SetParent(env.transform, false);
+		};
+	}
+
+	static void Slots(string field, int count, Type item)
+	{
+		EngineHost.Built[field] = node => {
+			for (int i = 1; i <= count; i++) {
+				var slot = new GameObject("slot" + i);
+				slot.transform.SetParent(node.transform, false);
+				var added = EngineHost.AddComponentWired(slot, item) as ConsumableItem;
+				if (added != null) added.cdMask.fillAmount = 0;    // no cool-down until used
+			}
 		};
 	}
 
@@ -154,15 +200,30 @@ static class Program
 		try {
 			switch (parts[0]) {
 			case "click": UICamera.SimulateClick(Find(parts[1])); return 0;
-			case "drag": {    // the path, then the distance
+			case "drag": {    // the path, then the distance sideways and, when given, upwards
+				var inv = System.Globalization.CultureInfo.InvariantCulture;
 				int cut = parts[1].LastIndexOf(' ');
-				float dx = float.Parse(parts[1].Substring(cut + 1), System.Globalization.CultureInfo.InvariantCulture);
-				UICamera.SimulateDrag(Find(parts[1].Substring(0, cut)), new Vector2(dx, 0));
+				float dx = float.Parse(parts[1].Substring(cut + 1), inv), dy = 0;
+				string path = parts[1].Substring(0, cut);
+				if (TryFind(path) == null) {
+					dy = dx;
+					cut = path.LastIndexOf(' ');
+					dx = float.Parse(path.Substring(cut + 1), inv);
+					path = path.Substring(0, cut);
+				}
+				UICamera.SimulateDrag(Find(path), new Vector2(dx, dy));
+				return 0;
+			}
+			case "pos": {    // where an object stands in the world, and where it faces
+				var t = Find(parts[1]).transform;
+				var player = EngineHost.ComponentOf<Player>(t.gameObject);
+				Console.WriteLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "pos {0}: {1:0.00} {2:0.00} {3:0.00} facing {4:0.00} {5:0.00} {6:0.00}{7}",
+					parts[1], t.position.x, t.position.y, t.position.z, t.forward.x, t.forward.y, t.forward.z, player != null ? " hp " + player.hp : ""));
 				return 0;
 			}
 			case "press": held = Find(parts[1]); UICamera.SimulatePress(held, true); return 0;
 			case "slide": UICamera.SimulateDrag(held, Vector2.zero, Find(parts[1])); return 0;    // the held finger onto PATH
-			case "release": UICamera.SimulatePress(held, false); held = null; return 0;
+			case "release": UICamera.SimulatePress(parts.Length > 1 ? Find(parts[1]) : held, false); held = null; return 0;
 			case "type": TypeInto(line.Trim().Substring(5)); return 0;
 			case "key": Input.SimulateKeyDown((KeyCode)Enum.Parse(typeof(KeyCode), parts[1])); return 0;
 			case "wait": return float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
