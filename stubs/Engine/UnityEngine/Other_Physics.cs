@@ -162,7 +162,8 @@ namespace UnityEngine
                 for (int j = i + 1; j < all.Count; j++)
                 {
                     Collider a = all[i], b = all[j];
-                    if (!a.isTrigger && !b.isTrigger) continue;
+                    // a trigger meets a solid collider; two triggers would meet only through a rigidbody, which nothing has
+                    if (a.isTrigger == b.isTrigger) continue;
                     if (a.gameObject == b.gameObject) continue;
                     if (!Overlap(mins[i], maxs[i], mins[j], maxs[j])) continue;
                     if (a.GetInstanceID() > b.GetInstanceID()) { Collider s = a; a = b; b = s; }
