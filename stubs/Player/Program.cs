@@ -36,8 +36,8 @@ static class Program
 		EngineHost.SpawnedTypes.Add(typeof(PoisonGas));
 		EditorBuilt();
 		// The settings scene's toggles call the controller's handlers from their onChange lists, set in the editor.
-		EngineHost.EditorWiring[typeof(SettingSceneController)] = c => {
-			var s = (SettingSceneController)c;
+		EngineHost.Built["SettingScene"] = scene => {
+			var s = EngineHost.ComponentOf<SettingSceneController>(scene);
 			EventDelegate.Add(s.soundToggle.onChange, s.onSoundToggleChange);
 			EventDelegate.Add(s.musicToggle.onChange, s.onMusicToggleChange);
 			EventDelegate.Add(s.joyStickToggle.onChange, s.onJoyStickToggleChange);

@@ -104,10 +104,6 @@ namespace UnityEngine
         // before Awake runs, as a placeholder scene's are.
         public static Component AddComponentWired(GameObject go, Type type) { return Placeholders.AddWired(go, type); }
 
-        // What the editor wires beyond fields (a UIToggle's onChange list naming a handler), by component type; the host
-        // sets it, and the placeholder rule runs it once the component's fields are filled, before Awake.
-        public static readonly Dictionary<Type, Action<Component>> EditorWiring = new Dictionary<Type, Action<Component>>();
-
         // Component types the game itself spawns at run time (a battle's player, say): the blank-placeholder rule never
         // fills a wired field of such a type, as the editor never wired one.
         public static readonly HashSet<Type> SpawnedTypes = new HashSet<Type>();

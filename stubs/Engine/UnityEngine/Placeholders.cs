@@ -84,12 +84,7 @@ namespace UnityEngine
             return c;
         }
 
-        static void Fill(Component c, List<Type> chain)
-        {
-            Fill(c, c.transform, chain);
-            Action<Component> wire;
-            if (EngineHost.EditorWiring.TryGetValue(c.GetType(), out wire)) wire(c);
-        }
+        static void Fill(Component c, List<Type> chain) { Fill(c, c.transform, chain); }
 
         // The owner's wired fields, filled with blank children of at.
         static void Fill(object owner, Transform at, List<Type> chain)
