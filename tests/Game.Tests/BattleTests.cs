@@ -174,7 +174,7 @@ public class BattleTests
 				Assert.Contains("PlayerKilledPanel(Clone)\n      killedPlayerLabel: \"bob\"\n      byPlayerLabel: \"ann\"", screen);
 				Assert.Matches(@"    Supply\(Clone\)\n      model\n      220005\(Clone\)", screen);    // the ear, found on the body
 			}
-			Assert.Contains("GameOverPanel(Clone)", lost);
+			Assert.Contains("GameOverPanel(Clone)\n      rankLabel: \"2\"", lost);
 			Assert.Contains("GameOverPanel(Clone)\n      rankLabel: \"1\"", won);
 		}
 	}

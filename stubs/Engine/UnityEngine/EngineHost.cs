@@ -43,7 +43,7 @@ namespace UnityEngine
 
         // One frame of deltaTime seconds (scaled by Time.timeScale for game time), in Unity's order: pending scene
         // loads, Start for new components, FixedUpdate steps (each followed by Physics.SimulateTriggers), Update,
-        // coroutines, LateUpdate, Invoke timers, then the end-of-frame destroys.
+        // Start for the components Update made, coroutines, LateUpdate, Invoke timers, then the end-of-frame destroys.
         public static void Frame(float deltaTime)
         {
             Time.frameCount++;
@@ -71,6 +71,7 @@ namespace UnityEngine
             }
 
             Guard(() => Lifecycle.RunUpdate("Update"));
+            Guard(Lifecycle.RunStarts);
             Guard(Coroutines.ResumeAll);
             Guard(() => Lifecycle.RunUpdate("LateUpdate"));
             Guard(Lifecycle.RunInvokes);
