@@ -106,6 +106,7 @@ public class BattleTests
 			Assert.Contains("nameLabel: \"" + Harness.Text("prop_name_220001") + "\"", Slot(screen, "consumableNode", 1));
 			Assert.Contains("cntLabel: \"2\"", Slot(screen, "consumableNode", 1));
 			Assert.Contains("heavyLabel: \"9\"", screen);    // 4 + 3 + 2
+			Assert.Contains("RightWeaponAdjustedPoint\n                  210001(Clone)", screen);    // the blade replaces the bare fist
 			Assert.Equal(2200, Pos(ann, Me + "ann").hp);      // the helmet's hp
 			bob.Type("pos " + Other + "ann");
 			Assert.Equal(2200, Pos(bob, Other + "ann").hp);
@@ -203,6 +204,29 @@ public class BattleTests
 			float start1 = float.Parse(from[from.Count - 4].Groups[1].Value, CultureInfo.InvariantCulture);
 			float start2 = float.Parse(from[from.Count - 2].Groups[1].Value, CultureInfo.InvariantCulture);
 			Assert.Equal(1.5, (fast - start2) / (usual - start1), 2);
+		}
+	}
+
+	[Fact]
+	public void AShieldTurnsHitsToNothingAndARadarPinsTheOthersOnTheMiniMapForItsTime()
+	{
+		const string Slot1 = "MainScene/inventoryPanel/consumableNode/slot1";
+		using (var server = new ServerProcess("--log-commands --box-props 220003,220004"))
+		using (var ann = Landed("ann"))
+		using (var bob = Landed("bob")) {
+			Started(ann, bob);
+			// ann takes box 1's shield; bob follows to a step west of her and swings at her while it holds
+			ann.Screen(Walk(40, 0, 0.35).Then(Swing).Then(Walk(40, 0, 0.3)).Then("wait 0.5"));
+			bob.Screen(Walk(40, 0, 0.35).Then(Walk(40, 0, 0.3)).Then("wait 0.5"));
+			ann.Type("click " + Slot1);
+			bob.Type(Swing.Then("wait 1", "pos " + Other + "ann"));
+			Assert.Equal(2000, Pos(bob, Other + "ann").hp);
+			Assert.Matches(@"\d useInventory 0 0(.*\n)*.*\d hitPlayer \d -0[,)]", server.Output);
+			// box 2's radar: bob's pin on ann's minimap for three seconds, and the news on bob's screen
+			var pinned = ann.Screen(Walk(40, 0, 0.2).Then(Swing).Then(Walk(40, 0, 0.3)).Then("wait 0.5", "click " + Slot1, "wait 0.5"));
+			Assert.Matches(@"otherPlayerNode\n      \d+\n", pinned);
+			Assert.Contains("contentLabel: \"" + string.Format(Harness.Text("ui_useRadar"), "ann") + "\"", bob.Screen());
+			Assert.Contains("otherPlayerNode\n    otherPlayerPinPrefab", ann.Screen("wait 3"));
 		}
 	}
 }
