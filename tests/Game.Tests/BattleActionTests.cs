@@ -47,7 +47,7 @@ public class BattleActionTests
 	[Fact]
 	public void AnUnlockedSkinBringsItsOwnSkillAndCooldown()
 	{
-		InBattle("", new[] { "click MenuScene/skinBtn", "wait 3", "drag SkinScene/spinPanel -2400", "wait 3", "click SkinScene/unlockBtn",
+		InBattle("", new[] { "click MenuScene/skinBtn", "wait 3", "drag SkinScene/spinPanel -480", "wait 3", "click SkinScene/unlockBtn",
 			"wait 2", "click SkinScene/selectBtn", "wait 2", "click SkinScene/backBtn", "wait 2" }, (server, ann, bob, landed, data) => {
 			Assert.Contains("nameLabel: \"" + Harness.Text("skill_name_800005") + "\"", landed);
 			var cast = ann.Screen("click " + Main + "skillBtn", "wait 0.5");

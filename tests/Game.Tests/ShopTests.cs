@@ -94,9 +94,9 @@ public class ShopTests
 	public void SkinIsShownAsTheCarouselTurnsThenUnlockedAndWornOnTheMenu()
 	{
 		using (var server = new ServerProcess()) {
-			var screens = Play("di", "click MenuScene/skinBtn", "wait 3", "screen", "drag SkinScene/spinPanel -2400", "wait 3", "screen",
+			var screens = Play("di", "click MenuScene/skinBtn", "wait 3", "screen", "drag SkinScene/spinPanel -480", "wait 3", "screen",
 				"click SkinScene/unlockBtn", "wait 2", "click SkinScene/selectBtn", "wait 2",
-				"drag SkinScene/spinPanel -2400", "wait 3", "click SkinScene/unlockBtn", "click SkinScene/selectBtn", "wait 1",
+				"drag SkinScene/spinPanel -480", "wait 3", "click SkinScene/unlockBtn", "click SkinScene/selectBtn", "wait 1",
 				"click SkinScene/backBtn", "wait 2", "screen");
 			Assert.Contains("nameLabel: \"" + Harness.Text("skin_name_400001") + "\"", Root(screens[0], "SkinScene"));
 			Assert.Contains("nameLabel: \"" + Harness.Text("skin_name_400002") + "\"", Root(screens[1], "SkinScene"));
