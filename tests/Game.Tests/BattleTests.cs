@@ -218,7 +218,7 @@ public class BattleTests
 			// ann takes box 1's shield; bob follows to a step west of her and swings at her while it holds
 			ann.Screen(Walk(40, 0, 0.35).Then(Swing).Then(Walk(40, 0, 0.3)).Then("wait 0.5"));
 			bob.Screen(Walk(40, 0, 0.35).Then(Walk(40, 0, 0.3)).Then("wait 0.5"));
-			ann.Type("click " + Slot1);
+			ann.Screen("click " + Slot1, "wait 0.5");    // the shield is up on both sides before bob swings
 			bob.Type(Swing.Then("wait 1", "pos " + Other + "ann"));
 			Assert.Equal(2000, Pos(bob, Other + "ann").hp);
 			Assert.Matches(@"\d useInventory 0 0(.*\n)*.*\d hitPlayer \d -0[,)]", server.Output);
