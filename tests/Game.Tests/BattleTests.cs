@@ -6,6 +6,7 @@ using Xunit;
 public class BattleTests
 {
 	const string Me = "MainScene/playerNode/me_", Other = "MainScene/playerNode/player_";
+	const string Slot1 = "MainScene/inventoryPanel/consumableNode/slot1";
 
 	/// <summary>A Player matched into the battle; its landing is awaited first (see Started).</summary>
 	static PlayerProcess Landed(string account)
@@ -183,7 +184,6 @@ public class BattleTests
 	[Fact]
 	public void ABombHurtsThoseWithinSevenAndBreaksBoxesAndASpeedPotionSpeedsUpByHalf()
 	{
-		const string Slot1 = "MainScene/inventoryPanel/consumableNode/slot1";
 		using (var server = new ServerProcess("--log-commands --box-props 220002,220006"))
 		using (var ann = Landed("ann"))
 		using (var bob = Landed("bob")) {
@@ -210,7 +210,6 @@ public class BattleTests
 	[Fact]
 	public void AShieldTurnsHitsToNothingAndARadarPinsTheOthersOnTheMiniMapForItsTime()
 	{
-		const string Slot1 = "MainScene/inventoryPanel/consumableNode/slot1";
 		using (var server = new ServerProcess("--log-commands --box-props 220003,220004"))
 		using (var ann = Landed("ann"))
 		using (var bob = Landed("bob")) {
