@@ -42,9 +42,8 @@ public class LaunchSceneController : MonoBehaviour
             {
                 string curVersion = Application.version;
                 Debug.LogFormat ("localVer = {0}, serverVer = {1}", curVersion, resp.version);
-                // String comparison, not numeric: "1.10" sorts before "1.9", so multi-digit parts
-                // compare by characters.
-                if (resp.version.CompareTo(curVersion) > 0)
+                // Numeric comparison, part by part: "1.10" is newer than "1.9".
+                if (new System.Version(resp.version).CompareTo(new System.Version(curVersion)) > 0)
                 {
                     var osd = OSD.showHintOsd(Localization.Get("ui_versionUpdate", true));
                     // On a newer server version doneOnce is never set, so the loop waits here

@@ -122,8 +122,10 @@ static class Program
 			supply.layer = LayerMask.NameToLayer("Ignore Raycast");    // walked into, not around
 			supply.AddComponent<BoxCollider>().isTrigger = true;
 		};
-		// The menu's matching panel and its cancel button are hidden until a match starts, a kick button until refreshed.
-		foreach (var hidden in new[] { "AvatarNode.matchingPanel", "AvatarNode.cancelMatchBtn", "AvatarNodePlayerItem.kickBtn" })
+		// The login panels are hidden until the login scene shows one; the menu's matching panel is hidden until a match
+		// starts, a kick button until refreshed.
+		foreach (var hidden in new[] { "LoginSceneController.loginPanel", "LoginSceneController.regPanel",
+			"LoginSceneController.serverPanel", "AvatarNode.matchingPanel", "AvatarNode.cancelMatchBtn", "AvatarNodePlayerItem.kickBtn" })
 			EngineHost.Built[hidden] = go => go.SetActive(false);
 		// The battle: the guide panels carry GuidePanel with their id; the minimap's gas icon starts hidden; the skill
 		// button starts ready (its cooldown mask empty); the emote panel shows only while pressed, its grid holds the

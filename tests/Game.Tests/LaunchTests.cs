@@ -6,19 +6,31 @@ public class LaunchTests
 	public void LaunchChecksTheVersionAndFadesIntoTheLoginScene()
 	{
 		using (new ServerProcess()) {
-			var output = Programs.Player(Programs.NewData(), "waitfor LoginScene/loginPanel", "screen");
+			var output = Programs.Player(Programs.NewData(), "waitfor LoginScene/loginPanel", "screen", "click LoginScene/loginPanel/regBtn", "screen");
 			Assert.Contains("localVer = 1.0.0, serverVer = 1.0.0", output);
-			Assert.Contains("LoginScene\n  loginPanel", output.Replace("\r", ""));
+			// A fresh start shows the login panel alone; its register button swaps it for the register panel.
+			var screens = output.Replace("\r", "").Split(new[] { "--- screen ---" }, System.StringSplitOptions.None);
+			Assert.Contains("LoginScene\n  loginPanel", screens[1]);
+			Assert.DoesNotContain("regPanel", screens[1]);
+			Assert.DoesNotContain("serverPanel", screens[1]);
+			Assert.Contains("LoginScene\n  regPanel", screens[2]);
+			Assert.DoesNotContain("loginPanel", screens[2]);
 		}
 	}
 
+	/// <summary>Versions compare by their numbers: 1.10.0 is newer than 1.9.0 (the Player's --version follows its data folder).</summary>
 	[Fact]
 	public void NewerServerVersionStopsAtTheUpdateNotice()
 	{
-		using (new ServerProcess("--version 9.0.0")) {
-			var output = Programs.Player(Programs.NewData(), "wait 4", "screen");
+		using (new ServerProcess("--version 1.10.0")) {
+			var output = Programs.Player(Programs.NewData() + "\" --version \"1.9.0", "wait 4", "screen");
 			Assert.Contains(Harness.Text("ui_versionUpdate"), output);
 			Assert.DoesNotContain("scene loaded: LoginScene", output);
+		}
+		using (new ServerProcess("--version 1.9.0")) {
+			var output = Programs.Player(Programs.NewData() + "\" --version \"1.10.0", "wait 4", "screen");
+			Assert.DoesNotContain(Harness.Text("ui_versionUpdate"), output);
+			Assert.Contains("scene loaded: LoginScene", output);
 		}
 	}
 }

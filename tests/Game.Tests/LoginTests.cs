@@ -7,14 +7,14 @@ public class LoginTests
 
 	static string[] Register(string account, string pw, string confirm)
 	{
-		return new[] { "waitfor LoginScene/regPanel/accountInput",
+		return new[] { "waitfor LoginScene/loginPanel/regBtn", "click LoginScene/loginPanel/regBtn",
 			"type LoginScene/regPanel/accountInput " + account, "type LoginScene/regPanel/pwInput " + pw,
 			"type LoginScene/regPanel/pwConfirmInput " + confirm, "click LoginScene/regPanel/okBtn", "wait 2", "screen" };
 	}
 
 	static string[] Login(string account, string pw)
 	{
-		return new[] { "waitfor LoginScene/regPanel/accountInput",
+		return new[] { "waitfor LoginScene/loginPanel/accountInput",
 			"type LoginScene/loginPanel/accountInput " + account, "type LoginScene/loginPanel/pwInput " + pw,
 			"click LoginScene/loginPanel/loginBtn", "wait 2", "screen" };
 	}
@@ -23,7 +23,7 @@ public class LoginTests
 	public void RegisterChecksItsInputsThenStoresTheAccountOnce()
 	{
 		using (var server = new ServerProcess()) {
-			var output = Programs.Player(Programs.NewData(), "waitfor LoginScene/regPanel/accountInput", "click LoginScene/regPanel/okBtn", "screen",
+			var output = Programs.Player(Programs.NewData(), "waitfor LoginScene/loginPanel/regBtn", "click LoginScene/loginPanel/regBtn", "click LoginScene/regPanel/okBtn", "screen",
 				"type LoginScene/regPanel/accountInput ann", "click LoginScene/regPanel/okBtn", "screen",
 				"type LoginScene/regPanel/pwInput secret", "type LoginScene/regPanel/pwConfirmInput other",
 				"click LoginScene/regPanel/okBtn", "screen");

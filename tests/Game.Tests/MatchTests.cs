@@ -9,10 +9,7 @@ public class MatchTests
 	/// <summary>A new account made through the register panel, then the menu's battle panel and the ranking button.</summary>
 	internal static string[] RankingMatch(string account, params string[] then)
 	{
-		return new[] { "waitfor LoginScene/regPanel/accountInput",
-			"type LoginScene/regPanel/accountInput " + account, "type LoginScene/regPanel/pwInput pw",
-			"type LoginScene/regPanel/pwConfirmInput pw", "click LoginScene/regPanel/okBtn", "waitfor MenuScene/avatarNode/myItem", "wait 2",
-			"click MenuScene/startGameBtn", "wait 1", "click " + Battle + "rankGameBtn" }.Concat(then).ToArray();
+		return Programs.ToMenu(account).Then("click MenuScene/startGameBtn", "wait 1", "click " + Battle + "rankGameBtn").Then(then);
 	}
 
 	/// <summary>Two Players at once, each typing its commands; answers both outputs.</summary>

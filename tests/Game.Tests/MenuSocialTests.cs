@@ -11,13 +11,6 @@ public class MenuSocialTests
 	const string FriendItem = Friends + "/scrollView/container/itemPrefab(Clone)";
 	const string Invitation = "UI Root/Camera/TeamInvitation(Clone)";
 
-	/// <summary>Registers the account and waits for the menu.</summary>
-	static string[] Menu(string name)
-	{
-		return new[] { "waitfor LoginScene/regPanel/accountInput", "type LoginScene/regPanel/accountInput " + name, "type LoginScene/regPanel/pwInput pw",
-			"type LoginScene/regPanel/pwConfirmInput pw", "click LoginScene/regPanel/okBtn", "waitfor MenuScene/avatarNode/myItem", "wait 2" };
-	}
-
 	/// <summary>Searches a nickname in the open friend panel (which adds that player), then closes the notice.</summary>
 	static string[] AddFriend(string nickname)
 	{
@@ -44,7 +37,7 @@ public class MenuSocialTests
 	{
 		using (var server = new ServerProcess()) {
 			var data = Programs.NewData();
-			using (var player = new PlayerProcess(data, Menu("sia"))) {
+			using (var player = new PlayerProcess(data, Programs.ToMenu("sia"))) {
 				var screen = player.Screen("click MenuScene/signBtn", "wait 2");
 				var panel = Node(screen, "SignPanel(Clone)");
 				Assert.Contains("dayLabel: \"" + string.Format(Harness.Text("ui_signIn_Day"), 7) + "\"", panel);
@@ -76,8 +69,8 @@ public class MenuSocialTests
 	public void FriendsAreAddedBySearchListedAndDeleted()
 	{
 		using (var server = new ServerProcess()) {
-			Programs.Player(Programs.NewData(), Menu("fox"));
-			using (var player = new PlayerProcess(Programs.NewData(), Menu("gil"))) {
+			Programs.Player(Programs.NewData(), Programs.ToMenu("fox"));
+			using (var player = new PlayerProcess(Programs.NewData(), Programs.ToMenu("gil"))) {
 				var screen = player.Screen("click MenuScene/friendBtn", "wait 2");
 				Assert.Contains("emptyHint", Node(screen, "FriendPanel(Clone)"));
 
@@ -108,8 +101,8 @@ public class MenuSocialTests
 	public void LeaderBoardRanksUsersWithOnesOwnRank()
 	{
 		using (new ServerProcess()) {
-			Programs.Player(Programs.NewData(), Menu("ada"));
-			using (var player = new PlayerProcess(Programs.NewData(), Menu("ben"))) {
+			Programs.Player(Programs.NewData(), Programs.ToMenu("ada"));
+			using (var player = new PlayerProcess(Programs.NewData(), Programs.ToMenu("ben"))) {
 				var screen = player.Screen("click MenuScene/leaderBorardBtn", "wait 3");
 				var board = Node(screen, "LeaderBoard(Clone)");
 				// Equal trophies: the older user ranks first.
@@ -124,12 +117,12 @@ public class MenuSocialTests
 	public void TeamsFormByInvitationAndBreakByKickOrQuit()
 	{
 		using (var server = new ServerProcess()) {
-			Programs.Player(Programs.NewData(), Menu("old"));
-			using (var leader = new PlayerProcess(Programs.NewData(), Menu("lea")))
+			Programs.Player(Programs.NewData(), Programs.ToMenu("old"));
+			using (var leader = new PlayerProcess(Programs.NewData(), Programs.ToMenu("lea")))
 			using (var member = new PlayerProcess(Programs.NewData(), "wait 12")) {
 				// lea is user 2 and max user 3: max registers once lea is in the menu.
 				leader.Screen();
-				member.Type(Menu("max").Skip(1).ToArray());
+				member.Type(Programs.ToMenu("max").Skip(1).ToArray());
 				member.Screen();
 				leader.Type(new[] { "click MenuScene/friendBtn", "wait 2" }.Concat(AddFriend("old")).ToArray());
 				leader.Type(new[] { "click UI Root/Camera/OSD(Clone)/btn1" }.Concat(AddFriend("max")).ToArray());

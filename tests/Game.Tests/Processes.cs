@@ -54,7 +54,7 @@ static class Programs
 	/// <summary>The typed steps that register a new account and wait for the menu.</summary>
 	public static string[] ToMenu(string account)
 	{
-		return new[] { "waitfor LoginScene/regPanel/accountInput", "type LoginScene/regPanel/accountInput " + account,
+		return new[] { "waitfor LoginScene/loginPanel/regBtn", "click LoginScene/loginPanel/regBtn", "type LoginScene/regPanel/accountInput " + account,
 			"type LoginScene/regPanel/pwInput pw", "type LoginScene/regPanel/pwConfirmInput pw", "click LoginScene/regPanel/okBtn",
 			"waitfor MenuScene/avatarNode/myItem", "wait 2" };
 	}

@@ -16,9 +16,7 @@ public class ShopTests
 	/// <summary>A new player registers, reaches the menu and plays the steps; answers the screens printed.</summary>
 	static string[] Play(string account, params string[] steps)
 	{
-		var output = Programs.Player(Programs.NewData(), new[] { "waitfor LoginScene/regPanel/accountInput",
-			"type LoginScene/regPanel/accountInput " + account, "type LoginScene/regPanel/pwInput pw",
-			"type LoginScene/regPanel/pwConfirmInput pw", "click LoginScene/regPanel/okBtn", "waitfor MenuScene/avatarNode/myItem", "wait 2" }.Concat(steps).ToArray());
+		var output = Programs.Player(Programs.NewData(), Programs.ToMenu(account).Then(steps));
 		Assert.DoesNotContain("command failed", output);
 		return output.Split(new[] { "--- screen ---" }, StringSplitOptions.None).Skip(1).ToArray();
 	}
