@@ -112,21 +112,27 @@ static class Program
 				box.transform.position = new Vector3(3 * i, 0, 0);
 			}
 		};
-		// A bullet's trigger is its head, a unit ahead of where it is fired from (clear of the shooter's move helper).
+		// A bullet's trigger is its head, a quarter unit wide and a unit ahead of where it is fired from (clear of the
+		// shooter's move helper, in whatever direction it flies).
 		EngineHost.Built["bundles/Bullet/Prefabs/"] = bullet => {
 			var head = bullet.AddComponent<BoxCollider>();
 			head.isTrigger = true;
 			head.center = new Vector3(0, 0, 1);
+			head.size = new Vector3(0.25f, 0.25f, 0.25f);
 		};
 		EngineHost.Built["Prefab/Supply"] = supply => {
 			supply.layer = LayerMask.NameToLayer("Ignore Raycast");    // walked into, not around
 			supply.AddComponent<BoxCollider>().isTrigger = true;
 		};
-		// The login panels are hidden until the login scene shows one; the menu's matching panel is hidden until a match
-		// starts, a kick button until refreshed.
+		// The login panels are hidden until the login scene shows one; the menu's matching panel, which holds its cancel
+		// button, is hidden until a match starts, a kick button until refreshed.
 		foreach (var hidden in new[] { "LoginSceneController.loginPanel", "LoginSceneController.regPanel",
-			"LoginSceneController.serverPanel", "AvatarNode.matchingPanel", "AvatarNode.cancelMatchBtn", "AvatarNodePlayerItem.kickBtn" })
+			"LoginSceneController.serverPanel", "AvatarNode.matchingPanel", "AvatarNodePlayerItem.kickBtn" })
 			EngineHost.Built[hidden] = go => go.SetActive(false);
+		EngineHost.Built["AvatarNode.cancelMatchBtn"] = btn => btn.transform.SetParent(btn.transform.parent.Find("matchingPanel"), false);
+		// The not-enough-money hints are disabled until the window enables the one for the money that is short.
+		foreach (var hint in new[] { "coinHintLabel", "crystalHintLabel", "diamondHintLabel" })
+			EngineHost.Built["NotEnoughMoney." + hint] = go => go.GetComponent<UILabel>().enabled = false;
 		// The battle: the guide panels carry GuidePanel with their id; the minimap's gas icon starts hidden; the skill
 		// button starts ready (its cooldown mask empty); the emote panel shows only while pressed, its grid holds the
 		// emotes; the scene has the push-to-talk button; the stage has a hide point around the spawn points (the origin).

@@ -161,10 +161,12 @@ public class BattleTests
 		using (var ann = Landed("ann"))
 		using (var bob = Landed("bob")) {
 			Started(ann, bob);
-			// ann breaks the first box, takes its pistol (20 rounds), and holds the attack button aimed back west at bob
+			// bob steps north to (0, 1.5); ann breaks the first box, takes its pistol (20 rounds), and holds the attack button
+			// aimed back at bob, west-north-west from (4, -0.2)
+			bob.Type(Walk(0, 40, 0.2));
 			var killed = ann.Screen(Walk(40, 0, 0.35).Then(Swing).Then(Walk(40, 0, 0.3)).Then("wait 0.5",
 				"click MainScene/inventoryPanel/weaponNode/slot1", "wait 0.3",
-				"press MainScene/attackBtn", "drag MainScene/attackBtn -80 0", "wait 11", "release MainScene/attackBtn"));
+				"press MainScene/attackBtn", "drag MainScene/attackBtn -80 34", "wait 11", "release MainScene/attackBtn"));
 			var seen = bob.Screen();
 			var lost = bob.Screen("wait 2");
 			var won = ann.Screen("wait 2");

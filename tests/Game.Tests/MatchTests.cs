@@ -45,18 +45,20 @@ public class MatchTests
 	{
 		using (var server = new ServerProcess("--start-level 5 --start-coin 200 --match-wait 3")) {
 			var output = Programs.Player(Programs.NewData(), RankingMatch("cid",
-				"wait 1", "click MenuScene/avatarNode/cancelMatchBtn", "wait 1", "screen",
+				"wait 1", "click MenuScene/avatarNode/matchingPanel/cancelMatchBtn", "wait 1", "screen",
 				"click MenuScene/startGameBtn", "wait 1", "click " + Battle + "tournamentGameBtn", "wait 1", "screen",
 				"click MenuScene/startGameBtn", "wait 1", "click " + Battle + "rankGameBtn", "wait 5", "screen",
 				"click UI Root/Camera/OSD(Clone)/btn1", "wait 1", "screen"));
 			var screens = output.Replace("\r", "").Split(new[] { "--- screen ---" }, System.StringSplitOptions.None);
 			Assert.Contains("match queue RANKING: -[1]\n", server.Output.Replace("\r", ""));
 			Assert.DoesNotContain("matchingPanel", screens[1]);
+			Assert.DoesNotContain("cancelMatchBtn", screens[1]);
 			Assert.Contains("NotEnoughMoney(Clone)", screens[2]);
 			Assert.DoesNotContain("TOURNAMENT", server.Output);
 			Assert.Contains("match queue RANKING: -[1] (no match in 3 s)", server.Output);
 			Assert.Contains("contextLabel: \"" + Text("ui_error_matchFail") + "\"", screens[3]);
 			Assert.DoesNotContain("matchingPanel", screens[4]);
+			Assert.DoesNotContain("cancelMatchBtn", screens[4]);
 		}
 	}
 

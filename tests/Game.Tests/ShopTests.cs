@@ -42,8 +42,11 @@ public class ShopTests
 			Assert.Contains("coinLabel: \"" + (1000 - 500 + int.Parse(coin)) + "\"", Root(screens[0], "MenuScene"));
 			Assert.Equal("", Root(screens[1], "TreasureScene"));
 			Assert.NotEqual("", Root(screens[1], "ShopScene"));
-			// 100 diamonds with 20: the hint, and nothing sent.
+			// 100 diamonds with 20: the hint for the diamonds alone, and nothing sent.
 			Assert.Contains("NotEnoughMoney(Clone)", screens[2]);
+			Assert.Contains("diamondHintLabel: \"", screens[2]);
+			Assert.DoesNotContain("coinHintLabel: \"", screens[2]);
+			Assert.DoesNotContain("crystalHintLabel: \"", screens[2]);
 			Assert.Single(Regex.Matches(server.Output, "OpenTreasureRequest"));
 		}
 	}
