@@ -1,8 +1,9 @@
 using UnityEngine;
+using UnityEngine.Advertisements;
 
 /// <summary>
-/// Rewarded-ad entry point. playAds stores the callbacks and shows a hint, and nothing in this
-/// class ever calls them.
+/// Rewarded-ad entry point. playAds stores the callbacks and shows an ad when one is ready; the
+/// success callback runs when it was watched to the end, the failure callback otherwise.
 /// </summary>
 public class AdsController : MonoBehaviour 
 {
@@ -24,7 +25,7 @@ public class AdsController : MonoBehaviour
 
 	void Start () 
 	{
-		
+		Advertisement.Initialize(gameId, enableTestMode);
 	}
 
 	protected void OnDestroy()
@@ -36,7 +37,18 @@ public class AdsController : MonoBehaviour
 	{		
 		this.successCallback = success;
 		this.failureCallback = failure;
-		OSD.showHintOsd("Ads not ready");
+		if (!Advertisement.IsReady())
+		{
+			OSD.showHintOsd("Ads not ready");
+			return;
+		}
+		ShowOptions options = new ShowOptions();
+		options.resultCallback = delegate (ShowResult result)
+		{
+			if (result == ShowResult.Finished) runSuccessCallback();
+			else runFailureCallback();
+		};
+		Advertisement.Show(options);
 	}
 
 	private void runSuccessCallback()

@@ -116,12 +116,12 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void AdIsNotReadySoNoCoinsAreGiven()
+	public void AnAdWatchedToTheEndGivesFiftyCoins()
 	{
 		using (var server = new ServerProcess()) {
 			var screens = Play("ed", "click MenuScene/adsBtn", "wait 3", "screen");
-			Assert.Contains("contextLabel: \"Ads not ready\"", screens[0]);
-			Assert.Contains("coinLabel: \"1000\"", Root(screens[0], "MenuScene"));
+			Assert.DoesNotContain("Ads not ready", screens[0]);
+			Assert.Contains("coinLabel: \"1050\"", Root(screens[0], "MenuScene"));
 		}
 	}
 

@@ -43,7 +43,8 @@ namespace UnityEngine
 
         // One frame of deltaTime seconds (scaled by Time.timeScale for game time), in Unity's order: pending scene
         // loads, Start for new components, FixedUpdate steps (each followed by Physics.SimulateTriggers), Update,
-        // Start for the components Update made, coroutines, LateUpdate, Invoke timers, then the end-of-frame destroys.
+        // Start for the components Update made, coroutines, the stand-ins' answers due this frame, LateUpdate, Invoke
+        // timers, then the end-of-frame destroys.
         public static void Frame(float deltaTime)
         {
             Time.frameCount++;
@@ -73,10 +74,17 @@ namespace UnityEngine
             Guard(() => Lifecycle.RunUpdate("Update"));
             Guard(Lifecycle.RunStarts);
             Guard(Coroutines.ResumeAll);
+            List<Action> due = new List<Action>(later);
+            later.Clear();
+            foreach (Action a in due) Guard(a);
             Guard(() => Lifecycle.RunUpdate("LateUpdate"));
             Guard(Lifecycle.RunInvokes);
             Guard(Lifecycle.FlushDestroyQueue);
         }
+
+        // A stand-in's answer, run on the next frame (as a plug-in's callback comes back on the main thread).
+        static readonly List<Action> later = new List<Action>();
+        internal static void NextFrame(Action answer) { later.Add(answer); }
 
         static void Guard(Action a)
         {
