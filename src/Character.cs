@@ -94,17 +94,21 @@ public class Character : Player {
 	public void makeThridPersonVisionMoveCmd(Vector3 offset) {
 		Vector3 adjustedOffset = adjustMoveOffset(offset);
 		adjustedOffset.y = -15;
+		CharacterController moveHelper = MainSceneController.current.moveHelper;
 	
 		LockStepCmd moveCmd = new LockStepCmd();
 		moveCmd.playerId = UserData.current.userId;
 		moveCmd.action = kLockStepAction.move;
-		// Unlike makeMoveCmd, this sends the raw adjusted offset with no local collision
-		// correction.
-		moveCmd.offset = adjustedOffset;
+		// As in makeMoveCmd, the command carries the position reached; the facing is left as it is.
+		moveHelper.transform.position = transform.position;
+		moveHelper.Move(adjustedOffset);
+		moveCmd.offset = moveHelper.transform.position;
 		
 		bool added = LockStepController.current.addCmdToSendBuffer(moveCmd);
 		if(added){
+			newestPos = moveCmd.offset;
 		}
+		transform.position = moveHelper.transform.position;
 	}
 	
 	public void makeFaceDirectionCmd(Vector3 offset){

@@ -148,11 +148,17 @@ static class Program
 		EngineHost.Built["EmotionBtn.container"] = grid => {
 			for (int i = 1; i <= 8; i++) new GameObject("emotion" + i).transform.SetParent(grid.transform, false);
 		};
+		// Its vision toggle starts off (the god-vision camera in use, the third-person one hidden) and its fire-lock toggle
+		// on (firing free); their onChange lists call the controller's handlers.
 		EngineHost.Built["MainScene"] = scene => {
 			var voice = new GameObject("voiceBtn");
 			voice.transform.SetParent(scene.transform, false);
 			EngineHost.AddComponentWired(voice, typeof(VoiceBtn));
+			var main = EngineHost.ComponentOf<MainSceneController>(scene);
+			EventDelegate.Add(Toggle(scene, "visionToggle", false).onChange, main.onVisionChange);
+			EventDelegate.Add(Toggle(scene, "fireLockToggle", true).onChange, main.onFireLockChange);
 		};
+		EngineHost.Built["MainSceneController.thirdPersonCamera"] = go => go.SetActive(false);
 		var supplyBoxes = EngineHost.Built["Stage_11001"];
 		EngineHost.Built["Stage_11001"] = stage => {
 			supplyBoxes(stage);
@@ -189,6 +195,15 @@ static class Program
 				if (added != null) added.cdMask.fillAmount = 0;    // no cool-down until used
 			}
 		};
+	}
+
+	static UIToggle Toggle(GameObject scene, string name, bool value)
+	{
+		var go = new GameObject(name);
+		go.transform.SetParent(scene.transform, false);
+		var toggle = go.AddComponent<UIToggle>();
+		toggle.value = value;
+		return toggle;
 	}
 
 	static void Template(string field, Type item)

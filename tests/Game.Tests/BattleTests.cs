@@ -77,6 +77,45 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void TheVisionToggleSwapsTheCamerasAndTheButtonsThenSteerInThirdPerson()
+	{
+		using (var server = new ServerProcess("--log-commands"))
+		using (var ann = Landed("ann"))
+		using (var bob = Landed("bob")) {
+			Started(ann, bob);
+			// in third person the attack button turns ann (north to north-east) and the joystick's up goes where she faces
+			var third = ann.Screen("click MainScene/visionToggle", "press MainScene/attackBtn", "drag MainScene/attackBtn 80 0",
+				"wait 0.5", "release MainScene/attackBtn", "press MainScene/joyStick", "drag MainScene/joyStick 0 40", "wait 0.5",
+				"release MainScene/joyStick", "wait 1", "pos " + Me + "ann");
+			var (x, z, _) = Pos(ann, Me + "ann");
+			bob.Type("pos " + Other + "ann");
+			var seen = Pos(bob, Other + "ann");
+			Assert.True(x > 0.5 && z > 0.5, ann.Output);
+			Assert.Equal((x, z), (seen.x, seen.z));
+			Assert.Contains("\n  thirdPersonCamera\n", third);
+			Assert.DoesNotContain("\n  godVisionCamera\n", third);
+			var god = ann.Screen("click MainScene/visionToggle");
+			Assert.Contains("\n  godVisionCamera\n", god);
+			Assert.DoesNotContain("\n  thirdPersonCamera\n", god);
+		}
+	}
+
+	[Fact]
+	public void AHeldAttackButtonFiresOnlyWhileTheFireLockToggleIsOn()
+	{
+		using (var server = new ServerProcess("--log-commands"))
+		using (var ann = Landed("ann"))
+		using (var bob = Landed("bob")) {
+			Started(ann, bob);
+			string[] hold = { "press MainScene/attackBtn", "drag MainScene/attackBtn -80 0", "wait 1.5", "release MainScene/attackBtn", "wait 0.5" };
+			Assert.Contains("fireLockToggle [off]", ann.Screen(new[] { "click MainScene/fireLockToggle" }.Then(hold)));
+			Assert.DoesNotMatch(@"\d attack ", server.Output);
+			Assert.Contains("fireLockToggle [on]", ann.Screen(new[] { "click MainScene/fireLockToggle" }.Then(hold)));
+			Assert.Matches(@"\d attack ", server.Output);
+		}
+	}
+
+	[Fact]
 	public void AFistSwungIntoTheOtherPlayerHurtsHimOnBothClients()
 	{
 		using (var server = new ServerProcess("--log-commands"))
