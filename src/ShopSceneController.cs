@@ -5,11 +5,15 @@ using UnityEngine;
 /// </summary>
 public class ShopSceneController : MonoBehaviour {
 	public GameObject backBtn;
+	public GameObject iapDiamondBtn;
+	public GameObject treasureBtn;
 	public ShopSceneDiamondPanel diamondPanel;
 	public ShopSceneTreasurePanel treasurePanel;
 
 	protected void Awake(){
 		UIEventListener.Get (backBtn).onClick = didPressBackBtn;
+		UIEventListener.Get (iapDiamondBtn).onClick = didPressIapDiamondBtn;
+		UIEventListener.Get (treasureBtn).onClick = didPressTreasureBtn;
 
 		// Set in Awake so only the treasure panel's Start runs its list build when the scene
 		// opens.
@@ -36,12 +40,13 @@ public class ShopSceneController : MonoBehaviour {
 
 	void didPressIapDiamondBtn (GameObject btn)
 	{
-
+		diamondPanel.gameObject.SetActive(true);
+		treasurePanel.gameObject.SetActive (false);
 	}
 
 	void didPressTreasureBtn (GameObject btn)
 	{
-
-
+		diamondPanel.gameObject.SetActive(false);
+		treasurePanel.gameObject.SetActive (true);
 	}
 }

@@ -38,5 +38,10 @@ public class ShopSceneDiamondItem : MonoBehaviour {
 
 	void didPressBuyBtn (GameObject btn)
 	{
+		if (PublishController.isMelvoNex ()) {
+			AssemblyCSharp.MelvoNexPayAdaptor.sharedAdaptor ().startPayDiamond (diamondId);
+		} else {
+			IapController.current.buyProduct (IapController.getProductId (diamondId.ToString ()));
+		}
 	}
 }

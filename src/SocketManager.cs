@@ -547,10 +547,23 @@ public sealed class SocketManager
 
     public void buyIapDiamond(string transactionId, string receipt, System.Action<Hashtable>success, System.Action<Hashtable>failure)
     {
+        InAppPurchaseProtoRequest request = new InAppPurchaseProtoRequest();
+        request.userId = UserData.current.userId;
+        request.transactionId = transactionId;
+        request.receipt = receipt;
+
+        gameChannel.sendMsg<InAppPurchaseProtoRequest>(LanreLix.CyveraSocketMessage.MessageType.InAppPurchaseRequest, request, true, true, success, failure);
     }
 
     void didBuyIapDiamond(byte[] buffer, int requestId)
     {
+        gameChannel.explainTcpResponse<InAppPurchaseProtoResponse>(buffer, requestId, response =>
+            {
+                Hashtable hashtable = new Hashtable();
+
+                return hashtable;
+            }
+        );
     }
     #endregion
 
@@ -1169,7 +1182,8 @@ public sealed class SocketManager
                 { CyveraSocketMessage.MessageType.ComposeUserRuneResponse, didUpgradeRune },   
                 { CyveraSocketMessage.MessageType.DecomposeUserRuneResponse, didDecomposeRune },   
 
-                { CyveraSocketMessage.MessageType.OpenTreasureResponse, didBuyTreasure },   
+                { CyveraSocketMessage.MessageType.OpenTreasureResponse, didBuyTreasure },
+                { CyveraSocketMessage.MessageType.InAppPurchaseResponse, didBuyIapDiamond },   
                 { CyveraSocketMessage.MessageType.FetchPlayerInfoResponse, didFetchPlayerInfo },   
                 { CyveraSocketMessage.MessageType.FetchPlayerInfoListResponse, didFetchPlayerInfoList },   
                 { CyveraSocketMessage.MessageType.FetchUserRankingListResponse, didFetchRankList },   

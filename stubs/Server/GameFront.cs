@@ -404,16 +404,34 @@ public class GameFront : TcpFront
 				resp.code == OpenTreasureProtoResponse.ResponseCode.SUCCESS ? string.Format(", +{0} coin, runes [{1}]", resp.awardCoin, string.Join(",", resp.awardRune)) : ""));
 			break;
 		}
-		case MessageType.InAppPurchaseRequest:
-			// No purchase is ever paid by the stand-in.
-			Log(msg.messageType, Name(conn.user), "refused: purchases are never paid");
-			conn.Send(MessageType.InAppPurchaseResponse, msg.requestId, null, CyveraSocketMessage.CodeType.ServerErrorWhenHandling);
+		case MessageType.InAppPurchaseRequest: {
+			// The receipt is the store's: its transaction is the one sent and its product (after the product prefix) names
+			// the diamonds; a transaction is credited once.
+			var req = Read<InAppPurchaseProtoRequest>(msg);
+			var user = Me(conn, req.userId);
+			var resp = new InAppPurchaseProtoResponse { code = InAppPurchaseProtoResponse.ResponseCode.SUCCESS };
+			string product = ReceiptField(req.receipt, "ProductID");
+			int id, diamonds = 0;
+			if (ReceiptField(req.receipt, "TransactionID") == req.transactionId && product.StartsWith(IapController.kProductIdPrefix)
+				&& int.TryParse(IapController.getSubId(product), out id)) diamonds = IapDiamondManager.sharedManager().getDiamondReward(id);
+			if (user == null || diamonds == 0) resp.code = InAppPurchaseProtoResponse.ResponseCode.INVALID_RECEIPT;
+			else if (!store.creditedTransactions.Add(req.transactionId)) resp.code = InAppPurchaseProtoResponse.ResponseCode.TRANSACTION_USED;
+			else user.diamond += diamonds;
+			Reply(conn, msg, resp, Name(user), string.Format("transaction {0} for {1}: {2}{3}", req.transactionId, product, resp.code,
+				resp.code == InAppPurchaseProtoResponse.ResponseCode.SUCCESS ? string.Format(", +{0} diamond = {1}", diamonds, user.diamond) : ""));
 			break;
+		}
 		default:
 			Log(msg.messageType, Name(conn.user), "not a game-channel request");
 			conn.Send(msg.messageType, msg.requestId, null, CyveraSocketMessage.CodeType.InvalidSocketMessageType);
 			break;
 		}
+	}
+
+	/// <summary>A text field of a store receipt (JSON), or "" when it has none.</summary>
+	static string ReceiptField(string receipt, string key)
+	{
+		return System.Text.RegularExpressions.Regex.Match(receipt ?? "", "\"" + key + "\":\"([^\"]*)\"").Groups[1].Value;
 	}
 
 	protected override void Closed(Conn conn)

@@ -61,6 +61,7 @@ public class Store
 	readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
 	readonly Dictionary<int, User> users = new Dictionary<int, User>();
 	readonly Dictionary<string, User> usersByAccount = new Dictionary<string, User>();
+	public readonly HashSet<string> creditedTransactions = new HashSet<string>();    // store purchases already credited
 
 	public Store(Settings settings)
 	{

@@ -126,24 +126,49 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void PurchaseIsAnsweredUnpaidAndEvenAPaidOneGrantsNothingUnvalidated()
+	public void ADiamondPurchaseInTheShopIsAnsweredUnpaidAndGivesNothing()
+	{
+		using (var server = new ServerProcess()) {
+			var screens = Play("fay", "click MenuScene/shopBtn", "wait 2", "click ShopScene/iapDiamondBtn", "wait 1",
+				"click ShopScene/diamondPanel/scrollview/container/1200 Diamonds/buyBtn", "wait 1", "screen");
+			Assert.Contains("rewardLabel: \"1200\"", Root(screens[0], "ShopScene"));
+			Assert.DoesNotContain("treasurePanel", Root(screens[0], "ShopScene"));
+			Assert.Contains("contextLabel: \"purchase failed, id = cyvera.thosecoolguys.1\"", screens[0]);
+			Assert.DoesNotContain("LoadingPanel", screens[0]);
+			Assert.Contains("diamondLabel: \"20\"", screens[0]);
+			Assert.DoesNotContain("InAppPurchase", server.Output);
+		}
+	}
+
+	[Fact]
+	public void APaidPurchaseIsCreditedByTheServerOnceAndAddsItsDiamonds()
 	{
 		Harness.App(typeof(AppDelegate), typeof(UserData), typeof(IapController));
+		var settings = new Settings { ip = Programs.Ip, gamePort = 29151 };
+		var store = new Store(settings);
+		var user = store.UserOf("gus");
+		new GameFront(settings, store, new System.Random()).Start();
+		UserData.current.userId = user.userId;
+		var socket = SocketManager.sharedManager();
+		bool connected = false;
+		socket.gameChannel.connectToServer(settings.ip, settings.gamePort, () => connected = true, null);
+		Harness.Pump(() => connected);
 		string product = IapController.getProductId("1");
 		Harness.Pump(() => IapController.current != null && IapController.current.getProductPriceStr(product) != "--");
 		int diamonds = UserData.current.diamond;
 
-		IapController.current.buyProduct(product);
-		Harness.Pump(() => EngineHost.FindByPath("UI Root/Camera/OSD(Clone)/contextLabel") != null);
-		Assert.Equal("purchase failed, id = " + product, EngineHost.FindByPath("UI Root/Camera/OSD(Clone)/contextLabel").GetComponent<UILabel>().text);
-		Assert.Empty(IapController.current.validateList);
-
-		// Only a test makes the store pay: the receipt then waits for the game server's check, and still nothing is given.
+		// Only the test's own call makes the store pay: the receipt goes to the server, which credits 1200 diamonds.
 		UnityPurchasing.TestPaysNextPurchase = true;
 		IapController.current.buyProduct(product);
-		Assert.False(UnityPurchasing.TestPaysNextPurchase);
-		Assert.Equal(product, IapController.current.validateList.Single().productId);
-		Assert.Equal(diamonds, UserData.current.diamond);
+		var paid = IapController.current.validateList.Single();
+		Harness.Pump(() => IapController.current.validateList.Count == 0);
+		Assert.Equal(20 + 1200, user.diamond);
+		Assert.Equal(diamonds + 1200, UserData.current.diamond);
+
+		// The same transaction again is refused and credits nothing.
+		Assert.False(Accepted((s, f) => socket.buyIapDiamond(paid.transactionId, paid.receipt, s, f)));
+		Assert.Equal(20 + 1200, user.diamond);
+		socket.gameChannel.disconnectFromServer(null);
 	}
 
 	/// <summary>Sends one request through the game's client; answers whether the server accepted it.</summary>
