@@ -15,7 +15,7 @@ public class BattleActionTests
 	{
 		string annData = Programs.NewData();
 		var annSteps = MatchTests.RankingMatch("ann");
-		if (annFirst.Length > 0) annSteps = annSteps.Take(6).Concat(annFirst).Concat(annSteps.Skip(6)).ToArray();
+		if (annFirst.Length > 0) annSteps = annSteps.Take(7).Concat(annFirst).Concat(annSteps.Skip(7)).ToArray();
 		using (var server = new ServerProcess(serverArgs))
 		using (var ann = new PlayerProcess(annData, annSteps))
 		using (var bob = new PlayerProcess(Programs.NewData(), MatchTests.RankingMatch("bob"))) {
