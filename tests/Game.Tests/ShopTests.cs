@@ -144,15 +144,8 @@ public class ShopTests
 	public void APaidPurchaseIsCreditedByTheServerOnceAndAddsItsDiamonds()
 	{
 		Harness.App(typeof(AppDelegate), typeof(UserData), typeof(IapController));
-		var settings = new Settings { ip = Programs.Ip, gamePort = 29151 };
-		var store = new Store(settings);
-		var user = store.UserOf("gus");
-		new GameFront(settings, store, new System.Random()).Start();
-		UserData.current.userId = user.userId;
+		var user = Connected("gus", 29151);
 		var socket = SocketManager.sharedManager();
-		bool connected = false;
-		socket.gameChannel.connectToServer(settings.ip, settings.gamePort, () => connected = true, null);
-		Harness.Pump(() => connected);
 		string product = IapController.getProductId("1");
 		Harness.Pump(() => IapController.current != null && IapController.current.getProductPriceStr(product) != "--");
 		int diamonds = UserData.current.diamond;
@@ -180,21 +173,28 @@ public class ShopTests
 		return ok.Value;
 	}
 
+	/// <summary>The game server's front on the port, in this process, and the game's client connected to it as the account's user.</summary>
+	static Store.User Connected(string account, int port)
+	{
+		var settings = new Settings { ip = Programs.Ip, gamePort = port };
+		var store = new Store(settings);
+		var user = store.UserOf(account);
+		new GameFront(settings, store, new System.Random()).Start();
+		UserData.current.userId = user.userId;
+		bool connected = false;
+		SocketManager.sharedManager().gameChannel.connectToServer(settings.ip, port, () => connected = true, null);
+		Harness.Pump(() => connected);
+		return user;
+	}
+
 	[Fact]
 	public void ServerRefusesRuneChangesTheProfileDoesNotAllow()
 	{
 		Harness.App(typeof(AppDelegate), typeof(UserData));
-		var settings = new Settings { ip = Programs.Ip, gamePort = 29150 };
-		var store = new Store(settings);
-		var user = store.UserOf("fox");          // level 1, 200 crystals, runes 600101, 600201, 600301
+		var user = Connected("fox", 29150);      // level 1, 200 crystals, runes 600101, 600201, 600301
 		user.addRunes(600105, 1);                // the top level
 		user.addRunes(600103, 1);                // for level 2 and up
-		new GameFront(settings, store, new System.Random()).Start();
-		UserData.current.userId = user.userId;
 		var socket = SocketManager.sharedManager();
-		bool connected = false;
-		socket.gameChannel.connectToServer(settings.ip, settings.gamePort, () => connected = true, null);
-		Harness.Pump(() => connected);
 
 		Assert.False(Accepted((s, f) => socket.upgradeRune(600105, s, f)));
 		Assert.False(Accepted((s, f) => socket.equipRune(1, 600103, s, f)));
