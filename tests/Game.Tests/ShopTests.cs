@@ -155,8 +155,11 @@ public class ShopTests
 		IapController.current.buyProduct(product);
 		var paid = IapController.current.validateList.Single();
 		Harness.Pump(() => IapController.current.validateList.Count == 0);
-		Assert.Equal(20 + 1200, user.diamond);
 		Assert.Equal(diamonds + 1200, UserData.current.diamond);
+		Hashtable profile = null;                // as the next login fetches it
+		socket.fetchUserProfile(info => profile = info, null);
+		Harness.Pump(() => profile != null);
+		Assert.Equal(20 + 1200, profile.intForKey("diamond", 0));
 
 		// The same transaction again is refused and credits nothing.
 		Assert.False(Accepted((s, f) => socket.buyIapDiamond(paid.transactionId, paid.receipt, s, f)));
