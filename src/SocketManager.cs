@@ -1182,7 +1182,7 @@ public sealed class SocketManager
                 { CyveraSocketMessage.MessageType.ComposeUserRuneResponse, didUpgradeRune },   
                 { CyveraSocketMessage.MessageType.DecomposeUserRuneResponse, didDecomposeRune },   
 
-                { CyveraSocketMessage.MessageType.OpenTreasureResponse, didBuyTreasure },
+                { CyveraSocketMessage.MessageType.OpenTreasureResponse, didBuyTreasure },   
                 { CyveraSocketMessage.MessageType.InAppPurchaseResponse, didBuyIapDiamond },   
                 { CyveraSocketMessage.MessageType.FetchPlayerInfoResponse, didFetchPlayerInfo },   
                 { CyveraSocketMessage.MessageType.FetchPlayerInfoListResponse, didFetchPlayerInfoList },   

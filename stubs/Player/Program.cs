@@ -125,9 +125,11 @@ static class Program
 			supply.AddComponent<BoxCollider>().isTrigger = true;
 		};
 		// The login panels are hidden until the login scene shows one; the menu's matching panel, which holds its cancel
-		// button, is hidden until a match starts, a kick button until refreshed.
+		// button, is hidden until a match starts, a kick button until refreshed, the battle's third-person camera until
+		// the vision toggle turns it on.
 		foreach (var hidden in new[] { "LoginSceneController.loginPanel", "LoginSceneController.regPanel",
-			"LoginSceneController.serverPanel", "AvatarNode.matchingPanel", "AvatarNodePlayerItem.kickBtn" })
+			"LoginSceneController.serverPanel", "AvatarNode.matchingPanel", "AvatarNodePlayerItem.kickBtn",
+			"MainSceneController.thirdPersonCamera" })
 			EngineHost.Built[hidden] = go => go.SetActive(false);
 		EngineHost.Built["AvatarNode.cancelMatchBtn"] = btn => btn.transform.SetParent(btn.transform.parent.Find("matchingPanel"), false);
 		// The not-enough-money hints are disabled until the window enables the one for the money that is short.
@@ -148,8 +150,8 @@ static class Program
 		EngineHost.Built["EmotionBtn.container"] = grid => {
 			for (int i = 1; i <= 8; i++) new GameObject("emotion" + i).transform.SetParent(grid.transform, false);
 		};
-		// Its vision toggle starts off (the god-vision camera in use, the third-person one hidden) and its fire-lock toggle
-		// on (firing free); their onChange lists call the controller's handlers.
+		// MainScene's vision toggle starts off (the god-vision camera in use) and its fire-lock toggle on (firing free);
+		// their onChange lists call the controller's handlers.
 		EngineHost.Built["MainScene"] = scene => {
 			var voice = new GameObject("voiceBtn");
 			voice.transform.SetParent(scene.transform, false);
@@ -158,7 +160,6 @@ static class Program
 			EventDelegate.Add(Toggle(scene, "visionToggle", false).onChange, main.onVisionChange);
 			EventDelegate.Add(Toggle(scene, "fireLockToggle", true).onChange, main.onFireLockChange);
 		};
-		EngineHost.Built["MainSceneController.thirdPersonCamera"] = go => go.SetActive(false);
 		var supplyBoxes = EngineHost.Built["Stage_11001"];
 		EngineHost.Built["Stage_11001"] = stage => {
 			supplyBoxes(stage);
