@@ -91,7 +91,6 @@ public class AttackBtn : MonoBehaviour
 
     void OnPress(bool val)
     {
-        pressing = val;
         if (!isEnable)
             return;
 
@@ -100,6 +99,7 @@ public class AttackBtn : MonoBehaviour
             if (touch != UICamera.currentTouch)
                 return;
         }
+        pressing = val;
 
         if (val)
         {

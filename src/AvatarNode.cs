@@ -360,9 +360,10 @@ public class AvatarNode : MonoBehaviour {
             },
             delegate
             {
-                // On failure done stays false, so the wait below never ends and the game is never
-                // entered.
+                // A failed connect ends the match as a failed one; the game is never entered.
                 Debug.LogError("Socket Room channel connect failed!");
+                didRecvNotify_matchFailed(null);
+                StopAllCoroutines();
             });
 
         yield return new WaitUntil(()=>done);
@@ -378,6 +379,8 @@ public class AvatarNode : MonoBehaviour {
             delegate(Hashtable failureInfo)
             {
                 Debug.LogError("Socket Room channel bind failed!");
+                didRecvNotify_matchFailed(null);
+                StopAllCoroutines();
             });
 
         yield return new WaitUntil(()=>done);

@@ -33,13 +33,14 @@ public class ConsumableItem : PropItem {
 		
 		if(propInfo.propId > 0){
 			float last;
-			// A missing entry leaves last at 0, so an item never used counts as elapsed since game
-			// start.
-			Character.current.intervalDict.TryGetValue(propInfo.propId, out last);
+			// An item never used has no entry and no cooldown.
+			bool used = Character.current.intervalDict.TryGetValue(propInfo.propId, out last);
 			float elapsed = Time.time - last;
-			if(elapsed < propInfo.useInterval){
+			if(used && elapsed < propInfo.useInterval){
 				// With a 10 s interval used 4 s ago, the mask is set to 0.6.
 				cdMask.fillAmount = 1 - elapsed / propInfo.useInterval;
+			} else {
+				cdMask.fillAmount = 0;
 			}
 		} else {
 			cdMask.fillAmount = 0;

@@ -78,15 +78,15 @@ public class Debuff : MonoBehaviour
 
     public void removeSelf()
     {
+        Destroy(gameObject);
         if (target != null)
         {
             target.debuffList.Remove(this);
-        }
-        Destroy(gameObject);
-        target.updateProperty();
-        if (!string.IsNullOrEmpty(targetColor))
-        {
-            target.changeRendererColor("FFFFFF");
+            target.updateProperty();
+            if (!string.IsNullOrEmpty(targetColor))
+            {
+                target.changeRendererColor("FFFFFF");
+            }
         }
     }
 

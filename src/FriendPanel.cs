@@ -65,7 +65,7 @@ public class FriendPanel : MonoBehaviour {
                     if (a.playerId < b.playerId)
                         return -1;
 
-                    return 1;
+                    return a.playerId > b.playerId ? 1 : 0;
                 });
 
                 showFriendList(infos);

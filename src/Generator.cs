@@ -56,7 +56,8 @@ public class Generator : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if(!MainSceneController.current.isGaming){
+		// Nothing to show when Start found no effect prefab.
+		if(!MainSceneController.current.isGaming || null == progressBar){
 			return;
 		}
 		

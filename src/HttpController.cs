@@ -199,7 +199,7 @@ public class HttpController: MonoBehaviour
 	}
 
 	public void fetchAppVersion(Action<LaunchSceneController.AppVerResp> success, Action<LaunchSceneController.AppVerResp> failure) {
-		var urlStr = absoulteUrl(string.Format("game/v1/version", (int)PublishController.getPublisher()));
+		var urlStr = absoulteUrl(string.Format("game/v1/version?platform={0}", (int)PublishController.getPublisher()));
 		Debug.Log("HttpManager=> Start fetching app version...");
 		StartCoroutine(getObject(urlStr, false, success, failure));
 	}

@@ -68,7 +68,8 @@ public static class ISaveIntoFileExtension
 		} 
 		catch (System.SystemException exception) {
 			Debug.LogError ("ISaveIntoFileExtension=> Fail to deserialize, reason:" + exception.Message);
-			// 反序列化失败，删除文件。
+			// 反序列化失败，关闭文件流后删除文件。
+			fileStream.Close ();
 			instance.deleteFile ();
 		} 
 		finally {

@@ -37,6 +37,8 @@ public class LabelNumberChange : MonoBehaviour {
         }
 
         if (gameObject.activeInHierarchy==true) {
+            // A change still running gives way to this one.
+            StopAllCoroutines();
             StartCoroutine(changeTask());
         }
         else {
@@ -59,7 +61,7 @@ public class LabelNumberChange : MonoBehaviour {
             float val = Mathf.Lerp(from, to, percent);
             // Ceil rounds up: 10 to 20 at 5% is 10.5 and shows 11. The clamps below keep the shown
             // value between from and to.
-            long displayVal = Mathf.CeilToInt (val);  
+            long displayVal = (long)System.Math.Ceiling (val);  
 
             //保证不会在合适范围之外
             if (from < to)

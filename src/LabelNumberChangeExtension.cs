@@ -4,8 +4,8 @@ using System;
 public static class LabelNumberChangeExtension  {
 
     public static void changeNumberTo(this UILabel label, long to, float duration, float preDly=0) {
-        // The label's text must parse as an int; a blank label or 02:05 throws FormatException.
-        var orgNum = Convert.ToInt32( label.text);
+        // The label's text must parse as a number; a blank label or 02:05 throws FormatException.
+        var orgNum = Convert.ToInt64( label.text);
         // Reuses any changer already on the label and overwrites its display mode.
         var changer = NGUITools.AddMissingComponent<LabelNumberChange>(label.gameObject);
         changer.displayMode = LabelNumberChange.kDisplayMode.number;

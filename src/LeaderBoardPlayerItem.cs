@@ -23,6 +23,7 @@ public class LeaderBoardPlayerItem : PlayerItem {
         else
         {
             rankLabel.color = Color.white;
+            rankBg.enabled = true;
             rankBg.spriteName = string.Format("UI_RankBg{0:d2}", rank);
         }
     }

@@ -126,7 +126,8 @@ public class LockStepController : MonoBehaviour
 			int expectTime = (sendTurnIdx - alignedTurnIdx) * turnInterval2;
 			double elapsedTime = sendWatch.Elapsed.TotalMilliseconds - expectTime;
 			double newTime = turnInterval2 - elapsedTime;
-			sendTimer.Interval = newTime;
+			// A send that falls a whole turn behind is made at once; the interval must stay positive.
+			sendTimer.Interval = Math.Max(newTime, 1);
 		}
 	}
 
@@ -530,6 +531,7 @@ public class LockStepController : MonoBehaviour
             bindDone = true;
         }, (Hashtable failureInfo) =>
         {
+            bindDone = true;
         });
         yield return new WaitUntil(() => bindDone);
     }

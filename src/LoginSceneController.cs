@@ -231,7 +231,7 @@ public class LoginSceneController : MonoBehaviour
                 UserData.current.userId = successInfo.intForKey("userId");
                 done = true;
             },
-            null);
+            onLoginFailed);
 
         yield return new WaitUntil(() => done);
         done = false;
@@ -239,7 +239,7 @@ public class LoginSceneController : MonoBehaviour
         SocketManager.sharedManager().bindUser_gameChannel(delegate (Hashtable successInfo)
         {
             done = true;
-        }, null);
+        }, onLoginFailed);
         yield return new WaitUntil(() => done);
     }
 
@@ -270,11 +270,18 @@ public class LoginSceneController : MonoBehaviour
             ud.friendList = successInfo.valueForKey<List<int>>("friendList", new List<int>());
 
             done = true;
-        }, delegate (Hashtable failureInfo)
-        {
-            done = true;
-        });
+        }, onLoginFailed);
 
         yield return new WaitUntil(() => done);
+    }
+
+    // A step of the login that fails ends it: its error shows, and the login panel is back for another try.
+    void onLoginFailed(Hashtable failureInfo)
+    {
+        StopAllCoroutines();
+        LoadingPanel.remove();
+        OSD.showHintOsd(failureInfo.valueForKey("errMsg", Localization.Get("unknownError", true)));
+        regPanel.gameObject.SetActive(false);
+        loginPanel.gameObject.SetActive(true);
     }
 }

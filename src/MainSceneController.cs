@@ -198,7 +198,8 @@ public class MainSceneController : MonoBehaviour
                     screenShotComboEnd = this.combo;
                     if (screenShotComboEnd - screenShotComboStart > screenShotComboThreshold)
                     {
-                        //capture screen shot
+                        //capture screen shot, once the frame is drawn
+                        yield return new WaitForEndOfFrame();
                         captureScreenShot();
                         screenShotComboThreshold = screenShotComboEnd - screenShotComboStart;
                     }

@@ -107,11 +107,11 @@ public class MatchSceneController : MonoBehaviour
 		()=>
 		{
 			Debug.Log("Socket Room channel connect failed!");
-			done = true;
+			// A failed connect ends the match as a failed one; the game is never entered.
+			didRecvNotify_matchFailed(null);
+			StopAllCoroutines();
 		});
 		
-		// Both callbacks set done, so the game is entered whether the room connection succeeded or
-		// failed.
 		yield return new WaitUntil(()=>done);
 
 		enterGame(roomId);

@@ -69,6 +69,7 @@ public class MiniMap : MonoBehaviour
 
         updateMyPos();
         updateOtherPlayerPos();
+        updateAllyPos();
         updateGas();
     }
 

@@ -96,7 +96,8 @@ public class NotificationCenter
             // 转到主线程上执行
 			Loom.QueueOnMainThread(() => {
 				// 发送通知。
-				foreach (NotifyEventHandler receiver in notiGrp.scPairs.Values) {
+				// A copy, as an observer may add or remove observers while it is notified.
+				foreach (NotifyEventHandler receiver in new List<NotifyEventHandler>(notiGrp.scPairs.Values)) {
 					receiver(noti);
 				}
 			});

@@ -38,6 +38,7 @@ public class ObserverPanel : MonoBehaviour
                 if (item != null)
                 {
                     item.player = p;
+                    item.panel = this;
                     item.info = p.playerInfo;
                     item.refresh();
                 }

@@ -166,7 +166,7 @@ public class OtherPlayerAI : MonoBehaviour
         float dodgeRate = 0f;
         foreach (var armor in player.armorSlots)
         {
-            dodgeRate += CSVManager<ArmorManager>.sharedManager().getGeneralDefence(armor.propId);
+            dodgeRate += CSVManager<ArmorManager>.sharedManager().getDodge(armor.propId);
         }
         return dodgeRate;
     }

@@ -19,9 +19,9 @@ public class OtherPlayerAI_IsPlayerNear : OtherPlayerAI_BaseCondition
         //如果已经发现了目标，在范围之内，就不继续寻找
         if (ai.target != null)
         {
-            // A known target keeps priority while it stays inside range, even if another player is
-            // closer.
-            if (Vector3.Distance(transform.position, ai.target.position) < detectRange)
+            // A known player target keeps priority while it stays inside range, even if another player
+            // is closer; a supply target is dropped.
+            if (ai.target.GetComponent<Player>() != null && Vector3.Distance(transform.position, ai.target.position) < detectRange)
             {
                 return TaskStatus.Success;
             }

@@ -67,9 +67,7 @@ public class PlayerCache : MonoBehaviour, ISaveIntoFile {
 			return;
 		}
 		// This replaces any existing entry for the player, so each player has at most one entry.
-		// For the local user, loadFromMemory returns a new object that is not in the list, so
-		// Remove does nothing and entries for the local user can build up.
-		PlayerInfo oldInfo = this.loadFromMemory (playerInfo.playerId);
+		PlayerInfo oldInfo = this.memory.Find (info => info.playerId == playerInfo.playerId);
 		if (oldInfo != null) {
 			this.memory.Remove (oldInfo);
 		}

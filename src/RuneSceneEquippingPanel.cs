@@ -449,7 +449,8 @@ public class RuneSceneEquippingPanel : MonoBehaviour {
         PropInfo info = new PropInfo(runeId, 1);
         UserData.current.runeStorage.Add(info);
         changeItemPrefab.SetActive(true);
-        createChangeListItem(info);
+        if (createChangeListItem(info))
+            changeEmptyHint.SetActive(false);
         changeItemPrefab.SetActive(false);
 		changeScrollView.reposition ();
 	}
@@ -471,6 +472,7 @@ public class RuneSceneEquippingPanel : MonoBehaviour {
             UserData.current.runeStorage.Remove(item.propInfo);
             UnityEngine.Object.DestroyImmediate(item.gameObject);
             changeScrollView.reposition();
+            changeEmptyHint.SetActive(changeScrollView.container.GetComponentsInChildren<RuneItem_Change>().Length == 0);
         }
 	}
 

@@ -67,6 +67,7 @@ public class SkinSceneSpinPanel : MonoBehaviour
             elapsed += Time.deltaTime;
             yield return 0;
         }
+        skinNode.eulerAngles = dst;
 
         GetComponent<BoxCollider>().enabled = true;
 

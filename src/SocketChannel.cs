@@ -134,8 +134,8 @@ public class SocketChannel
             {
                 m_requestId++;
             }
+            return m_requestId;
         }
-        return m_requestId;
     }
 
     /// <summary>

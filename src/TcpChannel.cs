@@ -234,7 +234,13 @@ public class TcpChannel : SocketChannel
 
 	void ReceiveCallback(IAsyncResult AR)
 	{
-		int len = _clientSocket.EndReceive (AR);
+		int len;
+		try {
+			len = _clientSocket.EndReceive (AR);
+		} catch (Exception) {
+			// A disconnect or reset closed the socket (and may have replaced it) while this receive waited.
+			return;
+		}
 
 		if (len <= 0)
 			return;
@@ -354,7 +360,9 @@ public class TcpChannel : SocketChannel
 
 		if (_clientSocket != null) 
 		{
-			_clientSocket.Disconnect (false);
+			// A socket that never connected (a connect that timed out) cannot be disconnected, only closed.
+			if (_clientSocket.Connected)
+				_clientSocket.Disconnect (false);
 			if (!_clientSocket.Connected) 
 			{
 				Debug.LogFormat ("SocketChannel_{0}=> 连接已断开", channelId);

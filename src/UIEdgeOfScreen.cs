@@ -35,14 +35,19 @@ public class UIEdgeOfScreen : MonoBehaviour
     {
         dir = Camera.main.WorldToViewportPoint(this.transform.position);
 
-        // A z below 0 means the object is behind the camera. Its viewport x and y are then not a
-        // reliable guide to direction.
+        // A z below 0 means the object is behind the camera. Its viewport x and y are then mirrored
+        // about the centre, and are turned back below.
         if (dir.x < 0f || dir.x > 1f || dir.y < 0f || dir.y > 1f || dir.z < 0f)
         {
             this.showIndicator();
 
             dir.x -= 0.5f;
             dir.y -= 0.5f;
+            if (dir.z < 0)
+            {
+                dir.x = -dir.x;
+                dir.y = -dir.y;
+            }
             dir.z = 0;
             // Dividing by the larger axis pushes the point out to the square's edge. For example,
             // (0.8, 0.1) becomes (1, 0.125).

@@ -26,6 +26,7 @@ public class UdpChannel: SocketChannel
 	{ 
 		base.onLogout ();
 		_clientSocket.Close ();
+		_clientSocket = null;
 		requests.Clear ();
 	}
 
@@ -60,7 +61,13 @@ public class UdpChannel: SocketChannel
 
 	void ReceiveCallback(IAsyncResult AR) 
 	{
-		int len = _clientSocket.EndReceive (AR);
+		int len;
+		try {
+			len = _clientSocket.EndReceive (AR);
+		} catch (Exception) {
+			// onLogout closed the socket while this receive waited.
+			return;
+		}
 
 		if (len <= 0)
 			return;

@@ -204,8 +204,7 @@ public class UserData : MonoBehaviour {
 	/// </summary>
 	public void sortRuneStorage() {
 		
-		// Higher rune levels come first, then lower propIds. The comparer never returns 0, even
-		// when an item is compared with itself.
+		// Higher rune levels come first, then lower propIds; an item equals only itself.
 		this.runeStorage.Sort (delegate(PropInfo a, PropInfo b) {
 			int aLv = CSVManager<RuneManager>.sharedManager().getLv(a.propId);
 			int bLv = CSVManager<RuneManager>.sharedManager().getLv(b.propId);
@@ -214,9 +213,10 @@ public class UserData : MonoBehaviour {
 			} else if(aLv == bLv)  {
 				if(a.propId > b.propId) {
 					return 1;
-				} else {
+				} else if(a.propId < b.propId) {
 					return -1;
 				}
+				return 0;
 			} else {
 				return -1;
 			}

@@ -102,6 +102,9 @@ public class Director : MonoBehaviour
                 sceneList.Clear();
                 sceneList.Add(sceneName);
             });
+        } else {
+            sceneList.Clear();
+            sceneList.Add(sceneName);
         }
     }
     

@@ -9,7 +9,7 @@ static class Program
 	const string Usage = "options: --ip 127.0.0.N --http-port N --game-port N --room-port N --udp-port N --match-size N --match-wait S --team-size N "
 		+ "--stage ID --spawn-points N --supply-boxes N --box-props ID[xN],.. --gas-range N --rune-slots N --turn-ms N --max-turns N "
 		+ "--start-level N --start-coin N --leave-after S --udp-loss N --stall-turn N --stall-seconds S "
-		+ "--resources DIR --seed N --log-commands --version V --notice TEXT";
+		+ "--resources DIR --seed N --log-commands --version V --notice TEXT --down game,room";
 
 	static int Main(string[] args)
 	{
@@ -47,6 +47,7 @@ static class Program
 			case "--seed": settings.seed = int.Parse(v); break;
 			case "--version": settings.version = v; break;
 			case "--notice": settings.notice = v; break;
+			case "--down": settings.down = v.Split(','); break;
 			default: Console.Error.WriteLine("unknown option " + option + "\n" + Usage); return 2;
 			}
 		}
@@ -63,8 +64,8 @@ static class Program
 		var lockstep = new LockstepUdp(settings, store, matcher);
 		room.lockstep = lockstep;
 		new HttpFront(settings, store).Start();
-		game.Start();
-		room.Start();
+		if (Array.IndexOf(settings.down, "game") < 0) game.Start();
+		if (Array.IndexOf(settings.down, "room") < 0) room.Start();
 		lockstep.Start();
 		Console.WriteLine("server ready on {5}: http {0}, game {1}, room {2}, udp {3}; match size {4}",
 			settings.httpPort, settings.gamePort, settings.roomPort, settings.udpPort, settings.matchSize, settings.ip);
@@ -102,4 +103,5 @@ public class Settings
 	public string version = "1.0.0";
 	public string downloadUrl = "http://127.0.0.1/download";
 	public string notice = "";
+	public string[] down = new string[0];   // fronts not started ("game", "room"), as when that server is down
 }

@@ -101,12 +101,15 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void AHeldAttackButtonFiresOnlyWhileTheFireLockToggleIsOn()
+	public void AHeldAttackButtonFiresOnlyOnceTheGameStartsAndWhileTheFireLockToggleIsOn()
 	{
 		using (var server = new ServerProcess("--log-commands"))
-		using (var ann = Landed("ann"))
+		using (var ann = new PlayerProcess(Programs.NewData(), MatchTests.RankingMatch("ann", "waitfor MainScene/attackBtn", "press MainScene/attackBtn")))
 		using (var bob = Landed("bob")) {
 			Started(ann, bob);
+			ann.Type("release MainScene/attackBtn");      // pressed before the start, while the button took no press
+			ann.Screen("wait 1");
+			Assert.DoesNotContain("NullReferenceException", ann.Output);
 			string[] hold = { "press MainScene/attackBtn", "drag MainScene/attackBtn -80 0", "wait 1.5", "release MainScene/attackBtn", "wait 0.5" };
 			Assert.Contains("fireLockToggle [off]", ann.Screen(new[] { "click MainScene/fireLockToggle" }.Then(hold)));
 			Assert.DoesNotMatch(@"\d attack ", server.Output);

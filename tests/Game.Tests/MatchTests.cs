@@ -63,6 +63,18 @@ public class MatchTests
 	}
 
 	[Fact]
+	public void AMatchWhoseRoomServerIsDownEndsAsAFailedOne()
+	{
+		using (var server = new ServerProcess("--match-size 1 --down room")) {
+			var output = Programs.Player(Programs.NewData(), RankingMatch("lea", "wait 5", "screen", "click UI Root/Camera/OSD(Clone)/btn1", "wait 1", "screen"));
+			var screens = output.Replace("\r", "").Split(new[] { "--- screen ---" }, System.StringSplitOptions.None);
+			Assert.Contains("room 1 made: RANKING", server.Output);
+			Assert.Contains("contextLabel: \"" + Text("ui_error_matchFail") + "\"", screens[1]);
+			Assert.DoesNotContain("matchingPanel", screens[2]);
+		}
+	}
+
+	[Fact]
 	public void LockStepTurnsFlowToBothPlayersAndLostOnesAreFetchedAgain()
 	{
 		using (var server = new ServerProcess("--udp-loss 39")) {

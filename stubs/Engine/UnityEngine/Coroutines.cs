@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's coroutine types: YieldInstruction, CustomYieldInstruction, Coroutine, WaitForSeconds,
-// WaitForSecondsRealtime, WaitUntil, WaitWhile; and the scheduler that resumes coroutines after Update each frame.
+// WaitForEndOfFrame (the next pass, as nothing is drawn), WaitForSecondsRealtime, WaitUntil, WaitWhile; and the scheduler that
+// resumes coroutines after Update each frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,6 +8,8 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public class YieldInstruction { }
+
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
