@@ -91,8 +91,12 @@ public class AttackBtn : MonoBehaviour
 
     void OnPress(bool val)
     {
+        // Disabled, the button takes no press (setEnable(false) ends a held one this way).
         if (!isEnable)
+        {
+            pressing = false;
             return;
+        }
 
         if (touch != null)
         {
