@@ -91,7 +91,7 @@ public class HttpController: MonoBehaviour
 			Debug.Log("http get failed, error = " + response.error);
 
 			var rspObj = new T();
-			rspObj.errCode = -99; // 本地定义网络连接错误的code
+			rspObj.errCode = (int)kHttpErrCode.networkError; // 本地定义网络连接错误的code
 			if (failure != null) {
 				failure(rspObj);
 			} else {
@@ -143,7 +143,7 @@ public class HttpController: MonoBehaviour
 			Debug.LogFormat("http post failed, error = {0}\n{1}", response.error, response.text);
 
 			var rspObj = new T();
-			rspObj.errCode = -99; // 本地定义网络连接错误的code
+			rspObj.errCode = (int)kHttpErrCode.networkError; // 本地定义网络连接错误的code
 			if (failure != null) {
 				failure(rspObj);
 			} else {
