@@ -11,7 +11,7 @@ public class HttpResp {
 
 public class HttpController: MonoBehaviour
 {
-	// The game server's host; a start program may point it elsewhere (such as 127.0.0.1).
+	// The game server's host; settable, so it can point elsewhere (such as 127.0.0.1).
 	public static string host = "http://gameserver.example";
 	
 	public static HttpController current;
