@@ -138,19 +138,19 @@ public static class CommonUI {
 		}
 
 		//如果没有指定父物体,则使用最上层UICamera
-		var tmp = 0f;
+		var maxDepth = 0f;
 		if (null == parent) {
             //获得最上层的一个ui
-            UICamera tmpUICamera=null;
+            UICamera topUICamera=null;
 			foreach (var uiCam in UICamera.list) {
-				if (uiCam.cachedCamera.depth > tmp) {
-					tmpUICamera = uiCam;
-					tmp = uiCam.cachedCamera.depth;
+				if (uiCam.cachedCamera.depth > maxDepth) {
+					topUICamera = uiCam;
+					maxDepth = uiCam.cachedCamera.depth;
 				}
 			}
 
-            if (tmpUICamera!=null) {
-                parent = tmpUICamera.gameObject;
+            if (topUICamera!=null) {
+                parent = topUICamera.gameObject;
             }
             else  {
 			    parent = UICamera.mainCamera.gameObject;
