@@ -152,14 +152,14 @@ public static class Utils
 
     public static TextAsset loadCSVFromAssetBundle (string csvPath)
     {
-        TextAsset matrix = null;
+        TextAsset textAsset = null;
 
         // With isEditor fixed to true, assets always come from Resources under CommonData.
         bool isEditor = true;
         if (isEditor)
         {
             string path = "CommonData/" + csvPath;
-            matrix = Resources.Load(path) as TextAsset;
+            textAsset = Resources.Load(path) as TextAsset;
         }
         else
         {
@@ -169,9 +169,9 @@ public static class Utils
             // name.
             csvPath = arr[arr.Length - 1] + ".csv";
             Debug.Log(csvPath);
-            matrix = bundle.LoadAsset(csvPath) as TextAsset;
+            textAsset = bundle.LoadAsset(csvPath) as TextAsset;
         }
-        return matrix;
+        return textAsset;
     }
     
     /// <summary>
@@ -181,10 +181,10 @@ public static class Utils
     {
         List<Hashtable> results = null;
 
-        TextAsset matrix = loadCSVFromAssetBundle(csvPath);
+        TextAsset textAsset = loadCSVFromAssetBundle(csvPath);
 
-        if (matrix != null)
-            results = readCSV(matrix);
+        if (textAsset != null)
+            results = readCSV(textAsset);
 
         return results;
     }
