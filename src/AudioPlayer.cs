@@ -84,8 +84,8 @@ public class AudioPlayer : MonoBehaviour
             return;
         }
         string path = string.Format("Sound/{0}", soundName);
-        AudioClip music = Resources.Load(path) as AudioClip;
-        playSound(music, volumnScale);
+        AudioClip sound = Resources.Load(path) as AudioClip;
+        playSound(sound, volumnScale);
     }
 
     public void playMusic(AudioClip clip)
