@@ -125,8 +125,7 @@ public static class CommonUI {
 			return default(T);
 		}
 
-		var t = obj.GetComponent<T>();
-		return t;
+		return obj.GetComponent<T>();
 	}
 
 	public static GameObject createUI(string prefabName, GameObject parent=null) {
@@ -157,8 +156,7 @@ public static class CommonUI {
             }
 		}
 
-        var obj = NGUITools.AddChild(parent, prefab);
-        return obj;
+        return NGUITools.AddChild(parent, prefab);
 	}
 
 	/// <summary>
@@ -171,8 +169,7 @@ public static class CommonUI {
 		var screenPos = UICamera.mainCamera.WorldToScreenPoint(uiPos);
 		screenPos.z = 4;
 
-		var ret = Camera.main.ScreenToWorldPoint(screenPos);
-		return ret;
+		return Camera.main.ScreenToWorldPoint(screenPos);
 	}
 
     /// <summary>
@@ -243,8 +240,7 @@ public static class CommonUI {
             int adjustedScreenWidth = Mathf.RoundToInt(Screen.width * pixelSizeAdjustment);
             int adjustedScreenHeight = Mathf.RoundToInt(uiroot.activeHeight);
 
-            var retSize = new Vector2(adjustedScreenWidth, adjustedScreenHeight);
-            return retSize;
+            return new Vector2(adjustedScreenWidth, adjustedScreenHeight);
         }
         return Vector2.zero;
     }
@@ -272,9 +268,7 @@ public static class CommonUI {
     /// The -90 degree turn after LookAt makes the local +X axis, not +Z, face the point.
     /// </summary>
     public static void xlookAt(this GameObject obj, Vector3 worldPos) {
-        var targetPos = worldPos;
-
-        obj.transform.LookAt(targetPos);
+        obj.transform.LookAt(worldPos);
         obj.transform.Rotate(new Vector3(0, -90, 0));
     }
 
