@@ -262,8 +262,7 @@ public static class Utils
     /// </summary>
     public static ulong swapEndian32(ulong input)
     {
-        ulong output = ((input & 0xff000000) >> 24) | ((input & 0x00ff0000) >> 8) | ((input & 0x0000ff00) << 8) | ((input & 0x000000ff) << 24);
-        return output;
+        return ((input & 0xff000000) >> 24) | ((input & 0x00ff0000) >> 8) | ((input & 0x0000ff00) << 8) | ((input & 0x000000ff) << 24);
     }
 
     /// <summary>
@@ -271,8 +270,7 @@ public static class Utils
     /// </summary>
     public static DateTime utcSecondsToDate(double seconds)
     {
-        DateTime d = new DateTime(1970, 1, 1, 0, 0, 0, 0).AddSeconds(seconds).ToLocalTime();
-        return d;
+        return new DateTime(1970, 1, 1, 0, 0, 0, 0).AddSeconds(seconds).ToLocalTime();
     }
 
     /// <summary>
@@ -281,8 +279,7 @@ public static class Utils
     public static DateTime localSecondsToDate(double seconds)
     {
         DateTime zeroDate = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-        DateTime d = zeroDate.AddSeconds(seconds);
-        return d;
+        return zeroDate.AddSeconds(seconds);
     }
 
     /// <summary>
@@ -290,8 +287,7 @@ public static class Utils
     /// </summary>
     public static DateTime timestampToDate(double timestamp)
     {
-        DateTime d = new DateTime(1970, 1, 1, 0, 0, 0, 0).AddMilliseconds(timestamp).ToLocalTime();
-        return d;
+        return new DateTime(1970, 1, 1, 0, 0, 0, 0).AddMilliseconds(timestamp).ToLocalTime();
     }
 
     public static List<int> jsonDataToIntList(JsonData data)
