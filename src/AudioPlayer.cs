@@ -53,8 +53,7 @@ public class AudioPlayer : MonoBehaviour
     public static AudioClip loadAudio(string musicName)
     {
         string path = string.Format("Sound/{0}", musicName);
-        AudioClip clip = Resources.Load(path) as AudioClip;
-        return clip;
+        return Resources.Load(path) as AudioClip;
     }
 
     public void playMusic(string musicName)
