@@ -46,8 +46,7 @@ public class UdpChannel: SocketChannel
 		domain = urlStr;
 		this.port = port;
 
-		var localIpEp = new IPEndPoint (address, port);
-		ep = localIpEp;
+		ep = new IPEndPoint (address, port);
 
 		beginRecv ();
 	}
