@@ -116,7 +116,7 @@ public class Arrow : MonoBehaviour
         var obj = CommonUI.loadPrefabFromAssetBundle("Effects", "HitEnemyEffect");
         if (obj != null)
         {
-            var fx = GameObject.Instantiate(obj) as GameObject;
+            var fx = GameObject.Instantiate(obj);
             CommonUI.addChild(gameObject, fx);
             fx.transform.parent = null;
             Destroy(fx, 1.0f);

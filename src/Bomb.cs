@@ -31,7 +31,7 @@ public class Bomb : MonoBehaviour {
 		GameObject modelRes = CommonUI.loadPrefabFromAssetBundle("Effects", modelName);
 		if (null == modelRes) return;
 
-		model = Instantiate(modelRes) as GameObject;
+		model = Instantiate(modelRes);
 
         CommonUI.addChild(gameObject, model);
 	}
@@ -114,7 +114,7 @@ public class Bomb : MonoBehaviour {
 		GameObject boomEffect = CommonUI.loadPrefabFromAssetBundle("Effects", "RocketExplodeEffect");
 		if (boomEffect != null)
 		{
-			GameObject go = GameObject.Instantiate(boomEffect) as GameObject;
+			GameObject go = GameObject.Instantiate(boomEffect);
             CommonUI.addChild(gameObject, go);
             // Detached so the explosion survives the bomb being destroyed right after.
             go.transform.parent = null;

@@ -113,7 +113,7 @@ public class Bullet : MonoBehaviour
         {
             return;
         }
-        var fx = GameObject.Instantiate(obj) as GameObject;
+        var fx = GameObject.Instantiate(obj);
         fx.transform.position = transform.position;
         Destroy(fx, 0.5f);
     }
@@ -126,7 +126,7 @@ public class Bullet : MonoBehaviour
         {
             return;
         }
-        var fx = GameObject.Instantiate(obj) as GameObject;
+        var fx = GameObject.Instantiate(obj);
         fx.transform.position = transform.position;
         Destroy(fx, 1.0f);
 

@@ -71,7 +71,7 @@ public class Debuff : MonoBehaviour
         GameObject effectPrefab = CommonUI.loadPrefabFromAssetBundle("Effects", effectName);
         if (effectPrefab != null)
         {
-            GameObject effect = GameObject.Instantiate(effectPrefab) as GameObject;
+            GameObject effect = GameObject.Instantiate(effectPrefab);
             CommonUI.addChild(gameObject, effect);
         }
     }

@@ -138,7 +138,7 @@ public class Enemy : Player {
 		if (null == prefab)
 			return;
 		
-		GameObject item = (GameObject)Instantiate (prefab);
+		GameObject item = Instantiate (prefab);
 		CommonUI.addChild (this.gameObject, item);
 
 		Destroy (item, 2f);
@@ -155,7 +155,7 @@ public class Enemy : Player {
 		if (null == prefab)
 			return;
 		
-		GameObject item = (GameObject)Instantiate (prefab);
+		GameObject item = Instantiate (prefab);
 		item.name = "HurtEffect";
 		CommonUI.addChild (this.gameObject, item);
 		// Placed at half the table height, for example height 2 puts it at y 1.
@@ -169,7 +169,7 @@ public class Enemy : Player {
 		if (null == prefab)
 			return;
 		
-		GameObject item = (GameObject)Instantiate (prefab);
+		GameObject item = Instantiate (prefab);
 		CommonUI.addChild (this.gameObject, item);
 		item.transform.localPosition = new Vector3 (0, this.height, 0);
 		Destroy (item, 2f);
@@ -181,7 +181,7 @@ public class Enemy : Player {
 		if (null == prefab)
 			return;
 		
-		GameObject item = (GameObject)Instantiate (prefab);
+		GameObject item = Instantiate (prefab);
 		CommonUI.addChild (this.gameObject, item);
 		item.transform.localPosition = new Vector3 (0, this.height, 0);
 		Destroy (item, 2f);

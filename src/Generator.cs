@@ -32,7 +32,7 @@ public class Generator : MonoBehaviour {
 		if(null == prefab){
 			return;
 		}
-		GameObject effectObj = (GameObject)GameObject.Instantiate(prefab);
+		GameObject effectObj = GameObject.Instantiate(prefab);
 		CommonUI.addChild(gameObject, effectObj);
 		
 		// The prefab's first four children must be, in order, on, range, fixing and finished

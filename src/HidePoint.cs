@@ -88,7 +88,7 @@ public class HidePoint : MonoBehaviour
         }
 
         GameObject prefab = CommonUI.loadPrefabFromAssetBundle("Effects", "EnterHidePointEffect");
-        GameObject newObj = GameObject.Instantiate(prefab) as GameObject;
+        GameObject newObj = GameObject.Instantiate(prefab);
         newObj.name = "HideEffect";
         CommonUI.addChild(target, newObj);
         // The effect removes itself after one second, which also frees the name for the next

@@ -31,7 +31,7 @@ public class RangeWeapon : Weapon
             return;
         }
 
-        GameObject bulletM = GameObject.Instantiate(bullet) as GameObject;
+        GameObject bulletM = GameObject.Instantiate(bullet);
         // Each bullet starts at the model's fire point, facing the owner's forward, and is then
         // turned by the spread angle around Y.
         bulletM.transform.position = this.owner.model.firePoint.position;

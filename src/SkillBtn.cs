@@ -32,7 +32,7 @@ public class SkillBtn : MonoBehaviour
 
         skillIcon.spriteName = string.Format("Skill_{0}", skillId);
         // A cd of 0 would make the fill steps below infinite, snapping the masks in one frame.
-        cd = (float)SkillManager.sharedManager().getUseInterval(skillId);
+        cd = SkillManager.sharedManager().getUseInterval(skillId);
     }
 
     void Update()
@@ -121,7 +121,7 @@ public class SkillBtn : MonoBehaviour
             return;
         }
 
-        GameObject efx = GameObject.Instantiate(prefab) as GameObject;
+        GameObject efx = GameObject.Instantiate(prefab);
         CommonUI.addChild(gameObject, efx);
         efx.transform.localPosition = new Vector3(0, 4, 0);
         GameObject.Destroy(efx, 1f);

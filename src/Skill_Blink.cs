@@ -39,7 +39,7 @@ public class Skill_Blink : Skill
 		GameObject effectPrefab = CommonUI.loadPrefabFromAssetBundle("Effects", "SkillEffect_800010_Teleport");
 		if (effectPrefab != null)
 		{
-			GameObject effect = Instantiate(effectPrefab) as GameObject;
+			GameObject effect = Instantiate(effectPrefab);
 			effect.transform.position = transform.position;
 			Destroy(effect, 2);
 		}

@@ -22,7 +22,7 @@ public class Skill_BulletNova : Skill
 		// Twelve bullets spaced 30 degrees make a full ring.
 		for (int i = 0; i < 12; i++)
 		{
-			GameObject subObj = GameObject.Instantiate(effectPrefab) as GameObject;
+			GameObject subObj = GameObject.Instantiate(effectPrefab);
 			subObj.transform.position = transform.position;
 			subObj.transform.forward = transform.forward;
 			subObj.transform.Rotate(0, i*30, 0);

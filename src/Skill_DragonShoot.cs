@@ -79,7 +79,7 @@ public class Skill_DragonShoot : Skill
 		var prefab = CommonUI.loadPrefabFromAssetBundle("Effects", "SupplyTorpedoEffect");
 		if (null != prefab)
 		{
-			var vfx = Instantiate(prefab) as GameObject;
+			var vfx = Instantiate(prefab);
 			CommonUI.addChild(gameObject, vfx);
 		}
 	}

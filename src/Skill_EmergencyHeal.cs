@@ -33,7 +33,7 @@ public class Skill_EmergencyHeal : Skill
         GameObject effectPrefab = CommonUI.loadPrefabFromAssetBundle("Effects", "SkillEffect_800002_EmergentHeal");
         if (effectPrefab != null)
         {
-            GameObject effect = GameObject.Instantiate(effectPrefab) as GameObject;
+            GameObject effect = GameObject.Instantiate(effectPrefab);
             CommonUI.addChild(caster.gameObject, effect);
             Destroy(effect, 2);
         }

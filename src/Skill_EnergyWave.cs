@@ -76,7 +76,7 @@ public class Skill_EnergyWave : Skill
 		GameObject effectPrefab = CommonUI.loadPrefabFromAssetBundle("Effects", "SkillEffect_800001_EnergyWave");
 		if (effectPrefab != null)
 		{
-			GameObject effect = GameObject.Instantiate(effectPrefab) as GameObject;
+			GameObject effect = GameObject.Instantiate(effectPrefab);
 			CommonUI.addChild(gameObject, effect);
 		}
 	}

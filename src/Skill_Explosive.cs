@@ -50,7 +50,7 @@ public class Skill_Explosive : Skill
 		GameObject effectPrefab = CommonUI.loadPrefabFromAssetBundle("Effects", "SkillEffect_800003_Explosive");
 		if (effectPrefab != null)
 		{
-			GameObject effect = GameObject.Instantiate(effectPrefab) as GameObject;
+			GameObject effect = GameObject.Instantiate(effectPrefab);
 			effect.transform.position = transform.position;
 			Destroy(effect, 5);
 		}

@@ -49,7 +49,7 @@ public class Skill_Poison : Skill {
         GameObject circle = CommonUI.loadPrefabFromAssetBundle("Effects", "SkillEffect_800013_PoisonCircle");
         if (circle != null)
         {
-            GameObject c = GameObject.Instantiate(circle) as GameObject;
+            GameObject c = GameObject.Instantiate(circle);
             c.transform.position = transform.position;
             Destroy(c, 5f);
         }

@@ -41,7 +41,7 @@ public class Skill_Sneak : Skill {
         GameObject a = CommonUI.loadPrefabFromAssetBundle("Effects", "SkillEffect_800017_Sneak");
         if (a != null)
         {
-            GameObject go = Instantiate(a) as GameObject;
+            GameObject go = Instantiate(a);
 			go.transform.position = transform.position;
             Destroy(go, 2f);
         }
@@ -60,7 +60,7 @@ public class Skill_Sneak : Skill {
         GameObject a = CommonUI.loadPrefabFromAssetBundle("Effects", "SkillEffect_800017_Sneak");
         if (a != null)
         {
-            GameObject go = Instantiate(a) as GameObject;
+            GameObject go = Instantiate(a);
 			go.transform.position = transform.position;
             Destroy(go, 2f);
         }

@@ -51,7 +51,7 @@ public class Supply : MonoBehaviour
             return;
         }
 
-        model = GameObject.Instantiate(prefab) as GameObject;
+        model = GameObject.Instantiate(prefab);
         CommonUI.addChild(gameObject, model);
     }
 

@@ -41,7 +41,7 @@ public class SupplyBox : MonoBehaviour
     private void createSupply()
     {
         GameObject prefab = Resources.Load("Prefab/Supply") as GameObject;
-        GameObject supply = GameObject.Instantiate(prefab) as GameObject;
+        GameObject supply = GameObject.Instantiate(prefab);
         CommonUI.addChild(MainSceneController.current.supplyNode, supply);
         // The pickup is placed at the box's world position after it is parented, so the parent's
         // transform doesn't shift it.
@@ -60,7 +60,7 @@ public class SupplyBox : MonoBehaviour
             return;
         }
 
-        GameObject efx = GameObject.Instantiate(prefab) as GameObject;
+        GameObject efx = GameObject.Instantiate(prefab);
         efx.transform.position = transform.position;
         efx.transform.rotation = transform.rotation;
         GameObject.Destroy(efx, 2.0f);

@@ -62,7 +62,7 @@ public class SupplyRabbit : MonoBehaviour
         GameObject prefab = CommonUI.loadPrefabFromAssetBundle("Effects", "SupplyEnterEffect");
         if (prefab != null)
         {
-            GameObject efx = GameObject.Instantiate(prefab) as GameObject;
+            GameObject efx = GameObject.Instantiate(prefab);
             efx.transform.position = pos;
             Destroy(efx, 2.0f);            
         }
