@@ -38,10 +38,10 @@ public class Skill_Sneak : Skill {
             caster.nameBoard.hide();
         }
 
-        GameObject a = CommonUI.loadPrefabFromAssetBundle("Effects", "SkillEffect_800017_Sneak");
-        if (a != null)
+        GameObject effectPrefab = CommonUI.loadPrefabFromAssetBundle("Effects", "SkillEffect_800017_Sneak");
+        if (effectPrefab != null)
         {
-            GameObject go = Instantiate(a);
+            GameObject go = Instantiate(effectPrefab);
 			go.transform.position = transform.position;
             Destroy(go, 2f);
         }
@@ -57,10 +57,10 @@ public class Skill_Sneak : Skill {
     }
     public void end()
     {
-        GameObject a = CommonUI.loadPrefabFromAssetBundle("Effects", "SkillEffect_800017_Sneak");
-        if (a != null)
+        GameObject effectPrefab = CommonUI.loadPrefabFromAssetBundle("Effects", "SkillEffect_800017_Sneak");
+        if (effectPrefab != null)
         {
-            GameObject go = Instantiate(a);
+            GameObject go = Instantiate(effectPrefab);
 			go.transform.position = transform.position;
             Destroy(go, 2f);
         }

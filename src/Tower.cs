@@ -98,8 +98,8 @@ public class Tower : MonoBehaviour
     protected bool isEnemyInRange(Enemy enemy)
     {
         // This is a plain distance, not a squared one, so it is compared with range directly.
-        float sqrDis = Vector3.Distance(enemy.transform.position, transform.position);
-        return sqrDis <= range;
+        float distance = Vector3.Distance(enemy.transform.position, transform.position);
+        return distance <= range;
     }
     
     protected bool canSeeEnemy(Enemy enemy)
