@@ -122,7 +122,7 @@ public class MenuSceneController : MonoBehaviour
         // leaves failure unhandled here.
         AdsController.current.playAds(AdsController.kRewardType.coin, delegate
         {
-            UserData.current.coin += 50;
+            UserData.current.coin += AdsController.adsRewardCoin;
             MoneyNode.refresh();
         }, null);
     }
