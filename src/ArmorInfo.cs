@@ -52,19 +52,19 @@ public  class ArmorInfo
         int armorId=0;
         switch (classify) {
             case kArmorClassify.helmet:
-                armorId = 500000;
+                armorId = (int)kPropId.emptyHelmet;
                 break;
 
             case kArmorClassify.breastPlate:
-                armorId = 510000;
+                armorId = (int)kPropId.emptyBreastPlate;
                 break;
 
             case kArmorClassify.cuish:
-                armorId = 520000;
+                armorId = (int)kPropId.emptyCuish;
                 break;
 
             case kArmorClassify.boot:
-                armorId = 530000;
+                armorId = (int)kPropId.emptyBoot;
                 break;
 
             default:
