@@ -89,7 +89,7 @@ public class SkinManager : CSVManager<SkinManager>
         if (info == null) {
             return kMoneyType.coin;
         }
-        return (kMoneyType)info.intForKey ("moneyType", 1);
+        return (kMoneyType)info.intForKey ("moneyType", (int)kMoneyType.coin);
     }
 
 
