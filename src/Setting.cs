@@ -46,8 +46,8 @@ public class Setting {
 	}
 
 	public static int getLang () {
-		// The default of 0 is read as a kLangId value.
-		return PlayerPrefs.GetInt (Setting.kLangKey, 0);
+		// With nothing saved yet, the language is kLangId.auto.
+		return PlayerPrefs.GetInt (Setting.kLangKey, (int)kLangId.auto);
 	}
 
 	public static void setLang (int val) {
