@@ -73,7 +73,7 @@ public class RuneItem_Equipping : RuneItem {
             return;
         }
 
-        GameObject effect = UnityEngine.Object.Instantiate (effectRes) as GameObject;
+        GameObject effect = UnityEngine.Object.Instantiate (effectRes);
         CommonUI.addChild (frameSp.gameObject, effect);
         UnityEngine.Object.Destroy (effect, 1f);
     }
