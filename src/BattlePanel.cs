@@ -13,7 +13,7 @@ public class BattlePanel : MonoBehaviour {
     public UILabel tournamentFeeLabel;
 
     /// <summary>
-    /// Must match the literal 5 in didPressTournamentGameBtn.
+    /// Player level from which the tournament opens.
     /// </summary>
     const int kTournamentUnlockLv = 5;
     /// <summary>
@@ -69,7 +69,7 @@ public class BattlePanel : MonoBehaviour {
 
     void didPressTournamentGameBtn(GameObject btn)
     {
-        if (UserData.current.lv < 5)
+        if (UserData.current.lv < kTournamentUnlockLv)
             return;
 
         DisableTouch.begin(0.5f);
