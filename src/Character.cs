@@ -79,7 +79,7 @@ public class Character : Player {
 			// While attack is held, facing is left alone so the aim is not turned by movement.
 			if(MainSceneController.current.attackBtn.pressing == false){
 				if(p == offset) {
-					moveCmd.flag |= 1;
+					moveCmd.flag |= LockStepCmd.Flag.faceMoveDir;
 				} else {
 					makeFaceDirectionCmd(offset);
 				}
@@ -264,12 +264,12 @@ public class Character : Player {
 			// Rates are percentages: a value of 25 means a 25% chance. A dodge sends flag bit 1
 			// and zero damage.
 			if(UnityEngine.Random.value * 100 < player.getDodgeRate()){				//dodge
-				hitCmd.flag |= 1;
+				hitCmd.flag |= LockStepCmd.Flag.miss;
 				damage = 0;
 			} else {
 				// A critical doubles both attack parts and sets flag bit 2.
 				if(UnityEngine.Random.value * 100 < getCriticalRate()) {			//critical
-					hitCmd.flag |= 2;
+					hitCmd.flag |= LockStepCmd.Flag.critical;
 					meleeAp *= 2;
 					rangeAp *= 2;
 				}

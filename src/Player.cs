@@ -1869,7 +1869,7 @@ public class Player : MonoBehaviour {
 		switch( cmd.action ) {
 		case kLockStepAction.move:
 			// Bit 0 of flag asks the character to face the direction of movement.
-			bool faceMovdir			= (cmd.flag & 1) > 0;
+			bool faceMovdir			= (cmd.flag & LockStepCmd.Flag.faceMoveDir) > 0;
 			serverPush_move(cmd.offset, faceMovdir );
 			break;
 		case kLockStepAction.attack:
@@ -2098,8 +2098,8 @@ public class Player : MonoBehaviour {
 		
 		// Bit 0 marks a dodge and bit 1 a critical hit. For example, flag 3 is both, and in that
 		// case hurt only shows the dodge.
-		bool miss			= (flag & 1) > 0;
-		bool critical		= (flag & 2) > 0;
+		bool miss			= (flag & LockStepCmd.Flag.miss) > 0;
+		bool critical		= (flag & LockStepCmd.Flag.critical) > 0;
 		bool killed			= target.hurt(damage, this, miss, critical);
 		
 		// 对方被玩家killed，且玩家为自己
