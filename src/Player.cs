@@ -715,10 +715,10 @@ public class Player : MonoBehaviour {
 		armorSlots.Clear();
 		// Armor slots start with per-class placeholder ids and cnt 1, not with 0. Stat sums and
 		// getHeavy iterate over these entries like real armor.
-		armorSlots.Add( new PropInfo(500000, 1) );
-		armorSlots.Add( new PropInfo(510000, 1) );
-		armorSlots.Add( new PropInfo(520000, 1) );
-		armorSlots.Add( new PropInfo(530000, 1) );
+		armorSlots.Add( new PropInfo((int)kPropId.emptyHelmet, 1) );
+		armorSlots.Add( new PropInfo((int)kPropId.emptyBreastPlate, 1) );
+		armorSlots.Add( new PropInfo((int)kPropId.emptyCuish, 1) );
+		armorSlots.Add( new PropInfo((int)kPropId.emptyBoot, 1) );
 		
 		
 		if(null == intervalDict)			intervalDict	= new Dictionary<int, float>();
@@ -1020,19 +1020,19 @@ public class Player : MonoBehaviour {
 				takeOffHelmet();
 				// These placeholder ids must stay the same as the ones in initInventory, or
 				// findPickableArmorSlot will no longer see the slot as empty.
-				slot.propId		= 500000;
+				slot.propId		= (int)kPropId.emptyHelmet;
 				break;
 			case kArmorClassify.breastPlate:
 				takeOffBreastPlate();
-				slot.propId		= 510000;
+				slot.propId		= (int)kPropId.emptyBreastPlate;
 				break;
 			case kArmorClassify.cuish:
 				takeOffCuish();
-				slot.propId		= 520000;
+				slot.propId		= (int)kPropId.emptyCuish;
 				break;
 			case kArmorClassify.boot:
 				takeOffBoot();
-				slot.propId		= 530000;
+				slot.propId		= (int)kPropId.emptyBoot;
 				break;
 			default:
 				break;
