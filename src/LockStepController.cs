@@ -122,10 +122,10 @@ public class LockStepController : MonoBehaviour
 		lock(sendTimerLock)
 		{
 			processSend();
-			int turnInterval2 = (int)(turnInterval * 1000);
-			int expectTime = (sendTurnIdx - alignedTurnIdx) * turnInterval2;
+			int turnIntervalMs = (int)(turnInterval * 1000);
+			int expectTime = (sendTurnIdx - alignedTurnIdx) * turnIntervalMs;
 			double elapsedTime = sendWatch.Elapsed.TotalMilliseconds - expectTime;
-			double newTime = turnInterval2 - elapsedTime;
+			double newTime = turnIntervalMs - elapsedTime;
 			// A send that falls a whole turn behind is made at once; the interval must stay positive.
 			sendTimer.Interval = Math.Max(newTime, 1);
 		}

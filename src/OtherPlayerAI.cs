@@ -144,9 +144,9 @@ public class OtherPlayerAI : MonoBehaviour
     {
         // Base of 5000 plus each armor piece's hp bonus.
         int hp = 5000;
-        foreach (PropInfo helmet in player.armorSlots)
+        foreach (PropInfo armor in player.armorSlots)
         {
-            hp += CSVManager<ArmorManager>.sharedManager().getHp(helmet.propId);
+            hp += CSVManager<ArmorManager>.sharedManager().getHp(armor.propId);
         }
         return hp;
     }

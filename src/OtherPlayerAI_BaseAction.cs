@@ -20,8 +20,8 @@ public class OtherPlayerAI_BaseAction : Action
     {
         Ray ray = new Ray(transform.position + new Vector3(0, 0.3f, 0), dir);
         RaycastHit hit;
-        var layerMaskIndex = 1 << LayerMask.NameToLayer("Environment");
-        if (Physics.Raycast(ray, out hit, 3, layerMaskIndex))
+        var layerMask = 1 << LayerMask.NameToLayer("Environment");
+        if (Physics.Raycast(ray, out hit, 3, layerMask))
         {
             return hit.collider.transform;
         }

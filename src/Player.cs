@@ -435,15 +435,15 @@ public class Player : MonoBehaviour {
 		
 		// Both sphere centres are inset 0.1 from the capsule's ends, so the cast does not start
 		// already touching the ground.
-		Vector3 pointTop	= transform.position + new Vector3(0, ccRadius+0.1f, 0);
-		Vector3 pointButtom	= transform.position + new Vector3(0, ccHeight-ccRadius-0.1f, 0);
+		Vector3 pointBottom	= transform.position + new Vector3(0, ccRadius+0.1f, 0);
+		Vector3 pointTop	= transform.position + new Vector3(0, ccHeight-ccRadius-0.1f, 0);
 		// Only these three layers block movement, so other players and supplies do not stop the
 		// sweep.
 		int env_layer		= 1 << LayerMask.NameToLayer ("Environment");
 		env_layer			|= 1 << LayerMask.NameToLayer ("Default");
 		env_layer			|= 1 << LayerMask.NameToLayer ("MapEdge");
 		
-		if (Physics.CapsuleCast (pointTop, pointButtom, ccRadius, 
+		if (Physics.CapsuleCast (pointBottom, pointTop, ccRadius, 
 			offset, out hit, offset.magnitude, env_layer)) {
 			return true;
 		}
@@ -2203,8 +2203,8 @@ public class Player : MonoBehaviour {
 		string text			= ((kSkillId)skillId).ToString();
 		// The first letter of the enum name is capitalized to build the prefab name. For example,
 		// an id named "dash" loads "Prefab/Skill/Skill_Dash".
-		string lc			= text[0].ToString().ToUpper() + text.Substring(1);	
-		string skillName	= String.Format("Skill_{0}", lc);
+		string capitalized	= text[0].ToString().ToUpper() + text.Substring(1);	
+		string skillName	= String.Format("Skill_{0}", capitalized);
 		
 		string skillPrefabPath		= String.Format("Prefab/Skill/{0}",skillName);
 		Debug.Log (skillPrefabPath);
