@@ -438,7 +438,7 @@ public class MainSceneController : MonoBehaviour
             for (int i = 0; i < hidePointNode.transform.childCount; i++)
             {
                 var pt = hidePointNode.transform.GetChild(i);
-                var hp = pt.gameObject.AddComponent<HidePoint>();
+                pt.gameObject.AddComponent<HidePoint>();
             }
         }
 
@@ -536,11 +536,10 @@ public class MainSceneController : MonoBehaviour
     public SupplyBox findSupplyBox(int boxId)
     {
         // Linear search by uid; null if there is no such crate.
-        SupplyBox ret = this.supplyBoxes.Find((SupplyBox box) =>
+        return this.supplyBoxes.Find((SupplyBox box) =>
         {
             return box.uid == boxId;
         });
-        return ret;
     }
 
     public Supply findSupply(int supplyId)

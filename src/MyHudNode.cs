@@ -58,9 +58,7 @@ public class MyHudNode : MonoBehaviour {
 		float scale = elasped / duration;
 		if (scale > 1f)
 			scale = 1f;
-		float value = curve.Evaluate (scale);
-
-		return value;
+		return curve.Evaluate (scale);
 	}
 
 

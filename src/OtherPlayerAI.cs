@@ -334,8 +334,7 @@ public class OtherPlayerAI : MonoBehaviour
         //1. 基础直接伤害
         int hurtPower = (int)(attackPower * (100f - character.getGeneralDefence()) / 100f);
         //2. 是否暴击
-        var rate = Random.value;
-        bool critical = rate < getCritical();
+        bool critical = Random.value < getCritical();
 
         if (critical)
         {
