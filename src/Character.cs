@@ -370,7 +370,7 @@ public class Character : Player {
 			if(null == prefab){
 				return;
 			}
-			GameObject aimHelperObj = (GameObject)GameObject.Instantiate(prefab);
+			GameObject aimHelperObj = GameObject.Instantiate(prefab);
 			// Parented to the character first, then re-parented under the fire point so the helper
 			// follows the weapon.
 			CommonUI.addChild(gameObject, aimHelperObj);

@@ -291,7 +291,7 @@ public class MainSceneController : MonoBehaviour
         GameObject prefab = CommonUI.loadPrefabFromAssetBundle("Effects", "ParasuitEffect");
         if(prefab != null)
         {
-            parasuit = GameObject.Instantiate(prefab) as GameObject;
+            parasuit = GameObject.Instantiate(prefab);
             CommonUI.addChild(Character.current.gameObject, parasuit);
         }
 
@@ -489,7 +489,7 @@ public class MainSceneController : MonoBehaviour
                     var spawnPoint = spawnPointNode.transform.Find(spawnPointNodeName);
                     if (null != spawnPoint)
                     {
-                        var playerObj = GameObject.Instantiate(playerPrefab) as GameObject;
+                        var playerObj = GameObject.Instantiate(playerPrefab);
                         CommonUI.addChild(this.playerNode, playerObj);
                         playerObj.transform.position = spawnPoint.position;
                         Player player = null;
@@ -565,7 +565,7 @@ public class MainSceneController : MonoBehaviour
         {
             return;
         }
-        var aoeObj = GameObject.Instantiate(aoe) as GameObject;
+        var aoeObj = GameObject.Instantiate(aoe);
         aoeObj.transform.position = Vector3.zero;
         this.poisonGas = aoeObj.GetComponent<PoisonGas>();
         this.poisonGas.beginPos = beginPos;

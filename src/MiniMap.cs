@@ -137,7 +137,7 @@ public class MiniMap : MonoBehaviour
             Player p = kv.Value;
             if(playerId != UserData.current.userId)
             {
-                GameObject pin = GameObject.Instantiate(otherPlayerPinPrefab) as GameObject;
+                GameObject pin = GameObject.Instantiate(otherPlayerPinPrefab);
                 pin.name = playerId.ToString();
                 pin.SetActive(true);
                 CommonUI.addChild(otherPlayerNode, pin);
@@ -156,7 +156,7 @@ public class MiniMap : MonoBehaviour
             // Team 0 is left out, so players with no team get no ally pins.
             if (playerId != UserData.current.userId && p.team == Character.current.team && p.team != 0)
             {
-                GameObject pin = GameObject.Instantiate(allyPlayerPinPrefab) as GameObject;
+                GameObject pin = GameObject.Instantiate(allyPlayerPinPrefab);
                 pin.name = playerId.ToString();
                 pin.SetActive(true);
                 CommonUI.addChild(allyPlayerNode, pin);

@@ -67,7 +67,7 @@ public class MyHudNode : MonoBehaviour {
 		if (this.gameObject.active == false)
 			return;
 
-		GameObject go = GameObject.Instantiate (itemPrefab) as GameObject;
+		GameObject go = GameObject.Instantiate (itemPrefab);
 		go.SetActive (true);
 		CommonUI.addChild (this.gameObject, go);
 		// Runs on CoroutineHelper, so the animation does not depend on this node staying active.

@@ -137,7 +137,7 @@ public class Player : MonoBehaviour {
 			return;
 		}
 		
-		GameObject go = Instantiate(modelPrefab) as GameObject;
+		GameObject go = Instantiate(modelPrefab);
 		go.name = "Model";
 		
 		CommonUI.addChild(gameObject, go);
@@ -372,7 +372,7 @@ public class Player : MonoBehaviour {
 			return;
 		}
 		
-		GameObject effobj	= Instantiate(gobj) as GameObject;
+		GameObject effobj	= Instantiate(gobj);
 		effobj.name					= "HurtEffect";
 		CommonUI.addChild( gameObject,
 			effobj );
@@ -1189,7 +1189,7 @@ public class Player : MonoBehaviour {
 		}
 		
 		GameObject go				= ( Resources.Load( "Prefab/Supply" ) as GameObject );
-		GameObject supplyObj		= Instantiate( go ) as GameObject;
+		GameObject supplyObj		= Instantiate( go );
 		CommonUI.addChild(
 			MainSceneController.current.supplyNode,
 			supplyObj );
@@ -1303,7 +1303,7 @@ public class Player : MonoBehaviour {
 		// 补血特效
 		GameObject ep	= CommonUI.loadPrefabFromAssetBundle( "Effects", "SupplyHpEffect" );
 		if(null != ep) {
-			GameObject fx	= Instantiate(ep) as GameObject;
+			GameObject fx	= Instantiate(ep);
 			CommonUI.addChild(gameObject, fx);
 			Destroy(fx, 2f);
 		}
@@ -1337,7 +1337,7 @@ public class Player : MonoBehaviour {
 		// 爆炸特效
 		GameObject ep	= CommonUI.loadPrefabFromAssetBundle( "Effects", "SupplyExplodeEffect" );
 		if(null != ep) {
-			GameObject fx = Instantiate(ep) as GameObject;
+			GameObject fx = Instantiate(ep);
 			fx.transform.position = transform.position;
 			Destroy(fx, 5f);
 		}
@@ -1381,7 +1381,7 @@ public class Player : MonoBehaviour {
 		
 		GameObject ep	= CommonUI.loadPrefabFromAssetBundle( "Effects", "RadarEffect" );
 		if(null != ep) {
-			GameObject fx = Instantiate(ep) as GameObject;
+			GameObject fx = Instantiate(ep);
 			CommonUI.addChild(gameObject, fx);
 			Destroy(fx, 2f);
 		}
@@ -1409,7 +1409,7 @@ public class Player : MonoBehaviour {
 		
 		GameObject ep	= CommonUI.loadPrefabFromAssetBundle( "Effects", "SpeedPotionEffect" );
 		if(null != ep) {
-			GameObject fx = Instantiate(ep) as GameObject;
+			GameObject fx = Instantiate(ep);
 			CommonUI.addChild(gameObject, fx);
 			Destroy(fx, 2f);
 		}
@@ -2150,7 +2150,7 @@ public class Player : MonoBehaviour {
 		// The searched item is spawned at the position the server gave. It is not thrown and not
 		// marked as thrown by a player.
 		GameObject go			= ( Resources.Load( "Prefab/Supply" ) as GameObject );
-		GameObject supplyObj	= Instantiate( go ) as GameObject;
+		GameObject supplyObj	= Instantiate( go );
 		CommonUI.addChild(
 			MainSceneController.current.supplyNode,
 			supplyObj );
@@ -2178,7 +2178,7 @@ public class Player : MonoBehaviour {
 		if(null == md) {
 			return;
 		}
-		GameObject go			= Instantiate(md) as GameObject;
+		GameObject go			= Instantiate(md);
 		go.name					= "EmotionBubble";
 		CommonUI.addChild(
 			gameObject,
@@ -2210,7 +2210,7 @@ public class Player : MonoBehaviour {
 		Debug.Log (skillPrefabPath);
 		
 		GameObject go		= Resources.Load(skillPrefabPath) as GameObject;
-		GameObject skillObj	= Instantiate(go) as GameObject;
+		GameObject skillObj	= Instantiate(go);
 		// The skill spawns at the caster's position, facing the caster's direction. That is why
 		// serverPush_useSkill turns the caster first.
 		skillObj.transform.position = transform.position;

@@ -146,7 +146,7 @@ public class PlayerModel : Model
             Debug.Log("PlayerModel=> not found weapon model prefab");
             return null;
         }
-        GameObject weaponM = Object.Instantiate(weaponPrefab) as GameObject;
+        GameObject weaponM = Object.Instantiate(weaponPrefab);
         CommonUI.addChild(weaponPoint.gameObject, weaponM);
         return weaponM;
     }
@@ -169,7 +169,7 @@ public class PlayerModel : Model
             Debug.Log("PlayerModel=> not found helmet model prefab");
             return null;
         }
-        GameObject helmetM = Object.Instantiate(helmetPrefab) as GameObject;
+        GameObject helmetM = Object.Instantiate(helmetPrefab);
         CommonUI.addChild(helmetPoint.gameObject, helmetM);
         return helmetM;
     }
@@ -193,7 +193,7 @@ public class PlayerModel : Model
             Debug.Log("PlayerModel=> not found breastPlate model prefab");
             return null;
         }
-        GameObject armorM = Object.Instantiate(armorPrefab) as GameObject;
+        GameObject armorM = Object.Instantiate(armorPrefab);
         CommonUI.addChild(breastPlatePoint.gameObject, armorM);
         return armorM;
     }
@@ -225,10 +225,10 @@ public class PlayerModel : Model
             Debug.Log("PlayerModel=> not found boot model prefab");
             return null;
         }
-        GameObject leftBootM = Object.Instantiate(armorPrefab) as GameObject;
+        GameObject leftBootM = Object.Instantiate(armorPrefab);
         CommonUI.addChild(bootPointLeft.gameObject, leftBootM);
 
-        GameObject rightBootM = Object.Instantiate(armorPrefab) as GameObject;
+        GameObject rightBootM = Object.Instantiate(armorPrefab);
         CommonUI.addChild(bootPointRight.gameObject, rightBootM);
 
         GameObject[] ret = new GameObject[2];

@@ -133,7 +133,7 @@ public class PoisonGas : MonoBehaviour
             return;
         }
 
-        GameObject g = GameObject.Instantiate(prefab) as GameObject;
+        GameObject g = GameObject.Instantiate(prefab);
         CommonUI.addChild(gameObject, g);
 
         planeEffect = g.transform.Find("ToxicPlane");
